@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to EnemyDataBase. Every stat stays at -1 until WriteEnemyData fills it.
+/// </summary>
+public class EnemyDataBat : EnemyDataBase {
+	public EnemyDataBat () : base()
+	{
+		
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// 敵データ クラス (SKMS)		<br />
+/// Inherited from EnemyDataBase	<br />
+/// </summary>
+public class EnemyDataSkms : EnemyDataBase
+{
+}

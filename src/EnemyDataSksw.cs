@@ -1,0 +1,7 @@
+/// <summary>
+/// 敵データ クラス (SKSW)			<br />
+/// Inherited from EnemyDataBase	<br />
+/// </summary>
+public class EnemyDataSksw : EnemyDataBase
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses only the base columns.
+/// </summary>
+public class ItemDataItm : ItemDataBase {
+}

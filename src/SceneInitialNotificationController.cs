@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SceneInitialNotificationController : MonoBehaviour {
+
+	void Start () {
+	}
+
+	void Update () {
+	}
+}

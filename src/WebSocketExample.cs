@@ -1,0 +1,25 @@
+using UnityEngine;
+using System.Collections;
+
+public class WebSocketExample : MonoBehaviour {
+	IEnumerator Start () {
+		
+		yield return null;
+		
+		HTTP.WebSocket ws = new HTTP.WebSocket();
+		// Dispatcher runs as a coroutine of this object, so it stops if this object is disabled or
+		// destroyed.
+		StartCoroutine(ws.Dispatcher());
+		
+		ws.Connect("http://socketserver.example:8888/");
+		
+		ws.OnTextMessageRecv += (e) => {
+			Debug.Log ("Reply came from server -> "+e);
+		};
+		
+		ws.Send("Hello");
+		ws.Send ("Hello again!");
+		ws.Send ("Goodbye");
+		
+	}
+}
