@@ -129,24 +129,25 @@ public class Boss4 : BossBase {
 	{
 		m_char_ctrl = GetComponent<CharacterController>();
 
-		// Indexed by eBossActList, so every action used must map below 96.
+		// Indexed by eActType, so every action used must map below 96.
 		m_init_action = new InitializeAction[96];
 		m_update_action = new UpDateAction[96];
 
-		m_init_action[(int)eBossActList.START] = InitActBossStart;
-		m_update_action[(int)eBossActList.START] = UpdateActBossStart;
-		m_init_action[(int)eBossActList.BASE] = InitActBossBase;
-		m_update_action[(int)eBossActList.BASE] = UpdateActBossBase;
-		m_init_action[(int)eBossActList.ATK_00] = InitActBossAtk00;
-		m_update_action[(int)eBossActList.ATK_00] = UpdateActBossAtk00;
-		m_init_action[(int)eBossActList.ATK_01] = InitActBossAtk01;
-		m_update_action[(int)eBossActList.ATK_01] = UpdateActBossAtk01;
-		m_init_action[(int)eBossActList.SHOT] = InitActBossShot;
-		m_update_action[(int)eBossActList.SHOT] = UpdateActBossShot;
-		m_init_action[(int)eBossActList.HAND_ATK] = InitActBossHandAtk;
-		m_update_action[(int)eBossActList.HAND_ATK] = UpdateActBossHandAtk;
-		m_init_action[(int)eBossActList.BEFORE_START] = InitActBossBeforeStart;
-		m_update_action[(int)eBossActList.BEFORE_START] = UpdateActBossBeforeStart;
+		m_init_action[(int)eActType.BOSS4_START] = InitActBossStart;
+		m_update_action[(int)eActType.BOSS4_START] = UpdateActBossStart;
+		m_init_action[(int)eActType.BOSS4_BASE] = InitActBossBase;
+		m_update_action[(int)eActType.BOSS4_BASE] = UpdateActBossBase;
+		m_init_action[(int)eActType.BOSS4_ATK_00] = InitActBossAtk00;
+		m_update_action[(int)eActType.BOSS4_ATK_00] = UpdateActBossAtk00;
+		m_init_action[(int)eActType.BOSS4_ATK_01] = InitActBossAtk01;
+		m_update_action[(int)eActType.BOSS4_ATK_01] = UpdateActBossAtk01;
+		m_init_action[(int)eActType.BOSS4_SHOT] = InitActBossShot;
+		m_update_action[(int)eActType.BOSS4_SHOT] = UpdateActBossShot;
+		m_init_action[(int)eActType.BOSS4_HAND_ATK] = InitActBossHandAtk;
+		m_update_action[(int)eActType.BOSS4_HAND_ATK] = UpdateActBossHandAtk;
+		// The pre-start pose has no action of its own in eActType and takes the spare BOSS4_ACT1.
+		m_init_action[(int)eActType.BOSS4_ACT1] = InitActBossBeforeStart;
+		m_update_action[(int)eActType.BOSS4_ACT1] = UpdateActBossBeforeStart;
 
 		// ボスの身体取得
 		Transform []tr = this.GetComponentsInChildren<Transform>();

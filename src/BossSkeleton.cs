@@ -36,28 +36,28 @@ public class BossSkeleton : BossBase {
 		m_char_ctrl = GetComponent<CharacterController>();
 		
 		// Act handlers are looked up by eActType. Entries not assigned below stay null.
-		m_init_action = new InitializeAction[cAction.MOVE_NUM];
-		m_update_action = new UpDateAction[cAction.MOVE_NUM];
+		m_init_action = new InitializeAction[(int)eActType.NUM];
+		m_update_action = new UpDateAction[(int)eActType.NUM];
 		
 		// 追加・変更はここから始まる
-		m_init_action[(int)eActType.ATTACK]				= InitActBossAtk;
-		m_update_action[(int)eActType.ATTACK]			= UpdateActBossAtk;
-		m_init_action[(int)eActType.BASE] 				= InitActBossBase;
-		m_update_action[(int)eActType.BASE]				= UpdateActBossBase;
-		m_init_action[(int)eActType.CALL]					= InitActBossCall;
-		m_update_action[(int)eActType.CALL] 			= UpdateActBossCall;
-		m_init_action[(int)eActType.L_JUMP] 			= InitActBossLeftJump;
-		m_update_action[(int)eActType.L_JUMP] 			= UpdateActBossLeftJump;
-		m_init_action[(int)eActType.L_MOVE] 			= InitActBossLeftMove;
-		m_update_action[(int)eActType.L_MOVE] 			= UpdateActBossLeftMove;
-		m_init_action[(int)eActType.R_JUMP] 			= InitActBossRightJump;
-		m_update_action[(int)eActType.R_JUMP] 			= UpdateActBossRightJump;
-		m_init_action[(int)eActType.R_MOVE] 			= InitActBossRightMove;
-		m_update_action[(int)eActType.R_MOVE] 			= UpdateActBossRightMove;
-		m_init_action[(int)eActType.SHOOT] 				= InitActBossShoot;
-		m_update_action[(int)eActType.SHOOT] 			= UpdateActBossShoot;
-		m_init_action[(int)eActType.START] 				= InitActBossStart;
-		m_update_action[(int)eActType.START]			= UpdateActBossStart;
+		m_init_action[(int)eActType.BOSS_ATK]				= InitActBossAtk;
+		m_update_action[(int)eActType.BOSS_ATK]			= UpdateActBossAtk;
+		m_init_action[(int)eActType.BOSS_BASE] 				= InitActBossBase;
+		m_update_action[(int)eActType.BOSS_BASE]				= UpdateActBossBase;
+		m_init_action[(int)eActType.BOSS_CALL]					= InitActBossCall;
+		m_update_action[(int)eActType.BOSS_CALL] 			= UpdateActBossCall;
+		m_init_action[(int)eActType.BOSS_L_JUMP] 			= InitActBossLeftJump;
+		m_update_action[(int)eActType.BOSS_L_JUMP] 			= UpdateActBossLeftJump;
+		m_init_action[(int)eActType.BOSS_L_MOVE] 			= InitActBossLeftMove;
+		m_update_action[(int)eActType.BOSS_L_MOVE] 			= UpdateActBossLeftMove;
+		m_init_action[(int)eActType.BOSS_R_JUMP] 			= InitActBossRightJump;
+		m_update_action[(int)eActType.BOSS_R_JUMP] 			= UpdateActBossRightJump;
+		m_init_action[(int)eActType.BOSS_R_MOVE] 			= InitActBossRightMove;
+		m_update_action[(int)eActType.BOSS_R_MOVE] 			= UpdateActBossRightMove;
+		m_init_action[(int)eActType.BOSS_SHOOT] 				= InitActBossShoot;
+		m_update_action[(int)eActType.BOSS_SHOOT] 			= UpdateActBossShoot;
+		m_init_action[(int)eActType.BOSS_START] 				= InitActBossStart;
+		m_update_action[(int)eActType.BOSS_START]			= UpdateActBossStart;
 
 		m_all_skin_mesh_renderer = GetComponentsInChildren<SkinnedMeshRenderer>();
 		m_all_mesh_renderer = GetComponentsInChildren<MeshRenderer>();
@@ -71,66 +71,66 @@ public class BossSkeleton : BossBase {
 		animation.Stop();
 		enabled = false;
 		
-		// Each clip is taken from its own model prefab and registered under its eAnimeNumber name.
+		// Each clip is taken from its own model prefab and registered under its eAnimType name.
 		// The literal names used in InitDamage, UpdateDamage and the down state must match those
 		// enum names.
-		GameObject [] obj_array = new GameObject [(int)eAnimeNumber.MAX_NUM];
+		GameObject [] obj_array = new GameObject [(int)eAnimType.NUM];
 		
-		obj_array[(int)eAnimeNumber.BOSS_ATK00] 		= Resources.Load("Common/Model/bos_attack_00")			as GameObject;
-		obj_array[(int)eAnimeNumber.BOSS_ATK01] 		= Resources.Load("Common/Model/bos_attack_01")			as GameObject;
-		obj_array[(int)eAnimeNumber.BOSS_ATK02] 		= Resources.Load("Common/Model/bos_attack_02")			as GameObject;
-		obj_array[(int)eAnimeNumber.BOSS_BASE] 		= Resources.Load("Common/Model/bos_base")				as GameObject;
-		obj_array[(int)eAnimeNumber.BOSS_CALL] 		= Resources.Load("Common/Model/bos_call")				as GameObject;
-		obj_array[(int)eAnimeNumber.BOSS_DAMAGE] 		= Resources.Load("Common/Model/bos_damage")				as GameObject;
-		obj_array[(int)eAnimeNumber.BOSS_DOWN] 		= Resources.Load("Common/Model/bos_down")				as GameObject;
-		obj_array[(int)eAnimeNumber.BOSS_L_JUMP] 		= Resources.Load("Common/Model/bos_left_jump")			as GameObject;
-		obj_array[(int)eAnimeNumber.BOSS_L_MOVE] 		= Resources.Load("Common/Model/bos_left_move")			as GameObject;
-		obj_array[(int)eAnimeNumber.BOSS_QTE_DAMAGE] 	= Resources.Load("Common/Model/bos_QTE_damage")			as GameObject;
-		obj_array[(int)eAnimeNumber.BOSS_R_JUMP] 		= Resources.Load("Common/Model/bos_right_jump")			as GameObject;
-		obj_array[(int)eAnimeNumber.BOSS_R_MOVE] 		= Resources.Load("Common/Model/bos_right_move")			as GameObject;
-		obj_array[(int)eAnimeNumber.BOSS_SHOOT] 		= Resources.Load("Common/Model/bos_shoot")				as GameObject;
-		obj_array[(int)eAnimeNumber.BOSS_START] 		= Resources.Load("Common/Model/bos_start")				as GameObject;
+		obj_array[(int)eAnimType.BOSS_ATK00] 		= Resources.Load("Common/Model/bos_attack_00")			as GameObject;
+		obj_array[(int)eAnimType.BOSS_ATK01] 		= Resources.Load("Common/Model/bos_attack_01")			as GameObject;
+		obj_array[(int)eAnimType.BOSS_ATK02] 		= Resources.Load("Common/Model/bos_attack_02")			as GameObject;
+		obj_array[(int)eAnimType.BOSS_BASE] 		= Resources.Load("Common/Model/bos_base")				as GameObject;
+		obj_array[(int)eAnimType.BOSS_CALL] 		= Resources.Load("Common/Model/bos_call")				as GameObject;
+		obj_array[(int)eAnimType.BOSS_DAMAGE] 		= Resources.Load("Common/Model/bos_damage")				as GameObject;
+		obj_array[(int)eAnimType.BOSS_DOWN] 		= Resources.Load("Common/Model/bos_down")				as GameObject;
+		obj_array[(int)eAnimType.BOSS_L_JUMP] 		= Resources.Load("Common/Model/bos_left_jump")			as GameObject;
+		obj_array[(int)eAnimType.BOSS_L_MOVE] 		= Resources.Load("Common/Model/bos_left_move")			as GameObject;
+		obj_array[(int)eAnimType.BOSS_QTE_DAMAGE] 	= Resources.Load("Common/Model/bos_QTE_damage")			as GameObject;
+		obj_array[(int)eAnimType.BOSS_R_JUMP] 		= Resources.Load("Common/Model/bos_right_jump")			as GameObject;
+		obj_array[(int)eAnimType.BOSS_R_MOVE] 		= Resources.Load("Common/Model/bos_right_move")			as GameObject;
+		obj_array[(int)eAnimType.BOSS_SHOOT] 		= Resources.Load("Common/Model/bos_shoot")				as GameObject;
+		obj_array[(int)eAnimType.BOSS_START] 		= Resources.Load("Common/Model/bos_start")				as GameObject;
 		
-		obj_array[(int)eAnimeNumber.BOSS_LR_MOVE] 	= Resources.Load("Common/Model/bos_left_right_move")		as GameObject;
+		obj_array[(int)eAnimType.BOSS_LR_MOVE] 	= Resources.Load("Common/Model/bos_left_right_move")		as GameObject;
 		
-		animation.AddClip(obj_array[(int)eAnimeNumber.BOSS_ATK00].animation.clip, eAnimeNumber.BOSS_ATK00.ToString());
-		animation.AddClip(obj_array[(int)eAnimeNumber.BOSS_ATK01].animation.clip, eAnimeNumber.BOSS_ATK01.ToString());
-		animation.AddClip(obj_array[(int)eAnimeNumber.BOSS_ATK02].animation.clip, eAnimeNumber.BOSS_ATK02.ToString());
-		animation.AddClip(obj_array[(int)eAnimeNumber.BOSS_BASE].animation.clip, eAnimeNumber.BOSS_BASE.ToString());
-		animation.AddClip(obj_array[(int)eAnimeNumber.BOSS_CALL].animation.clip, eAnimeNumber.BOSS_CALL.ToString());
-		animation.AddClip(obj_array[(int)eAnimeNumber.BOSS_DAMAGE].animation.clip, eAnimeNumber.BOSS_DAMAGE.ToString());
-		animation.AddClip(obj_array[(int)eAnimeNumber.BOSS_DOWN].animation.clip, eAnimeNumber.BOSS_DOWN.ToString());
-		animation.AddClip(obj_array[(int)eAnimeNumber.BOSS_L_JUMP].animation.clip, eAnimeNumber.BOSS_L_JUMP.ToString());
-		animation.AddClip(obj_array[(int)eAnimeNumber.BOSS_L_MOVE].animation.clip, eAnimeNumber.BOSS_L_MOVE.ToString());
-		animation.AddClip(obj_array[(int)eAnimeNumber.BOSS_QTE_DAMAGE].animation.clip, eAnimeNumber.BOSS_QTE_DAMAGE.ToString());
-		animation.AddClip(obj_array[(int)eAnimeNumber.BOSS_R_JUMP].animation.clip, eAnimeNumber.BOSS_R_JUMP.ToString());
-		animation.AddClip(obj_array[(int)eAnimeNumber.BOSS_R_MOVE].animation.clip, eAnimeNumber.BOSS_R_MOVE.ToString());
-		animation.AddClip(obj_array[(int)eAnimeNumber.BOSS_SHOOT].animation.clip, eAnimeNumber.BOSS_SHOOT.ToString());
-		animation.AddClip(obj_array[(int)eAnimeNumber.BOSS_START].animation.clip, eAnimeNumber.BOSS_START.ToString());
+		animation.AddClip(obj_array[(int)eAnimType.BOSS_ATK00].animation.clip, eAnimType.BOSS_ATK00.ToString());
+		animation.AddClip(obj_array[(int)eAnimType.BOSS_ATK01].animation.clip, eAnimType.BOSS_ATK01.ToString());
+		animation.AddClip(obj_array[(int)eAnimType.BOSS_ATK02].animation.clip, eAnimType.BOSS_ATK02.ToString());
+		animation.AddClip(obj_array[(int)eAnimType.BOSS_BASE].animation.clip, eAnimType.BOSS_BASE.ToString());
+		animation.AddClip(obj_array[(int)eAnimType.BOSS_CALL].animation.clip, eAnimType.BOSS_CALL.ToString());
+		animation.AddClip(obj_array[(int)eAnimType.BOSS_DAMAGE].animation.clip, eAnimType.BOSS_DAMAGE.ToString());
+		animation.AddClip(obj_array[(int)eAnimType.BOSS_DOWN].animation.clip, eAnimType.BOSS_DOWN.ToString());
+		animation.AddClip(obj_array[(int)eAnimType.BOSS_L_JUMP].animation.clip, eAnimType.BOSS_L_JUMP.ToString());
+		animation.AddClip(obj_array[(int)eAnimType.BOSS_L_MOVE].animation.clip, eAnimType.BOSS_L_MOVE.ToString());
+		animation.AddClip(obj_array[(int)eAnimType.BOSS_QTE_DAMAGE].animation.clip, eAnimType.BOSS_QTE_DAMAGE.ToString());
+		animation.AddClip(obj_array[(int)eAnimType.BOSS_R_JUMP].animation.clip, eAnimType.BOSS_R_JUMP.ToString());
+		animation.AddClip(obj_array[(int)eAnimType.BOSS_R_MOVE].animation.clip, eAnimType.BOSS_R_MOVE.ToString());
+		animation.AddClip(obj_array[(int)eAnimType.BOSS_SHOOT].animation.clip, eAnimType.BOSS_SHOOT.ToString());
+		animation.AddClip(obj_array[(int)eAnimType.BOSS_START].animation.clip, eAnimType.BOSS_START.ToString());
 		
-		animation.AddClip(obj_array[(int)eAnimeNumber.BOSS_LR_MOVE].animation.clip, eAnimeNumber.BOSS_LR_MOVE.ToString());
+		animation.AddClip(obj_array[(int)eAnimType.BOSS_LR_MOVE].animation.clip, eAnimType.BOSS_LR_MOVE.ToString());
 		
 		// ATK01 loops so the dash pose can be held, and the QTE freezes it by setting its speed to
 		// 0.
-		animation[eAnimeNumber.BOSS_ATK00.ToString()].wrapMode = WrapMode.ClampForever;
-		animation[eAnimeNumber.BOSS_ATK01.ToString()].wrapMode = WrapMode.Loop;
-		animation[eAnimeNumber.BOSS_ATK02.ToString()].wrapMode = WrapMode.ClampForever;
-		animation[eAnimeNumber.BOSS_BASE.ToString()].wrapMode = WrapMode.Loop;
-		animation[eAnimeNumber.BOSS_CALL.ToString()].wrapMode = WrapMode.ClampForever;
-		animation[eAnimeNumber.BOSS_DAMAGE.ToString()].wrapMode = WrapMode.Once;
-		animation[eAnimeNumber.BOSS_DOWN.ToString()].wrapMode = WrapMode.ClampForever;
-		animation[eAnimeNumber.BOSS_L_JUMP.ToString()].wrapMode = WrapMode.ClampForever;
-		animation[eAnimeNumber.BOSS_L_MOVE.ToString()].wrapMode = WrapMode.Loop;
-		animation[eAnimeNumber.BOSS_QTE_DAMAGE.ToString()].wrapMode = WrapMode.Once;
-		animation[eAnimeNumber.BOSS_R_JUMP.ToString()].wrapMode = WrapMode.ClampForever;
-		animation[eAnimeNumber.BOSS_R_MOVE.ToString()].wrapMode = WrapMode.Loop;
-		animation[eAnimeNumber.BOSS_SHOOT.ToString()].wrapMode = WrapMode.ClampForever;
-		animation[eAnimeNumber.BOSS_START.ToString()].wrapMode = WrapMode.ClampForever;
-		animation[eAnimeNumber.BOSS_LR_MOVE.ToString()].wrapMode = WrapMode.Loop;
+		animation[eAnimType.BOSS_ATK00.ToString()].wrapMode = WrapMode.ClampForever;
+		animation[eAnimType.BOSS_ATK01.ToString()].wrapMode = WrapMode.Loop;
+		animation[eAnimType.BOSS_ATK02.ToString()].wrapMode = WrapMode.ClampForever;
+		animation[eAnimType.BOSS_BASE.ToString()].wrapMode = WrapMode.Loop;
+		animation[eAnimType.BOSS_CALL.ToString()].wrapMode = WrapMode.ClampForever;
+		animation[eAnimType.BOSS_DAMAGE.ToString()].wrapMode = WrapMode.Once;
+		animation[eAnimType.BOSS_DOWN.ToString()].wrapMode = WrapMode.ClampForever;
+		animation[eAnimType.BOSS_L_JUMP.ToString()].wrapMode = WrapMode.ClampForever;
+		animation[eAnimType.BOSS_L_MOVE.ToString()].wrapMode = WrapMode.Loop;
+		animation[eAnimType.BOSS_QTE_DAMAGE.ToString()].wrapMode = WrapMode.Once;
+		animation[eAnimType.BOSS_R_JUMP.ToString()].wrapMode = WrapMode.ClampForever;
+		animation[eAnimType.BOSS_R_MOVE.ToString()].wrapMode = WrapMode.Loop;
+		animation[eAnimType.BOSS_SHOOT.ToString()].wrapMode = WrapMode.ClampForever;
+		animation[eAnimType.BOSS_START.ToString()].wrapMode = WrapMode.ClampForever;
+		animation[eAnimType.BOSS_LR_MOVE.ToString()].wrapMode = WrapMode.Loop;
 		
 		// Damage clips sit on layer 2 so they play over the motion on the lower layer.
-		animation[eAnimeNumber.BOSS_DAMAGE.ToString()].layer = 2;
-		animation[eAnimeNumber.BOSS_QTE_DAMAGE.ToString()].layer = 2;
+		animation[eAnimType.BOSS_DAMAGE.ToString()].layer = 2;
+		animation[eAnimType.BOSS_QTE_DAMAGE.ToString()].layer = 2;
 		
 		transform.localScale = new Vector3(2, 2, 2);
 
@@ -177,7 +177,7 @@ public class BossSkeleton : BossBase {
 	void InitActBossAtk()
 	{
 		m_step = 0;
-		animation.CrossFade(eAnimeNumber.BOSS_ATK00.ToString() );
+		animation.CrossFade(eAnimType.BOSS_ATK00.ToString() );
 		m_speed = 1f;
 		// Start position, used to bring the boss back after the QTE.
 		m_tmp = transform.position;
@@ -185,9 +185,9 @@ public class BossSkeleton : BossBase {
 	}
 	void UpdateActBossAtk()
 	{
-		string[] anime_name = { eAnimeNumber.BOSS_ATK00.ToString(),
-			eAnimeNumber.BOSS_ATK01.ToString(),
-			eAnimeNumber.BOSS_ATK02.ToString()};
+		string[] anime_name = { eAnimType.BOSS_ATK00.ToString(),
+			eAnimType.BOSS_ATK01.ToString(),
+			eAnimType.BOSS_ATK02.ToString()};
 		
 		switch( m_step )
 		{
@@ -242,7 +242,7 @@ public class BossSkeleton : BossBase {
 	
 	void InitActBossBase()
 	{
-		animation.CrossFade( eAnimeNumber.BOSS_BASE.ToString() );
+		animation.CrossFade( eAnimType.BOSS_BASE.ToString() );
 	}
 	void UpdateActBossBase()
 	{
@@ -255,7 +255,7 @@ public class BossSkeleton : BossBase {
 	void InitActBossCall()
 	{
 		m_step = 0;
-		animation.CrossFade( eAnimeNumber.BOSS_CALL.ToString() );
+		animation.CrossFade( eAnimType.BOSS_CALL.ToString() );
 
 		if( m_snd_mgr != null )
 		{
@@ -270,8 +270,8 @@ public class BossSkeleton : BossBase {
 	/// </summary>
 	void UpdateActBossCall()
 	{
-		string[] anime_name = { eAnimeNumber.BOSS_CALL.ToString(),
-			eAnimeNumber.BOSS_LR_MOVE.ToString()
+		string[] anime_name = { eAnimType.BOSS_CALL.ToString(),
+			eAnimType.BOSS_LR_MOVE.ToString()
 		};
 		
 		switch( m_step )
@@ -321,7 +321,7 @@ public class BossSkeleton : BossBase {
 		// Damage motions are off during the jump and turned back on when it lands.
 		IsPlayDamageMotion = false;
 
-		animation.CrossFade( eAnimeNumber.BOSS_L_JUMP.ToString() );
+		animation.CrossFade( eAnimType.BOSS_L_JUMP.ToString() );
 		m_se_play_step = 0;
 	}
 	void UpdateActBossLeftJump()
@@ -329,25 +329,25 @@ public class BossSkeleton : BossBase {
 		// The whoosh plays once, 0.5 s into the clip.
 		if( m_snd_mgr != null 
 			&& m_se_play_step == 0 
-			&& animation[eAnimeNumber.BOSS_L_JUMP.ToString()].time >= 0.5f )
+			&& animation[eAnimType.BOSS_L_JUMP.ToString()].time >= 0.5f )
 		{
 			m_snd_mgr.PlaySe( SoundManager.eSound.BOSS_HIGH_SPEED_MOVE );
 			++m_se_play_step;
 		}
 
-		if( is_animation_playing(eAnimeNumber.BOSS_L_JUMP.ToString() ) == false )
+		if( is_animation_playing(eAnimType.BOSS_L_JUMP.ToString() ) == false )
 		{
 			IsPlayDamageMotion = true;
 			// Snaps to TargetPos only after the clip ends, then settles into the base pose.
 			SetPosition(TargetPos, true);
-			animation.CrossFade( eAnimeNumber.BOSS_BASE.ToString() );
+			animation.CrossFade( eAnimType.BOSS_BASE.ToString() );
 			EndBossAct();
 		}
 	}
 	
 	void InitActBossLeftMove()
 	{
-		animation.CrossFade( eAnimeNumber.BOSS_L_MOVE.ToString() );
+		animation.CrossFade( eAnimType.BOSS_L_MOVE.ToString() );
 	}
 	void UpdateActBossLeftMove()
 	{
@@ -363,32 +363,32 @@ public class BossSkeleton : BossBase {
 	{
 		IsPlayDamageMotion = false;
 
-		animation.CrossFade( eAnimeNumber.BOSS_R_JUMP.ToString() );
+		animation.CrossFade( eAnimType.BOSS_R_JUMP.ToString() );
 		m_se_play_step = 0;
 	}
 	void UpdateActBossRightJump()
 	{
 		if( m_snd_mgr != null 
 			&& m_se_play_step == 0 
-			&& animation[eAnimeNumber.BOSS_R_JUMP.ToString()].time >= 0.5f )
+			&& animation[eAnimType.BOSS_R_JUMP.ToString()].time >= 0.5f )
 		{
 			m_snd_mgr.PlaySe( SoundManager.eSound.BOSS_HIGH_SPEED_MOVE );
 			++m_se_play_step;
 		}
 
 
-		if( is_animation_playing(eAnimeNumber.BOSS_R_JUMP.ToString() ) == false )
+		if( is_animation_playing(eAnimType.BOSS_R_JUMP.ToString() ) == false )
 		{
 			IsPlayDamageMotion = true;
 			SetPosition(TargetPos, true);
-			animation.CrossFade( eAnimeNumber.BOSS_BASE.ToString() );
+			animation.CrossFade( eAnimType.BOSS_BASE.ToString() );
 			EndBossAct();
 		}
 	}
 	
 	void InitActBossRightMove()
 	{
-		animation.CrossFade( eAnimeNumber.BOSS_R_MOVE.ToString() );
+		animation.CrossFade( eAnimType.BOSS_R_MOVE.ToString() );
 	}
 	void UpdateActBossRightMove()
 	{
@@ -405,7 +405,7 @@ public class BossSkeleton : BossBase {
 		// The CharacterController is off for the whole shoot act and is re-enabled only when the
 		// clip ends.
 		m_char_ctrl.enabled = false;
-		animation.CrossFade( eAnimeNumber.BOSS_SHOOT.ToString() );
+		animation.CrossFade( eAnimType.BOSS_SHOOT.ToString() );
 
 		m_sword_state = eSwordState.BASE;
 	}
@@ -422,7 +422,7 @@ public class BossSkeleton : BossBase {
 		                                     Quaternion.LookRotation(camera_pos - transform.position),
 		                                     Time.deltaTime * 5.0f);
 		
-		if( is_animation_playing( eAnimeNumber.BOSS_SHOOT.ToString() ) == false )
+		if( is_animation_playing( eAnimType.BOSS_SHOOT.ToString() ) == false )
 		{
 			m_char_ctrl.enabled = true;
 			EndBossAct();
@@ -435,7 +435,7 @@ public class BossSkeleton : BossBase {
 
 		m_char_ctrl.enabled = false;
 		// Play, not CrossFade, so the entrance clip starts without blending in.
-		animation.Play( eAnimeNumber.BOSS_START.ToString() );
+		animation.Play( eAnimType.BOSS_START.ToString() );
 		m_se_play_step = 0;
 	}
 	void UpdateActBossStart()
@@ -443,7 +443,7 @@ public class BossSkeleton : BossBase {
 		// まだ再生されていないのでロー 
 		if( m_snd_mgr != null && m_se_play_step == 0 )
 		{
-			AnimationState anm  = animation[eAnimeNumber.BOSS_START.ToString()];
+			AnimationState anm  = animation[eAnimType.BOSS_START.ToString()];
 			// The rumble plays once, 0.3 s in.
 			if( anm != null && anm.time >= 0.3f )
 			{
@@ -452,7 +452,7 @@ public class BossSkeleton : BossBase {
 			}
 		}
 
-		if( is_animation_playing( eAnimeNumber.BOSS_START.ToString() ) == false )
+		if( is_animation_playing( eAnimType.BOSS_START.ToString() ) == false )
 		{
 			IsPlayDamageMotion = true;
 			m_char_ctrl.enabled = true;
@@ -550,7 +550,7 @@ public class BossSkeleton : BossBase {
 	void UpdateBossShoot ()
 	{
 		// 剣発射処理 
-		if( animation[eAnimeNumber.BOSS_SHOOT.ToString()].time * 30 >= 20.0f && m_sword_state == eSwordState.BASE )
+		if( animation[eAnimType.BOSS_SHOOT.ToString()].time * 30 >= 20.0f && m_sword_state == eSwordState.BASE )
 		{
 			MeshRenderer m = GameObject.Find("bos_base/boss_sword00").GetComponentInChildren<MeshRenderer>();
 			// Hides the held sword while its thrown copy is in flight.
@@ -566,7 +566,7 @@ public class BossSkeleton : BossBase {
 			
 			m_sword_state = eSwordState.THROW_ONE;
 		}
-		else if( animation[eAnimeNumber.BOSS_SHOOT.ToString()].time * 30 >= 62.0f && m_sword_state == eSwordState.THROW_ONE )
+		else if( animation[eAnimType.BOSS_SHOOT.ToString()].time * 30 >= 62.0f && m_sword_state == eSwordState.THROW_ONE )
 		{
 			MeshRenderer m =  GameObject.Find("bos_base/boss_sword01").GetComponentInChildren<MeshRenderer>();
 			m.enabled = false;
@@ -582,7 +582,7 @@ public class BossSkeleton : BossBase {
 			m_sword_state = eSwordState.THROW_TWO;
 		}
 
-		else if( animation[eAnimeNumber.BOSS_SHOOT.ToString()].time * 30 >= 105.0f && m_sword_state == eSwordState.THROW_TWO )
+		else if( animation[eAnimType.BOSS_SHOOT.ToString()].time * 30 >= 105.0f && m_sword_state == eSwordState.THROW_TWO )
 		{
 			MeshRenderer m =  GameObject.Find("bos_base/boss_sword00").GetComponentInChildren<MeshRenderer>();
 			m.enabled = true;
@@ -684,7 +684,7 @@ public class BossSkeleton : BossBase {
 		{
 			// QTEの終了によって、ダメージと攻撃に携る部分、
 			// （死亡は無し）のフローが変わるので一応
-			animation.CrossFade(eAnimeNumber.BOSS_ATK02.ToString());
+			animation.CrossFade(eAnimType.BOSS_ATK02.ToString());
 			// Reset so the slash sound in OverUpdateQTE plays once.
 			m_se_play_step = 0;
 			m_qte_state = eQTEState.BOSS_ATTACK;
@@ -698,7 +698,7 @@ public class BossSkeleton : BossBase {
 		if( m_qte_state == eQTEState.BOSS_START ) 
 		{
 			// QTE開始
-			animation[eAnimeNumber.BOSS_ATK01.ToString()].speed = 0;
+			animation[eAnimType.BOSS_ATK01.ToString()].speed = 0;
 
 			// QTE待機
 			m_qte_state = eQTEState.BOSS_WAIT;
@@ -714,7 +714,7 @@ public class BossSkeleton : BossBase {
 
 			if( m_snd_mgr != null 
 				&& m_se_play_step == 0 
-				&& animation[eAnimeNumber.BOSS_ATK02.ToString()].time >= 0.3f )
+				&& animation[eAnimType.BOSS_ATK02.ToString()].time >= 0.3f )
 			{
 				// The slash plays once, 0.3 s into ATK02.
 				m_snd_mgr.PlaySe( SoundManager.eSound.SABER_SLASH );
@@ -722,14 +722,14 @@ public class BossSkeleton : BossBase {
 			}
 
 
-			if( is_animation_playing(eAnimeNumber.BOSS_ATK02.ToString()) == false )
+			if( is_animation_playing(eAnimType.BOSS_ATK02.ToString()) == false )
 			{
 				// 攻撃終わった 
 
 				m_qte_state = eQTEState.BOSS_LEAVE;
 
 				// 前の位置に戻る 
-				animation.CrossFade(eAnimeNumber.BOSS_START.ToString());
+				animation.CrossFade(eAnimType.BOSS_START.ToString());
 
 				// めり込むため
 				SetPosition(m_tmp, true);
@@ -741,7 +741,7 @@ public class BossSkeleton : BossBase {
 		{
 			if( m_snd_mgr != null 
 				&& m_se_play_step == 0 
-				&& animation[eAnimeNumber.BOSS_START.ToString()].time >= 0.3f )
+				&& animation[eAnimType.BOSS_START.ToString()].time >= 0.3f )
 			{
 				m_snd_mgr.PlaySe( SoundManager.eSound.BOSS_LAND_RUMBLE );
 				++m_se_play_step;
@@ -749,7 +749,7 @@ public class BossSkeleton : BossBase {
 
 
 			// Clearing m_is_qte here lets the attack act end at its step 2.
-			if( is_animation_playing(eAnimeNumber.BOSS_START.ToString()) == false )
+			if( is_animation_playing(eAnimType.BOSS_START.ToString()) == false )
 			{
 				// 帰った
 				m_is_qte = false;

@@ -374,7 +374,7 @@ public class EquipSceneController : UnityEngine.MonoBehaviour
         m_user_id = m_user_data.UserID;
 		if ((m_user_id == null) || (m_user_id == string.Empty))
 		{
-			m_user_id = GlobalDefine.GetInstance().UserID;
+			m_user_id = UserDataManager.GetInstance().UserID;
 		}
 
         if(m_game_data.MembershipFlag)
@@ -544,7 +544,7 @@ public class EquipSceneController : UnityEngine.MonoBehaviour
 			m_ui_equip.SetGun(3, gun);
 
 			// ソード
-			SwordBase sword = m_player_equip.GetActiveSrword();
+			Sword sword = m_player_equip.GetActiveSrword();
 			m_ui_equip.SetSword(sword);
 
 			// ガード
@@ -631,7 +631,7 @@ public class EquipSceneController : UnityEngine.MonoBehaviour
 				m_recommend.AddData(m_item_mgr, equip_list[i]);
 
 				// ガン
-				if (equip_list[i].ItemType == (uint)ItemDataManager.eITEM_TYPE_ID.GUN)
+				if (equip_list[i].ItemType == (uint)ItemDataManager.EItemDataTable.eGUN)
 				{
 					// デフォルトガンは除く
 					if (equip_list[i].ItemId == ITEM_ID_DEFAULT_GUN)
@@ -642,12 +642,12 @@ public class EquipSceneController : UnityEngine.MonoBehaviour
 					list_gun.Add(equip_list[i].ItemId, equip_list[i]);
 				}
 				// ソード
-				else if (equip_list[i].ItemType == (uint)ItemDataManager.eITEM_TYPE_ID.SWORD)
+				else if (equip_list[i].ItemType == (uint)ItemDataManager.EItemDataTable.eSWD)
 				{
 					list_sword.Add(equip_list[i].ItemId, equip_list[i]);
 				}
 				// ガード
-                else if (equip_list[i].ItemType == (uint)ItemDataManager.eITEM_TYPE_ID.GUARD)
+                else if (equip_list[i].ItemType == (uint)ItemDataManager.EItemDataTable.eGRD)
 				{
 					list_guard.Add(equip_list[i].ItemId, equip_list[i]);
 				}
@@ -1500,7 +1500,7 @@ public class EquipSceneController : UnityEngine.MonoBehaviour
 				if (m_title == 0)
 				{                
 					// ガンデータがあるか
-					if (e_data != null && e_data.ItemType == (uint)ItemDataManager.eITEM_TYPE_ID.GUN)
+					if (e_data != null && e_data.ItemType == (uint)ItemDataManager.EItemDataTable.eGUN)
 					{
 						b_result = ChangeGun(m_slot, e_data.ItemId, e_data.Durability);
 						// ガン変更時にはスロットの更新
@@ -1521,7 +1521,7 @@ public class EquipSceneController : UnityEngine.MonoBehaviour
 				{                
 					// ソードデータがあるか
 					// チュートリアル中は変更できない
-					if (!IsTutorial() && e_data != null && e_data.ItemType == (uint)ItemDataManager.eITEM_TYPE_ID.SWORD)
+					if (!IsTutorial() && e_data != null && e_data.ItemType == (uint)ItemDataManager.EItemDataTable.eSWD)
 					{
 						b_result = ChangeSword(e_data.ItemId, e_data.Durability);
 					}
@@ -1531,7 +1531,7 @@ public class EquipSceneController : UnityEngine.MonoBehaviour
 				{                
 					// ガードデータがあるか
 					// チュートリアル中は変更できない
-					if (!IsTutorial() && e_data != null && e_data.ItemType == (uint)ItemDataManager.eITEM_TYPE_ID.GUARD)
+					if (!IsTutorial() && e_data != null && e_data.ItemType == (uint)ItemDataManager.EItemDataTable.eGRD)
 					{
 						b_result = ChangeGuard(e_data.ItemId, e_data.Durability);
 					}

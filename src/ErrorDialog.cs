@@ -34,7 +34,7 @@ public class ErrorDialog : MonoBehaviour
 		if( Debug.isDebugBuild == false )
 		{
 			// nw通信が失敗したからだめですよっていうようにした
-			if( Application.internetReachability == NetworkReachability.Unreachable ) 
+			if( Application.internetReachability == NetworkReachability.NotReachable ) 
 			{
 				GUI.Box( rectBox, "\n\nnetwork error\n\nerror code:" + i_error_code + "\n\nUnreachable", gs );
 			}
@@ -46,7 +46,7 @@ public class ErrorDialog : MonoBehaviour
 		else
 		{
 			// nw通信が失敗したからだめですよっていうようにした
-			if( Application.internetReachability == NetworkReachability.Unreachable ) 
+			if( Application.internetReachability == NetworkReachability.NotReachable ) 
 			{
 				GUI.Box( rectBox, "\n\nnetwork error\n\nerror code:" + i_error_code + "\n" + (eErrorCode)i_error_code +"\n\nUnreachable", gs );
 			}

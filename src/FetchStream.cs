@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 public class FetchStream : MonoBehaviour {
-	string url = "http://streamserver.example:1337/";
+	public string url = "http://streamserver.example:1337/";
 	
 	IEnumerator Start () 
 	{

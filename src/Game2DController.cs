@@ -777,7 +777,7 @@ public class Game2DController : MonoBehaviour {
 		// Finishing the weapon-change tutorial step restricts the next allowed action to reload.
 		if( m_player_ctrl.IsTutorialChange ) {
 			m_player_ctrl.DispEndTutorialArrow();
-			m_gun_ctrl.SetRestrictAction( GunController.eRestrictAction.RELOAD );
+			m_gun_ctrl.SetRestrictAction( GunController.eRestrictAction.Reload );
 			m_player_ctrl.IsTutorialChange	= false;
 		}
 

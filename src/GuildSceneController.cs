@@ -159,7 +159,7 @@ public class GuildSceneController : MonoBehaviour
     private addPresent m_add_present_api;
     private ScoreManager m_score_mng;
 
-    private presentData[] m_tutorial_present_item;
+    private itemDataList[] m_tutorial_present_item;
     private string m_tutorial_present_type_id = "PRE00013";
 
 	private setTutorialData m_api_tutorial;
@@ -2462,9 +2462,9 @@ public class GuildSceneController : MonoBehaviour
     private void RequestTutorialSubWindow()
     {
         //１つしかもらえない
-        m_tutorial_present_item = new presentData[1];
+        m_tutorial_present_item = new itemDataList[1];
 
-        m_tutorial_present_item[0] = new presentData();
+        m_tutorial_present_item[0] = new itemDataList();
         m_tutorial_present_item[0].itemType = 3;
         m_tutorial_present_item[0].itemId = "ITM00004";
         m_tutorial_present_item[0].itemCount = 1;

@@ -199,7 +199,7 @@ public class GunController : MonoBehaviour {
 						if(isQteStarted == false){
 							effect_type = 2;
 
-							if( enemy.EnemyType == Enemy.eEnemyType.NORMAL ){
+							if( enemy.EnemyType == Enemy.eEnemyType.SKELETON ){
 								m_snd_mgr.PlaySe( SoundManager.eSound.SHIELD_REPEL );
 							}
 							break;

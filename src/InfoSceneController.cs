@@ -79,7 +79,7 @@ public class InfoSceneController : MonoBehaviour
 
     private addPresent          m_add_present_api;      // 初回プレゼントメール設定API
     private ScoreManager        m_score_mng;
-    private presentData[]       m_tutorial_present_item;
+    private itemDataList[]       m_tutorial_present_item;
     private string              m_tutorial_present_type_id = "PRE00018";
     private setTutorialData     m_api_tutorial;
 
@@ -156,10 +156,10 @@ public class InfoSceneController : MonoBehaviour
 		m_ui_connecting.Initialize();
 		m_ui_quit.Initialize();
 		m_user_id = m_user_data.UserID;
-		// An empty user ID means the server check has not filled it, so the GlobalDefine ID is
+		// An empty user ID means the server check has not filled it, so the UserDataManager ID is
 		// used for every request in this scene.
 		if (m_user_id == null || m_user_id == string.Empty) {	// サーバー情報がチェックされていない場合は、
-			m_user_id = GlobalDefine.GetInstance().UserID;		// パラメータのID値を使用
+			m_user_id = UserDataManager.GetInstance().UserID;		// パラメータのID値を使用
 		}
 
 		// API発行
@@ -456,7 +456,7 @@ public class InfoSceneController : MonoBehaviour
 		// Counts are added to the local balance directly, with no list refetched. Item IDs other
 		// than the three below are not added here.
 		for (uint i = 0; i < present_data.itemListCount; ++i) {
-			presentItem item = present_data.itemList[i];
+			itemDataList item = present_data.itemList[i];
 			CustomDebug.Log("GET ITEM : " + item.itemId);
 			// アイテム別処理
 			if (item.itemId == "ITM00000") {
@@ -728,8 +728,8 @@ public class InfoSceneController : MonoBehaviour
     {
         // A single fixed item. The same array is later sent to addPresent, so the item shown and
         // the item granted match.
-        m_tutorial_present_item = new presentData[1];
-        m_tutorial_present_item[0] = new presentData();
+        m_tutorial_present_item = new itemDataList[1];
+        m_tutorial_present_item[0] = new itemDataList();
         m_tutorial_present_item[0].itemType = 3;
         m_tutorial_present_item[0].itemId = "ITM00004";
         m_tutorial_present_item[0].itemCount = 1;

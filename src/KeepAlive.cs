@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public class KeepAlive : MonoBehaviour {
 	
-	string url = "http://testserver.example:1337/";
+	public string url = "http://testserver.example:1337/";
 	public int count = 30;
 	
 	IEnumerator Start () {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using api.proto;
 
 /// <summary>
 /// Scene controller for the main menu. Every frame it runs the handler for m_status from
@@ -233,7 +232,7 @@ public class MainMenuSceneController : MonoBehaviour {
 	private TutorialWindowMenu m_tutorial_window;
 	private TutorialSubWindow m_tutorial_sub_window;
 	private addPresent m_add_present_api;
-	private presentData[] m_tutorial_present_item;
+	private itemDataList[] m_tutorial_present_item;
 	private string m_tutorial_present_type_id = "PRE00019";
 	private eStatus m_status_tutorial = eStatus.FADEIN;
 	private setTutorialData m_api_tutorial;
@@ -447,7 +446,7 @@ public class MainMenuSceneController : MonoBehaviour {
 		// 汎用サブウィンドウ
 		m_ui_sub_big.Initialize();
 		
-		m_attention_flag = new bool[(int)UIAttention.eIcon.NUM];
+		m_attention_flag = new bool[(int)UIAttention.eAttention.NUM];
 		m_ui_attention.Initialize();	
 		
 		// 通信インジケータ
@@ -492,7 +491,7 @@ public class MainMenuSceneController : MonoBehaviour {
 			m_user_id = m_user_data.UserID;
 			if( m_user_id == null || m_user_id == string.Empty )
 			{
-				m_user_id = GlobalDefine.GetInstance().UserID;
+				m_user_id = UserDataManager.GetInstance().UserID;
 			}
 			
 			// 通信インジケータ表示
@@ -531,7 +530,7 @@ public class MainMenuSceneController : MonoBehaviour {
 		if( con_ret == UIConsoleBase.eStatus.REQ_SANDGLASS )
 		{
 			con_ret = m_ui_menu.IsApiComplete();
-			if(con_ret == UIConsoleBase.eStatus.OK)
+			if(con_ret == UIConsoleBase.eStatus.NONE)
 			{
 				m_ui_menu.SetSandglassNum(m_user_data.Sandglass);
 				m_ui_sub_big.ClickButtonYes();
@@ -560,7 +559,7 @@ public class MainMenuSceneController : MonoBehaviour {
 		}else if( con_ret == UIConsoleBase.eStatus.REQ_RENAME )
 		{
 			con_ret = m_ui_menu.IsRenameApiComplete();
-			if(con_ret == UIConsoleBase.eStatus.OK)
+			if(con_ret == UIConsoleBase.eStatus.NONE)
 			{
 				m_ui_menu.SetUserName(m_user_data.UserName);
 				m_ui_sub_big.ClickButtonYes();
@@ -782,7 +781,7 @@ public class MainMenuSceneController : MonoBehaviour {
 		if( responseData.getGuildMemberData_.state == (uint)GlobalDefine.eStateType.HOLIDAY )
 		{
 			m_guild_flag = true;
-			m_ui_attention.SetVisible((int)UIAttention.eIcon.NEWS, true);
+			m_ui_attention.SetVisible((int)UIAttention.eAttention.GUILD, true);
 		}
 	}
 	
@@ -833,7 +832,7 @@ public class MainMenuSceneController : MonoBehaviour {
 		// Either unread info or an unclaimed present lights the letter icon.
 		if(infoFlag || presentFlag)
 		{
-			m_ui_attention.SetVisible((int)UIAttention.eIcon.LETTER, true);
+			m_ui_attention.SetVisible((int)UIAttention.eAttention.INFO, true);
 			m_ui_menu.SetLetter(UIConsoleBase.eStatusIcon.ON);
 		}
 		else
@@ -987,7 +986,7 @@ public class MainMenuSceneController : MonoBehaviour {
 			if( m_is_guild_leader && 0 < responseData.getRequestGuildListData_.listCount )
 			{
 				
-				m_ui_attention.SetVisible((int)UIAttention.eIcon.NEWS, true);
+				m_ui_attention.SetVisible((int)UIAttention.eAttention.GUILD, true);
 				
 			}
 		}
@@ -1005,7 +1004,7 @@ public class MainMenuSceneController : MonoBehaviour {
 			if( 0 < responseData.getGreetedListData_.newGreetedCount )
 			{
 				
-				m_ui_attention.SetVisible((int)UIAttention.eIcon.NEWS, true);
+				m_ui_attention.SetVisible((int)UIAttention.eAttention.GUILD, true);
 				
 			}
 		}
@@ -1062,7 +1061,7 @@ public class MainMenuSceneController : MonoBehaviour {
 		int timezoneoffset = Int32.Parse(tm.ToString("%z"));
 		std_time = tmp.AddHours(timezoneoffset);
 		
-		m_ui_attention.SetVisible((int)UIAttention.eIcon.ATTENTION, IsShopNewItem(std_time));
+		m_ui_attention.SetVisible((int)UIAttention.eAttention.SHOP, IsShopNewItem(std_time));
 		
 		CustomDebug.Log("Result : Now Time " + std_time.ToString("yyyyMMddHHmm"));
 	}
@@ -1497,8 +1496,8 @@ public class MainMenuSceneController : MonoBehaviour {
 		// マップの移動量を取得する
 		Vector3 tmp_pos = m_map_panel.transform.localPosition;
 		MoveTapEffect(tmp_pos.x - map_pos.x);
-		m_ui_attention.SetPosition((int)UIAttention.eIcon.ATTENTION, tmp_pos.x - map_pos.x);
-		m_ui_attention.SetPosition((int)UIAttention.eIcon.NEWS, tmp_pos.x - map_pos.x);
+		m_ui_attention.SetPosition((int)UIAttention.eAttention.SHOP, tmp_pos.x - map_pos.x);
+		m_ui_attention.SetPosition((int)UIAttention.eAttention.GUILD, tmp_pos.x - map_pos.x);
 		
 		// Does anything only in debug builds.
 		UpdateDebug();
@@ -2122,7 +2121,7 @@ public class MainMenuSceneController : MonoBehaviour {
 				if( IsSecondTouch( (int)eButton.SHOP, name) )
 				{
 					UIShop.gmrm = 1;
-					UIShop.m_sel_category = (int)UIShop.eSharepCategoryType.PACKAGE_GM;
+					UIShop.m_sel_category = (int)UIShop.eButton.JFQ;
 					InitFadeout("Shop");
 					
 					if( m_score_manager != null )
@@ -2136,7 +2135,7 @@ public class MainMenuSceneController : MonoBehaviour {
 				if( IsSecondTouch( (int)eButton.SHOP, name) )
 				{
 					UIShop.gmrm = 2;
-					UIShop.m_sel_category = (int)UIShop.eSharepCategoryType.PACKAGE_RM;
+					UIShop.m_sel_category = (int)UIShop.eButton.CHARGE;
 					InitFadeout("Shop");
 					
 					if( m_score_manager != null )
@@ -2745,7 +2744,7 @@ public class MainMenuSceneController : MonoBehaviour {
 		m_arrow_right.enabled = false;
 		m_arrow_left.enabled = false;
 		
-		for(int i = 0; i < (int)UIAttention.eIcon.NUM; i++)
+		for(int i = 0; i < (int)UIAttention.eAttention.NUM; i++)
 		{
 			m_attention_flag[i] = m_ui_attention.GetVisible(i);
 			m_ui_attention.SetVisible(i, false);
@@ -2770,7 +2769,7 @@ public class MainMenuSceneController : MonoBehaviour {
 		m_arrow_right.enabled = m_arrow_r_flag;
 		m_arrow_left.enabled = m_arrow_l_flag;
 		
-		for(int i = 0; i < (int)UIAttention.eIcon.NUM; i++)
+		for(int i = 0; i < (int)UIAttention.eAttention.NUM; i++)
 		{
 			m_ui_attention.SetVisible(i, m_attention_flag[i]);
 		}
@@ -3715,8 +3714,8 @@ public class MainMenuSceneController : MonoBehaviour {
 	/// </summary>
 	private void RequestTutorialSubWindow()
 	{
-		m_tutorial_present_item    = new presentData[1];
-		m_tutorial_present_item[0] = new presentData();
+		m_tutorial_present_item    = new itemDataList[1];
+		m_tutorial_present_item[0] = new itemDataList();
 		m_tutorial_present_item[0].itemType  = 3;
 		m_tutorial_present_item[0].itemId    = "ITM00004";
 		m_tutorial_present_item[0].itemCount = 1;
@@ -3904,8 +3903,8 @@ public class MainMenuSceneController : MonoBehaviour {
 	
 	private void RequestTutorialSubWindow_DailyQuest()
 	{
-		m_tutorial_present_item    = new presentData[1];
-		m_tutorial_present_item[0] = new presentData();
+		m_tutorial_present_item    = new itemDataList[1];
+		m_tutorial_present_item[0] = new itemDataList();
 		m_tutorial_present_item[0].itemType  = 3;
 		m_tutorial_present_item[0].itemId    = "ITM00004";
 		m_tutorial_present_item[0].itemCount = 1;

@@ -137,7 +137,7 @@ public class PlayerController : MonoBehaviour {
 				//ポーズをかけて銃を止める
 				scene_ctrl.TutorialPause();
 				m_gun_ctrl.SetEnableGun(false);
-				m_gun_ctrl.SetRestrictAction(GunController.eRestrictAction.RELOAD);
+				m_gun_ctrl.SetRestrictAction(GunController.eRestrictAction.Reload);
 
 				//リロードチュートリアルのメッセージを出す
 				m_tutorial_window.SetMessage( TutorialWindowGame.eMess.GAME_GUN_STOP );

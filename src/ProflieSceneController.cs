@@ -102,7 +102,7 @@ public class ProflieSceneController : MonoBehaviour
     TutorialWindowMenu m_tutorial_window = null;         // チュートリアル
     TutorialSubWindow m_tutorial_sub_window = null;      // チュートリアルアイテム付与時のウィンドウ
     addPresent m_add_present_api = null;                  // 贈り物付与API
-    presentData[] m_tutorial_present_item;
+    itemDataList[] m_tutorial_present_item;
     setTutorialData m_api_tutorial = null;               // チュートリアルの進行保存用
     UpdatePlayingDateAPIManager m_playingdate_api_mgr = null;   // 起動記録API用
 
@@ -224,7 +224,7 @@ public class ProflieSceneController : MonoBehaviour
         // later request goes out with the same m_user_id.
         if (m_user_id == null || m_user_id == string.Empty)
         {
-            m_user_id = GlobalDefine.GetInstance().UserID;
+            m_user_id = UserDataManager.GetInstance().UserID;
         }
 
         m_api_user_Data.request(m_user_id);
@@ -286,8 +286,8 @@ public class ProflieSceneController : MonoBehaviour
                 
                 // The three artifact requests are sent together and UpdateInit2 waits for all of
                 // them; a retry from the error dialog sends all three again.
-                m_api_item_history_list.request(m_user_id, (uint)ItemUtil.eITEM_TYPE.INVISIBLE_GENERALPURPOSE); // 流用: 秘伝の書
-                m_api_item_list_from_type.request(m_user_id, (uint)ItemUtil.eITEM_TYPE.INVISIBLE_GENERALPURPOSE); // 流用: 秘伝の書
+                m_api_item_history_list.request(m_user_id, (uint)ItemDataManager.EItemDataTable.eTRS); // 流用: 秘伝の書
+                m_api_item_list_from_type.request(m_user_id, (uint)ItemDataManager.EItemDataTable.eTRS); // 流用: 秘伝の書
                 m_api_using_item_list.request(m_user_id);
 
                 // 更新処理へ
@@ -344,7 +344,7 @@ public class ProflieSceneController : MonoBehaviour
                 List<usingItemData> tUsingData = m_api_using_item_list.getResponse();
 
                 // アーティファクト(秘伝の書)一覧
-                Dictionary<string, ItemDataBase> tCheck = m_item_manager.GetItemList((int)ItemUtil.eITEM_TYPE.INVISIBLE_GENERALPURPOSE);
+                Dictionary<string, ItemDataBase> tCheck = m_item_manager.GetItemList((int)ItemDataManager.EItemDataTable.eTRS);
 
                 // アーティファクト本リスト情報クラス
                 Dictionary<string, UIProfileTreasure.sArtifactData> tData = new Dictionary<string, UIProfileTreasure.sArtifactData>();
@@ -889,8 +889,8 @@ public class ProflieSceneController : MonoBehaviour
     {
         // The tutorial reward is one fixed item; the same array is sent again if the reward
         // request is retried.
-        m_tutorial_present_item = new presentData[1];
-        m_tutorial_present_item[0] = new presentData();
+        m_tutorial_present_item = new itemDataList[1];
+        m_tutorial_present_item[0] = new itemDataList();
         m_tutorial_present_item[0].itemType = 3;
         m_tutorial_present_item[0].itemId = "ITM00004";
         m_tutorial_present_item[0].itemCount = 1;
@@ -1041,8 +1041,8 @@ public class ProflieSceneController : MonoBehaviour
                     m_api_user_Data.request(m_user_id);
                     break;
                 case eStatus.INIT2:
-                    m_api_item_history_list.request(m_user_id, (uint)ItemUtil.eITEM_TYPE.INVISIBLE_GENERALPURPOSE);
-                    m_api_item_list_from_type.request(m_user_id, (uint)ItemUtil.eITEM_TYPE.INVISIBLE_GENERALPURPOSE);
+                    m_api_item_history_list.request(m_user_id, (uint)ItemDataManager.EItemDataTable.eTRS);
+                    m_api_item_list_from_type.request(m_user_id, (uint)ItemDataManager.EItemDataTable.eTRS);
                     m_api_using_item_list.request(m_user_id);
                     break;
                 case eStatus.INIT3:

@@ -129,7 +129,7 @@ public class QteSC : QteBase
     public override bool startQte()
     {
         // Starts only from WAIT; a call at any other time returns false and changes nothing.
-        if (m_QteState != eQteState.WAIT)
+        if (m_QteState != QteDefine.State.WAIT)
         {
             return false;
         }

@@ -146,32 +146,32 @@ public class RaidBoss3 : BossBase {
 		m_player_ctrl = GameObject.Find("Player").GetComponent<PlayerController>();
 
 		// アクションテーブル初期化.
-		m_init_action = new Enemy.InitializeAction[(int)Enemy.eState.MAX];
-		m_update_action = new Enemy.UpDateAction[(int)Enemy.eState.MAX];
-		m_init_action[(int)Enemy.eState.Boss3_start] = InitActBoss3_Start;
-		m_update_action[(int)Enemy.eState.Boss3_start] = UpdateActBoss3_Start;
-		m_init_action[(int)Enemy.eState.Boss3_start_sk] = InitActBoss3_StartSK;
-		m_update_action[(int)Enemy.eState.Boss3_start_sk] = UpdateActBoss3_StartSK;
-		m_init_action[(int)Enemy.eState.Boss3_start_tr] = InitActBoss3_StartTR;
-		m_update_action[(int)Enemy.eState.Boss3_start_tr] = UpdateActBoss3_StartTR;
-		m_init_action[(int)Enemy.eState.Boss3_base] = InitActBoss3_Base;
-		m_update_action[(int)Enemy.eState.Boss3_base] = UpdateActBoss3_Base;
-		m_init_action[(int)Enemy.eState.Boss3_move] = InitActBoss3_Move;
-		m_update_action[(int)Enemy.eState.Boss3_move] = UpdateActBoss3_Move;
-		m_init_action[(int)Enemy.eState.Boss3_move_sk] = InitActBoss3_MoveSK;
-		m_update_action[(int)Enemy.eState.Boss3_move_sk] = UpdateActBoss3_MoveSK;
-		m_init_action[(int)Enemy.eState.Boss3_move_tr] = InitActBoss3_MoveTR;
-		m_update_action[(int)Enemy.eState.Boss3_move_tr] = UpdateActBoss3_MoveTR;
-		m_init_action[(int)Enemy.eState.Boss3_drop_sk] = InitActBoss3_DropSK;
-		m_update_action[(int)Enemy.eState.Boss3_drop_sk] = UpdateActBoss3_DropSK;
-		m_init_action[(int)Enemy.eState.Boss3_drop_tr] = InitActBoss3_DropTR;
-		m_update_action[(int)Enemy.eState.Boss3_drop_tr] = UpdateActBoss3_DropTR;
-		m_init_action[(int)Enemy.eState.Boss3_call] = InitActBoss3_Call;
-		m_update_action[(int)Enemy.eState.Boss3_call] = UpdateActBoss3_Call;
-		m_init_action[(int)Enemy.eState.Boss3_atk] = InitActBoss3_Attack;
-		m_update_action[(int)Enemy.eState.Boss3_atk] = UpdateActBoss3_Attack;
-		m_init_action[(int)Enemy.eState.Boss3_move_up] = InitActBoss3_MoveUP;
-		m_update_action[(int)Enemy.eState.Boss3_move_up] = UpdateActBoss3_MoveUP;
+		m_init_action = new Enemy.InitializeAction[(int)Enemy.eActType.NUM];
+		m_update_action = new Enemy.UpDateAction[(int)Enemy.eActType.NUM];
+		m_init_action[(int)Enemy.eActType.BOSS3_START] = InitActBoss3_Start;
+		m_update_action[(int)Enemy.eActType.BOSS3_START] = UpdateActBoss3_Start;
+		m_init_action[(int)Enemy.eActType.BOSS3_START_SK] = InitActBoss3_StartSK;
+		m_update_action[(int)Enemy.eActType.BOSS3_START_SK] = UpdateActBoss3_StartSK;
+		m_init_action[(int)Enemy.eActType.BOSS3_START_TR] = InitActBoss3_StartTR;
+		m_update_action[(int)Enemy.eActType.BOSS3_START_TR] = UpdateActBoss3_StartTR;
+		m_init_action[(int)Enemy.eActType.BOSS3_BASE] = InitActBoss3_Base;
+		m_update_action[(int)Enemy.eActType.BOSS3_BASE] = UpdateActBoss3_Base;
+		m_init_action[(int)Enemy.eActType.BOSS3_MOVE] = InitActBoss3_Move;
+		m_update_action[(int)Enemy.eActType.BOSS3_MOVE] = UpdateActBoss3_Move;
+		m_init_action[(int)Enemy.eActType.BOSS3_MOVE_SK] = InitActBoss3_MoveSK;
+		m_update_action[(int)Enemy.eActType.BOSS3_MOVE_SK] = UpdateActBoss3_MoveSK;
+		m_init_action[(int)Enemy.eActType.BOSS3_MOVE_TR] = InitActBoss3_MoveTR;
+		m_update_action[(int)Enemy.eActType.BOSS3_MOVE_TR] = UpdateActBoss3_MoveTR;
+		m_init_action[(int)Enemy.eActType.BOSS3_DROP_SK] = InitActBoss3_DropSK;
+		m_update_action[(int)Enemy.eActType.BOSS3_DROP_SK] = UpdateActBoss3_DropSK;
+		m_init_action[(int)Enemy.eActType.BOSS3_DROP_TR] = InitActBoss3_DropTR;
+		m_update_action[(int)Enemy.eActType.BOSS3_DROP_TR] = UpdateActBoss3_DropTR;
+		m_init_action[(int)Enemy.eActType.BOSS3_CALL] = InitActBoss3_Call;
+		m_update_action[(int)Enemy.eActType.BOSS3_CALL] = UpdateActBoss3_Call;
+		m_init_action[(int)Enemy.eActType.BOSS3_ATK] = InitActBoss3_Attack;
+		m_update_action[(int)Enemy.eActType.BOSS3_ATK] = UpdateActBoss3_Attack;
+		m_init_action[(int)Enemy.eActType.BOSS3_MOVE_UP] = InitActBoss3_MoveUP;
+		m_update_action[(int)Enemy.eActType.BOSS3_MOVE_UP] = UpdateActBoss3_MoveUP;
 
 		//レンダラーの取得
 		m_all_skin_mesh_renderer = GetComponentsInChildren<SkinnedMeshRenderer>();
@@ -195,47 +195,47 @@ public class RaidBoss3 : BossBase {
 
 		// モデルの取得.
 		const string MODEL_ROOT = "Common/Model/RaidBoss3/";
-		// Indexed by state. Several states share one prefab but get their clip under a different
-		// name. Boss3_atk_1 and Boss3_atk_2 have clips but no action entries.
-		GameObject[] obj_list = new GameObject[(int)Enemy.eState.MAX];
-		obj_list[(int)Enemy.eState.Boss3_start] = Resources.Load( MODEL_ROOT + "ride3_start" ) as GameObject;
-		obj_list[(int)Enemy.eState.Boss3_start_sk] = Resources.Load( MODEL_ROOT + "ride3_start" ) as GameObject;
-		obj_list[(int)Enemy.eState.Boss3_start_tr] = Resources.Load( MODEL_ROOT + "ride3_start" ) as GameObject;
-		obj_list[(int)Enemy.eState.Boss3_base] = Resources.Load( MODEL_ROOT + "ride3_base" ) as GameObject;
-		obj_list[(int)Enemy.eState.Boss3_move] = Resources.Load( MODEL_ROOT + "ride3_move" ) as GameObject;
-		obj_list[(int)Enemy.eState.Boss3_move_sk] = Resources.Load( MODEL_ROOT + "ride3_move" ) as GameObject;
-		obj_list[(int)Enemy.eState.Boss3_move_tr] = Resources.Load( MODEL_ROOT + "ride3_move" ) as GameObject;
-		obj_list[(int)Enemy.eState.Boss3_drop_sk] = Resources.Load( MODEL_ROOT + "ride3_drop" ) as GameObject;
-		obj_list[(int)Enemy.eState.Boss3_drop_tr] = Resources.Load( MODEL_ROOT + "ride3_drop" ) as GameObject;
-		obj_list[(int)Enemy.eState.Boss3_call] = Resources.Load( MODEL_ROOT + "ride3_call" ) as GameObject;
-		obj_list[(int)Enemy.eState.Boss3_atk] = Resources.Load( MODEL_ROOT + "ride3_attack_00" ) as GameObject;
-		obj_list[(int)Enemy.eState.Boss3_atk_1] = Resources.Load( MODEL_ROOT + "ride3_attack_01" ) as GameObject;
-		obj_list[(int)Enemy.eState.Boss3_atk_2] = Resources.Load( MODEL_ROOT + "ride3_attack_02" ) as GameObject;
-		obj_list[(int)Enemy.eState.Boss3_move_up] = Resources.Load( MODEL_ROOT + "ride3_attack_03" ) as GameObject;
-		obj_list[(int)Enemy.eState.DAMAGE] = Resources.Load( MODEL_ROOT + "ride3_damage" ) as GameObject;
-		obj_list[(int)Enemy.eState.Boss3_qte_damage] = Resources.Load(MODEL_ROOT + "ride3_QTE_damage") as GameObject;
-		obj_list[(int)Enemy.eState.Boss_DOWN] = Resources.Load( MODEL_ROOT + "ride3_down_00" ) as GameObject;
-		obj_list[(int)Enemy.eState.Boss_DOWN_LP] = Resources.Load( MODEL_ROOT + "ride3_down_01" ) as GameObject;
+		// Indexed by the eAnimType of the clip each model gives. Several clips share one prefab but are
+		// registered under different names. BOSS3_ATK01 and BOSS3_ATK02 have clips but no action entries.
+		GameObject[] obj_list = new GameObject[(int)Enemy.eAnimType.NUM];
+		obj_list[(int)Enemy.eAnimType.BOSS3_START] = Resources.Load( MODEL_ROOT + "ride3_start" ) as GameObject;
+		obj_list[(int)Enemy.eAnimType.BOSS3_START_SK] = Resources.Load( MODEL_ROOT + "ride3_start" ) as GameObject;
+		obj_list[(int)Enemy.eAnimType.BOSS3_START_TR] = Resources.Load( MODEL_ROOT + "ride3_start" ) as GameObject;
+		obj_list[(int)Enemy.eAnimType.BOSS3_BASE] = Resources.Load( MODEL_ROOT + "ride3_base" ) as GameObject;
+		obj_list[(int)Enemy.eAnimType.BOSS3_MOVE] = Resources.Load( MODEL_ROOT + "ride3_move" ) as GameObject;
+		obj_list[(int)Enemy.eAnimType.BOSS3_MOVE_SK] = Resources.Load( MODEL_ROOT + "ride3_move" ) as GameObject;
+		obj_list[(int)Enemy.eAnimType.BOSS3_MOVE_TR] = Resources.Load( MODEL_ROOT + "ride3_move" ) as GameObject;
+		obj_list[(int)Enemy.eAnimType.BOSS3_DROP_SK] = Resources.Load( MODEL_ROOT + "ride3_drop" ) as GameObject;
+		obj_list[(int)Enemy.eAnimType.BOSS3_DROP_TR] = Resources.Load( MODEL_ROOT + "ride3_drop" ) as GameObject;
+		obj_list[(int)Enemy.eAnimType.BOSS3_CALL] = Resources.Load( MODEL_ROOT + "ride3_call" ) as GameObject;
+		obj_list[(int)Enemy.eAnimType.BOSS3_ATK00] = Resources.Load( MODEL_ROOT + "ride3_attack_00" ) as GameObject;
+		obj_list[(int)Enemy.eAnimType.BOSS3_ATK01] = Resources.Load( MODEL_ROOT + "ride3_attack_01" ) as GameObject;
+		obj_list[(int)Enemy.eAnimType.BOSS3_ATK02] = Resources.Load( MODEL_ROOT + "ride3_attack_02" ) as GameObject;
+		obj_list[(int)Enemy.eAnimType.BOSS3_ATK03] = Resources.Load( MODEL_ROOT + "ride3_attack_03" ) as GameObject;
+		obj_list[(int)Enemy.eAnimType.BOSS3_DAMAGE] = Resources.Load( MODEL_ROOT + "ride3_damage" ) as GameObject;
+		obj_list[(int)Enemy.eAnimType.BOSS3_QTE_DAMAGE] = Resources.Load(MODEL_ROOT + "ride3_QTE_damage") as GameObject;
+		obj_list[(int)Enemy.eAnimType.BOSS3_DOWN00] = Resources.Load( MODEL_ROOT + "ride3_down_00" ) as GameObject;
+		obj_list[(int)Enemy.eAnimType.BOSS3_DOWN01] = Resources.Load( MODEL_ROOT + "ride3_down_01" ) as GameObject;
 
 		// アニメーション登録&設定.
-		animation.AddClip( obj_list[(int)Enemy.eState.Boss3_start].animation.clip, "BOSS3_START" );
-		animation.AddClip( obj_list[(int)Enemy.eState.Boss3_start_sk].animation.clip, "BOSS3_START_SK" );
-		animation.AddClip( obj_list[(int)Enemy.eState.Boss3_start_tr].animation.clip, "BOSS3_START_TR" );
-		animation.AddClip( obj_list[(int)Enemy.eState.Boss3_base].animation.clip, "BOSS3_BASE" );
-		animation.AddClip( obj_list[(int)Enemy.eState.Boss3_move].animation.clip, "BOSS3_MOVE" );
-		animation.AddClip( obj_list[(int)Enemy.eState.Boss3_move_sk].animation.clip, "BOSS3_MOVE_SK" );
-		animation.AddClip( obj_list[(int)Enemy.eState.Boss3_move_tr].animation.clip, "BOSS3_MOVE_TR" );
-		animation.AddClip( obj_list[(int)Enemy.eState.Boss3_drop_sk].animation.clip, "BOSS3_DROP_SK" );
-		animation.AddClip( obj_list[(int)Enemy.eState.Boss3_drop_tr].animation.clip, "BOSS3_DROP_TR" );
-		animation.AddClip( obj_list[(int)Enemy.eState.Boss3_call].animation.clip, "BOSS3_CALL" );
-		animation.AddClip( obj_list[(int)Enemy.eState.Boss3_atk].animation.clip, "BOSS3_ATK00" );
-		animation.AddClip( obj_list[(int)Enemy.eState.Boss3_atk_1].animation.clip, "BOSS3_ATK01" );
-		animation.AddClip( obj_list[(int)Enemy.eState.Boss3_atk_2].animation.clip, "BOSS3_ATK02" );
-		animation.AddClip( obj_list[(int)Enemy.eState.Boss3_move_up].animation.clip, "BOSS3_ATK03" );
-		animation.AddClip( obj_list[(int)Enemy.eState.DAMAGE].animation.clip, "BOSS3_DAMAGE" );
-		animation.AddClip(obj_list[(int)Enemy.eState.Boss3_qte_damage].animation.clip, "BOSS3_QTE_DAMAGE");
-		animation.AddClip( obj_list[(int)Enemy.eState.Boss_DOWN].animation.clip, "BOSS3_DOWN00" );
-		animation.AddClip( obj_list[(int)Enemy.eState.Boss_DOWN_LP].animation.clip, "BOSS3_DOWN01" );
+		animation.AddClip( obj_list[(int)Enemy.eAnimType.BOSS3_START].animation.clip, "BOSS3_START" );
+		animation.AddClip( obj_list[(int)Enemy.eAnimType.BOSS3_START_SK].animation.clip, "BOSS3_START_SK" );
+		animation.AddClip( obj_list[(int)Enemy.eAnimType.BOSS3_START_TR].animation.clip, "BOSS3_START_TR" );
+		animation.AddClip( obj_list[(int)Enemy.eAnimType.BOSS3_BASE].animation.clip, "BOSS3_BASE" );
+		animation.AddClip( obj_list[(int)Enemy.eAnimType.BOSS3_MOVE].animation.clip, "BOSS3_MOVE" );
+		animation.AddClip( obj_list[(int)Enemy.eAnimType.BOSS3_MOVE_SK].animation.clip, "BOSS3_MOVE_SK" );
+		animation.AddClip( obj_list[(int)Enemy.eAnimType.BOSS3_MOVE_TR].animation.clip, "BOSS3_MOVE_TR" );
+		animation.AddClip( obj_list[(int)Enemy.eAnimType.BOSS3_DROP_SK].animation.clip, "BOSS3_DROP_SK" );
+		animation.AddClip( obj_list[(int)Enemy.eAnimType.BOSS3_DROP_TR].animation.clip, "BOSS3_DROP_TR" );
+		animation.AddClip( obj_list[(int)Enemy.eAnimType.BOSS3_CALL].animation.clip, "BOSS3_CALL" );
+		animation.AddClip( obj_list[(int)Enemy.eAnimType.BOSS3_ATK00].animation.clip, "BOSS3_ATK00" );
+		animation.AddClip( obj_list[(int)Enemy.eAnimType.BOSS3_ATK01].animation.clip, "BOSS3_ATK01" );
+		animation.AddClip( obj_list[(int)Enemy.eAnimType.BOSS3_ATK02].animation.clip, "BOSS3_ATK02" );
+		animation.AddClip( obj_list[(int)Enemy.eAnimType.BOSS3_ATK03].animation.clip, "BOSS3_ATK03" );
+		animation.AddClip( obj_list[(int)Enemy.eAnimType.BOSS3_DAMAGE].animation.clip, "BOSS3_DAMAGE" );
+		animation.AddClip(obj_list[(int)Enemy.eAnimType.BOSS3_QTE_DAMAGE].animation.clip, "BOSS3_QTE_DAMAGE");
+		animation.AddClip( obj_list[(int)Enemy.eAnimType.BOSS3_DOWN00].animation.clip, "BOSS3_DOWN00" );
+		animation.AddClip( obj_list[(int)Enemy.eAnimType.BOSS3_DOWN01].animation.clip, "BOSS3_DOWN01" );
 		animation[ "BOSS3_START" ].wrapMode = WrapMode.Loop;
 		animation[ "BOSS3_START_SK" ].wrapMode = WrapMode.Loop;
 		animation[ "BOSS3_START_TR" ].wrapMode = WrapMode.Loop;
@@ -305,7 +305,7 @@ public class RaidBoss3 : BossBase {
 	 * @brief ステージシーンコントローラーを取得する
 	 */
 	protected override StageSceneController GetStageSceneCtrl() {
-		return GameObject.Find("GameSystem").GetComponent<RaidBoss3StageSceneController>();
+		return GameObject.Find("GameSystem").GetComponent<Boss3StageSceneController>();
 	}
 
 	/**

@@ -71,7 +71,7 @@ public class RankingSceneController : MonoBehaviour
     private getGuildMemberData   m_get_guild_member_api = null;
     private getMyGuildRankingList m_get_my_ranking_api = null;
     private checkJoinGuildEnable m_check_join_guild = null;
-    private presentData[] m_tutorial_present_item = null;
+    private itemDataList[] m_tutorial_present_item = null;
     private string m_tutorial_present_type_id = "PRE00014";
     private setTutorialData m_api_tutorial = null;
     private UpdatePlayingDateAPIManager m_playingdate_api_mgr = null;
@@ -865,8 +865,8 @@ public class RankingSceneController : MonoBehaviour
     private void RequestTutorialSubWindow()
     {
         // A single reward item is granted. Its name is looked up so the window can show it.
-        m_tutorial_present_item = new presentData[1];
-        m_tutorial_present_item[0] = new presentData();
+        m_tutorial_present_item = new itemDataList[1];
+        m_tutorial_present_item[0] = new itemDataList();
         m_tutorial_present_item[0].itemType = 3;
         m_tutorial_present_item[0].itemId = "ITM00004";
         m_tutorial_present_item[0].itemCount = 1;

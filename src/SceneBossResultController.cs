@@ -435,9 +435,9 @@ public class SceneBossResultController : MonoBehaviour
 		// 全レベルアップ時、レベルアッププレゼント
 		if( GameDataManager.GetInstance().MembershipFlag && m_score_manager.LevelUpFlag )
 		{
-			presentData[] present_data = new presentData[]
+			itemDataList[] present_data = new itemDataList[]
 			{
-				new presentData() { itemType=5, itemId="BOX00001", itemCount=1 }
+				new itemDataList() { itemType=5, itemId="BOX00001", itemCount=1 }
 			};
 
 			m_add_present_api = new addPresent();

@@ -140,7 +140,7 @@ public class SceneResultController : MonoBehaviour
     /// <summary>
     /// Also reused for the new record reward in UpdateNewRecord_1.
     /// </summary>
-    private presentData[]           m_tutorial_present_item; // チュートリアルプレゼントデータ
+    private itemDataList[]           m_tutorial_present_item; // チュートリアルプレゼントデータ
     private string                  m_tutorial_present_type_id = "PRE00012"; // チュートリアルプレゼントデータ種類id
     private getValueData            m_value_api; // 値取得API
     private writeUsedHelper         m_used_helper_api; // 使用者登録API
@@ -609,8 +609,8 @@ public class SceneResultController : MonoBehaviour
         UserDataManager user_data = UserDataManager.GetInstance();
         string user_id = user_data.UserID;
 
-        presentData[] present_item = new presentData[1];
-        present_item[0] = new presentData();
+        itemDataList[] present_item = new itemDataList[1];
+        present_item[0] = new itemDataList();
         present_item[0].itemType = (uint)PresentDataManager.eItemType.ITEM_TYPE;
         present_item[0].itemId = "BOX00001";
         present_item[0].itemCount = 1;
@@ -1198,22 +1198,22 @@ public class SceneResultController : MonoBehaviour
 		// APIに渡すデータの生成
 		updateQuest.targetList[] target_list = new updateQuest.targetList[6];
 		target_list[0] = new updateQuest.targetList();
-		target_list[0].targetType = (uint)QuestDataManager.eTargetType.TYPE_ENEMY;
+		target_list[0].targetType = (uint)QuestDataManager.eTarget.ENEMY;
 		target_list[0].progressCount = m_score_manager.CountEnemy;
 		target_list[1] = new updateQuest.targetList();
-		target_list[1].targetType = (uint)QuestDataManager.eTargetType.TYPE_SKELETON;
+		target_list[1].targetType = (uint)QuestDataManager.eTarget.SKELETON;
 		target_list[1].progressCount = m_score_manager.CountSkeleton;
 		target_list[2] = new updateQuest.targetList();
-		target_list[2].targetType = (uint)QuestDataManager.eTargetType.TYPE_BAT;
+		target_list[2].targetType = (uint)QuestDataManager.eTarget.FLYING;
 		target_list[2].progressCount = m_score_manager.CountBat;
 		target_list[3] = new updateQuest.targetList();
-		target_list[3].targetType = (uint)QuestDataManager.eTargetType.TYPE_TREASURE;
+		target_list[3].targetType = (uint)QuestDataManager.eTarget.TREASURE;
 		target_list[3].progressCount = m_score_manager.CountTreasure;
 		target_list[4] = new updateQuest.targetList();
-		target_list[4].targetType = (uint)QuestDataManager.eTargetType.TYPE_SKILL_JUMP_ACTION;
+		target_list[4].targetType = (uint)QuestDataManager.eTarget.QTE;
 		target_list[4].progressCount = m_score_manager.CountQte;
 		target_list[5] = new updateQuest.targetList();
-		target_list[5].targetType = (uint)QuestDataManager.eTargetType.TYPE_BARREL;
+		target_list[5].targetType = (uint)QuestDataManager.eTarget.BARREL;
 		target_list[5].progressCount = m_score_manager.CountBarrel;
 
         updateQuest.requestData request;
@@ -1426,9 +1426,9 @@ public class SceneResultController : MonoBehaviour
         setAchievementList.requestData request;
         request = new setAchievementList.requestData();
         request.userId = UserDataManager.GetInstance().UserID;
-        request.list = new setAchievementList.achievementData[(int)AchievementDataManager.eAcievementType.MAX];
-        // The list needs one entry for every type from 0 to MAX-1, in type order.
-        for (int index = 0; index < (int)AchievementDataManager.eAcievementType.MAX; ++index)
+        request.list = new setAchievementList.achievementData[(int)AchievementDataManager.eAcievementType.NUM];
+        // The list needs one entry for every type from 0 to NUM-1, in type order.
+        for (int index = 0; index < (int)AchievementDataManager.eAcievementType.NUM; ++index)
         {
             // 新しく取ってきたデータをもとにセットする
             setAchievementList.achievementData data = m_achive_manager.GetUpdateAchievementData((AchievementDataManager.eAcievementType)index);
@@ -1951,12 +1951,12 @@ public class SceneResultController : MonoBehaviour
         {
             // These entries are shown in TUTORIAL_2B and granted in TUTORIAL_2C. The 2000 passed
             // to SetMoney must match itemCount of the money entry.
-            m_tutorial_present_item = new presentData[2];
-            m_tutorial_present_item[0] = new presentData();
+            m_tutorial_present_item = new itemDataList[2];
+            m_tutorial_present_item[0] = new itemDataList();
             m_tutorial_present_item[0].itemType = 3;
             m_tutorial_present_item[0].itemId = "ITM00000";
             m_tutorial_present_item[0].itemCount = 1;
-            m_tutorial_present_item[1] = new presentData();
+            m_tutorial_present_item[1] = new itemDataList();
             m_tutorial_present_item[1].itemType = (uint)PresentDataManager.eItemType.GAMEMONEY;
             m_tutorial_present_item[1].itemId = "GMN00000";
             m_tutorial_present_item[1].itemCount = 2000;
@@ -2041,8 +2041,8 @@ public class SceneResultController : MonoBehaviour
             if (GameDataManager.GetInstance().MembershipFlag == true)
             {
                 UserDataManager user_data = UserDataManager.GetInstance();
-                m_tutorial_present_item = new presentData[1];
-                m_tutorial_present_item[0] = new presentData();
+                m_tutorial_present_item = new itemDataList[1];
+                m_tutorial_present_item[0] = new itemDataList();
                 m_tutorial_present_item[0].itemType = (uint)PresentDataManager.eItemType.MONEY;
                 m_tutorial_present_item[0].itemId = "RMN00000";
                 // The ushort cast keeps only the low 16 bits, so an amount of 70000 would be sent

@@ -106,7 +106,7 @@ public class ShopSceneController : MonoBehaviour
     TutorialSubWindow                   m_tutorial_sub_window;     //!< メニューチュートリアルぷらす用
     addPresent              m_add_present_api;              //!< プレゼント共通用API
     ScoreManager            m_score_mng;                    //!< スコアマネージャー
-    private presentData[]   m_tutorial_present_item = null; //!< チュートリアルプレゼント用アイテム
+    private itemDataList[]   m_tutorial_present_item = null; //!< チュートリアルプレゼント用アイテム
     string                      m_tutorial_present_type_id = "PRE00015";//!< チュートリアル用プレゼントタイプ
     setTutorialData             m_api_tutorial;
 #region Unity State Function
@@ -206,7 +206,7 @@ public class ShopSceneController : MonoBehaviour
 
         if (m_user_id == null || m_user_id == string.Empty)
         {
-            m_user_id = GlobalDefine.GetInstance().UserID;
+            m_user_id = UserDataManager.GetInstance().UserID;
         }
         // 会員状態判定
         if(GameDataManager.GetInstance().MembershipFlag)
@@ -1025,32 +1025,32 @@ public class ShopSceneController : MonoBehaviour
 
                 // サブウィンドウが引っ掛かる事があるので一度非表示にしてから
                 m_ui_shop.StartSub();
-                UIShop.m_sel_category = (int)UIShop.eTopData.TOP_GUN;
+                UIShop.m_sel_category = (int)UIShop.eButton.GUN;
                 break;
 
             case "Btn_Gun":
-                if (m_ui_shop.PlayCategoryButtonAnim((int)UIShop.eTopData.TOP_GUN ))
+                if (m_ui_shop.PlayCategoryButtonAnim((int)UIShop.eButton.GUN ))
                 {
                     m_sound_manager.PlaySe(SoundManager.eSound.OK);
                 }
                 break;
 
             case "Btn_Sword":
-                if ( m_ui_shop.PlayCategoryButtonAnim((int)UIShop.eTopData.TOP_SWORD) )
+                if ( m_ui_shop.PlayCategoryButtonAnim((int)UIShop.eButton.SWORD) )
                 {
                     m_sound_manager.PlaySe(SoundManager.eSound.OK);
                 }
                 break;
 
             case "Btn_Guard":
-                if ( m_ui_shop.PlayCategoryButtonAnim((int)UIShop.eTopData.TOP_GUARD) )
+                if ( m_ui_shop.PlayCategoryButtonAnim((int)UIShop.eButton.GUARD) )
                 {
                     m_sound_manager.PlaySe(SoundManager.eSound.OK);
                 }
                 break;
 
             case "Btn_Item":
-                if ( m_ui_shop.PlayCategoryButtonAnim((int)UIShop.eTopData.TOP_ITEM) )
+                if ( m_ui_shop.PlayCategoryButtonAnim((int)UIShop.eButton.ITEM) )
                 {
                     m_sound_manager.PlaySe(SoundManager.eSound.OK);
                 }
@@ -1066,7 +1066,7 @@ public class ShopSceneController : MonoBehaviour
                 }
                 else
                 {
-                    m_ui_shop.PlayCategoryButtonAnim((int)UIShop.eTopData.TOP_CHARGE);
+                    m_ui_shop.PlayCategoryButtonAnim((int)UIShop.eButton.CHARGE);
                     m_sound_manager.PlaySe(SoundManager.eSound.OK);
                 }
                 break;
@@ -1078,7 +1078,7 @@ public class ShopSceneController : MonoBehaviour
                     m_ui_sub_big.StartSubBigGuestInvitation();
                     m_status = eStatus.GUEST_START;
                 }
-                else if ( m_ui_shop.PlayCategoryButtonAnim((int)UIShop.eTopData.TOP_JFQ) )
+                else if ( m_ui_shop.PlayCategoryButtonAnim((int)UIShop.eButton.JFQ) )
                 {
                     m_sound_manager.PlaySe(SoundManager.eSound.OK);
                 }
@@ -1495,7 +1495,7 @@ public class ShopSceneController : MonoBehaviour
 
 
         CustomDebug.Log("[I][IAB_Log] <Shop> Request PurchaseProduct");
-        if (m_iab_manager.GetBillingSupportedStatus() == InAppBillingManager.eBillingSupportedStatus.NOT_INITIALIZED ||
+        if (m_iab_manager.GetBillingSupportedStatus() == InAppBillingManager.eBillingSupportedStatus.NONE ||
             m_iab_manager.GetBillingSupportedStatus() == InAppBillingManager.eBillingSupportedStatus.UNSUPPORTED)
         {
             m_iab_manager.StartBillingService();
@@ -1836,13 +1836,13 @@ public class ShopSceneController : MonoBehaviour
     /// </summary>
     void RequestTutorialSubWindow()
     {
-        m_tutorial_present_item = new presentData[1];
-        m_tutorial_present_item[0] = new presentData();
+        m_tutorial_present_item = new itemDataList[1];
+        m_tutorial_present_item[0] = new itemDataList();
 
         //アイテム情報のみセット。
 
         //チュートリアル用アイテムはプレゼントにする。
-        m_tutorial_present_item[0].itemType = (uint)Common.eGetItemType.EQUIP_ITEM;
+        m_tutorial_present_item[0].itemType = (uint)ItemDataManager.EItemDataTable.eITM;
         m_tutorial_present_item[0].itemId = "ITM00004";
         m_tutorial_present_item[0].itemCount = 1;
 

@@ -74,10 +74,10 @@ public class Skeleton3 : Enemy
 		m_list_add_act_type = new System.Collections.Generic.List< Enemy.eActType >();
 		this.m_char_ctrl = GetComponent< CharacterController >();
 
-        // Sized by ACT_TYPE_MAX. Only QTE_ATK00, BASE, THROW, WALK and RUN get handlers below;
+        // Sized by eActType.NUM. Only QTE_ATK00, BASE, THROW, WALK and RUN get handlers below;
         // every other slot stays null.
-        m_init_action = new Enemy.InitializeAction[ (int)eActType.ACT_TYPE_MAX ];
-        m_update_action = new Enemy.UpDateAction[ (int)eActType.ACT_TYPE_MAX ];
+        m_init_action = new Enemy.InitializeAction[ (int)eActType.NUM ];
+        m_update_action = new Enemy.UpDateAction[ (int)eActType.NUM ];
 
 		m_init_action[ (int)eActType.QTE_ATK00 ] = new InitializeAction( this.InitActQTEAtk00 );
 		m_update_action[ (int)eActType.QTE_ATK00 ] = new UpDateAction( this.UpdateActQTEAtk00 );
@@ -122,7 +122,7 @@ public class Skeleton3 : Enemy
 
         LoadUseAnim();
 	
-		GameObject[] obj = new GameObject[ (int)eAnimType.ANIM_TYPE_MAX ];
+		GameObject[] obj = new GameObject[ (int)eAnimType.NUM ];
 		// Resources.Load with "as GameObject" yields null for a missing path, so each of these
 		// four paths must resolve to a prefab that has an Animation component.
 		obj[ (int)eAnimType.QTE_ATK00 ] = Resources.Load( this.ANIM_PATH3[ (int)eAnimType.QTE_ATK00 ] ) as GameObject;

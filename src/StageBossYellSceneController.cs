@@ -94,7 +94,7 @@ public class StageBossYellSceneController : MonoBehaviour
 	//プレゼント情報
 	private addPresent		m_add_present_api;
 	//share.cs・・・ぷれぜんと内容物
-	private presentData[]	m_tutorial_present_item;
+	private itemDataList[]	m_tutorial_present_item;
 	//プレゼントタイプ
 	//お試しプレゼント型ID
 	private string			m_tutorial_present_type_id = "PRE00027";
@@ -856,8 +856,8 @@ public class StageBossYellSceneController : MonoBehaviour
 	{
 		// The tutorial gift is always one fixed item with a count of 1. The same array is shown in
 		// the sub window and then sent to the present API.
-		m_tutorial_present_item = new presentData[1];
-		m_tutorial_present_item[0] = new presentData();
+		m_tutorial_present_item = new itemDataList[1];
+		m_tutorial_present_item[0] = new itemDataList();
 		m_tutorial_present_item[0].itemType = 3;
 		m_tutorial_present_item[0].itemId = "ITM00004";
 		m_tutorial_present_item[0].itemCount = 1;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using ItemDataUtil;
-using Dress;
 
 /************************************************************************************************/
 /*! 
@@ -291,7 +289,7 @@ public class TreasureSceneController : MonoBehaviour
 		if (m_user_data == null)
 		{
 			CustomDebug.Log("Shop: Start() : m_user_data==null");
-			// If there is no user data, or its ID is empty, the ID comes from GlobalDefine.
+			// If there is no user data, or its ID is empty, the ID comes from UserDataManager.
 			m_user_id = null;
 		}
 		else
@@ -302,7 +300,7 @@ public class TreasureSceneController : MonoBehaviour
 		// ユーザーIDがなければ、グローバル定義からコピー
 		if (m_user_id == null || m_user_id == string.Empty)
 		{
-			m_user_id	= GlobalDefine.GetInstance().UserID;
+			m_user_id	= UserDataManager.GetInstance().UserID;
 		}
 
 		m_user_data.Initialize();
@@ -660,7 +658,7 @@ public class TreasureSceneController : MonoBehaviour
 			m_retry_status = eStatus.TUTORIAL2A;
 			m_status = eStatus.NETWORK_ERORR;
 
-			CustomDebug.Log("[ERROR] addEquipItem : err=" + m_api_add_equip_item.GetErrorCode + "(" + (ServerDataUtilMineSweeper.eErrorCode)m_api_add_equip_item.GetErrorCode + ")");
+			CustomDebug.Log("[ERROR] addEquipItem : err=" + m_api_add_equip_item.GetErrorCode + "(" + (eErrorCode)m_api_add_equip_item.GetErrorCode + ")");
 		}
 		else
 		{
@@ -785,7 +783,7 @@ public class TreasureSceneController : MonoBehaviour
 					m_error_mes = m_api_tutorial.GetErrorMessage;
 					m_retry_status = eStatus.TUTORIAL4;
 					m_status = eStatus.NETWORK_ERORR;
-					CustomDebug.Log("[W] failed set tutorial request. ErrorCode:" + (ServerDataUtilMineSweeper.eErrorCode)m_api_tutorial.GetErrorCode);
+					CustomDebug.Log("[W] failed set tutorial request. ErrorCode:" + (eErrorCode)m_api_tutorial.GetErrorCode);
 				}
 				else
 				{
@@ -918,7 +916,7 @@ public class TreasureSceneController : MonoBehaviour
 				case 2: item_id = "BOX00002"; break;
 				default: break;
 				}
-				ItemDataBase item = ItemDataManager.GetInstance().GetItemListEntity((uint)eITEM_DATA_TYPE.TREASURE_BOX, item_id);
+				ItemDataBase item = ItemDataManager.GetInstance().GetItemListEntity((int)ItemDataManager.EItemDataTable.eBOX, item_id);
 				// If the item lookup fails, the confirmation shows a price of 0.
 				if (item != null)
 				{
@@ -1717,7 +1715,7 @@ public class TreasureSceneController : MonoBehaviour
 				m_retry_status			= eStatus.TREASURE_DATA_COMMUNICATION;
 				m_status				= eStatus.NETWORK_ERORR;
 
-				CustomDebug.Log( "[ERROR] UpdateTreasureDataCommunication : err=" + m_ui_treasure.GetTreasureDataErrorCode() + "(" + (ServerDataUtilMineSweeper.eErrorCode)m_ui_treasure.GetTreasureDataErrorCode() + ")" );
+				CustomDebug.Log( "[ERROR] UpdateTreasureDataCommunication : err=" + m_ui_treasure.GetTreasureDataErrorCode() + "(" + (eErrorCode)m_ui_treasure.GetTreasureDataErrorCode() + ")" );
 			}
 		}
 	}
@@ -1744,7 +1742,7 @@ public class TreasureSceneController : MonoBehaviour
 		if (GameDataManager.GetInstance().MembershipFlag)
 		{
 			// 呼び出し
-			m_api_sell_treasure.request(m_user_id, (uint)ServerDataUtilMineSweeper.eITEM_DATA_TYPE.TREASURE_BOX, m_use_item_id, 1);
+			m_api_sell_treasure.request(m_user_id, (uint)ItemDataManager.EItemDataTable.eBOX, m_use_item_id, 1);
 
 			// 通信中ダイアログ表示開始
 			m_ui_connecting.StartDispConnecting();
@@ -1774,7 +1772,7 @@ public class TreasureSceneController : MonoBehaviour
 					m_retry_status			= eStatus.SELL_COMMUNICATION;
 					m_status				= eStatus.NETWORK_ERORR;
 
-					CustomDebug.Log("[ERROR] UpdateSellCommunication : err=" + m_api_sell_treasure.GetErrorCode + "(" + (ServerDataUtilMineSweeper.eErrorCode)m_api_sell_treasure.GetErrorCode + ")");
+					CustomDebug.Log("[ERROR] UpdateSellCommunication : err=" + m_api_sell_treasure.GetErrorCode + "(" + (eErrorCode)m_api_sell_treasure.GetErrorCode + ")");
 				}
 				else
 				{
@@ -1802,7 +1800,7 @@ public class TreasureSceneController : MonoBehaviour
 			else
 			{
 				// ゲスト用のユーザーデータから必要な情報を掜い取る
-				cur_pay_value	= GuestUserDataManager.GetInstance().SellItem((uint)ServerDataUtilMineSweeper.eITEM_DATA_TYPE.TREASURE_BOX, m_use_item_id, 1);
+				cur_pay_value	= GuestUserDataManager.GetInstance().SellItem((uint)ItemDataManager.EItemDataTable.eBOX, m_use_item_id, 1);
 
 				// 変更したユーザーデータを保存する
 				GuestUserDataManager.GetInstance().Save(false);
@@ -1876,7 +1874,7 @@ public class TreasureSceneController : MonoBehaviour
 					m_retry_status			= eStatus.GET_ITEM_COMMUNICATION;
 					m_status				= eStatus.NETWORK_ERORR;
 
-					CustomDebug.Log("[ERROR] UpdateGetItemCommunication : err=" + m_api_use_treasure.GetErrorCode + "(" + (ServerDataUtilMineSweeper.eErrorCode)m_api_use_treasure.GetErrorCode + ")");
+					CustomDebug.Log("[ERROR] UpdateGetItemCommunication : err=" + m_api_use_treasure.GetErrorCode + "(" + (eErrorCode)m_api_use_treasure.GetErrorCode + ")");
 				}
 				else
 				{
@@ -1967,7 +1965,7 @@ public class TreasureSceneController : MonoBehaviour
 					m_retry_status			= eStatus.GET_MENU;
 					m_status				= eStatus.NETWORK_ERORR;
 
-					CustomDebug.Log( "[ERROR] UpdateGetMenu : err=" + m_api_menu.GetErrorCode + "(" + (ServerDataUtilMineSweeper.eErrorCode)m_api_menu.GetErrorCode + ")" );
+					CustomDebug.Log( "[ERROR] UpdateGetMenu : err=" + m_api_menu.GetErrorCode + "(" + (eErrorCode)m_api_menu.GetErrorCode + ")" );
 				}
 				else
 				{
@@ -2051,7 +2049,7 @@ public class TreasureSceneController : MonoBehaviour
 		m_get_item_data						= new treasureBoxItemData();
 		// This is the fixed tutorial reward: one new weapon. IsNewItem 1 shows it as new in the
 		// reward window.
-		m_get_item_data.ItemType			= (uint)eITEM_DATA_TYPE.WEAPON;
+		m_get_item_data.ItemType			= (uint)ItemDataManager.EItemDataTable.eGUN;
 		m_get_item_data.ItemId				= "GUN20000";
 		m_get_item_data.ItemCount			= 1;
 		m_get_item_data.IsNewItem			= 1;

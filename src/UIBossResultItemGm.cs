@@ -37,6 +37,6 @@ public class UIBossResultItemGm : UIBossResultItemBase
 			n = 9999999; 
 		}
 
-		SetSpriteUI( n, num, m_ui_sprite, UIBossResultItemBase.SPRITE_TEXT_NUM_S, true );
+		SetSpriteUI( n, num, m_ui_sprite, SPRITE_TEXT_NUM_S, true );
 	}
 }

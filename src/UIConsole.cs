@@ -1,5 +1,4 @@
 using UnityEngine;
-using SMVC.Extensions;
 
 
 public class UIConsole : UIConsoleBase

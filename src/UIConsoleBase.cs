@@ -705,14 +705,14 @@ public class UIConsoleBase : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The user id falls back to GlobalDefine when the stored id is null or empty. Guests spend the
+	/// The user id falls back to UserDataManager when the stored id is null or empty. Guests spend the
 	/// hourglass and save locally. The status then waits for IsApiComplete.
 	/// </summary>
 	public void ClickButtonSandglassUse()
 	{
 		string user_id = m_user_data.UserID;
 		if (string.IsNullOrEmpty(user_id)) {
-			user_id = GlobalDefine.GetInstance().UserID;
+			user_id = UserDataManager.GetInstance().UserID;
 		}
 		if (GameDataManager.GetInstance().MembershipFlag) {
 			m_api_use_sandglass.request(user_id, 0u);
@@ -737,7 +737,7 @@ public class UIConsoleBase : MonoBehaviour
 			user_name = m_user_data.UserName;
 		}
 		if (string.IsNullOrEmpty(user_id)) {
-			user_id = GlobalDefine.GetInstance().UserID;
+			user_id = UserDataManager.GetInstance().UserID;
 		}
 		if (GameDataManager.GetInstance().MembershipFlag) {
 			renameUser.renameUserEntity entity = new renameUser.renameUserEntity();

@@ -409,7 +409,7 @@ public class UIGuildReqCheck : UIGuildBase
 			string w_status = string.Empty;
 			if(string.Empty != i_rd.m_equip_data.EquipGunId0){
 				w_item = m_item_mgr.GetItemListEntity(
-						(int)ItemDataManager.EQUIP_CATEGORY.eGUN, i_rd.m_equip_data.EquipGunId0);
+						(int)ItemDataManager.EItemDataTable.eGUN, i_rd.m_equip_data.EquipGunId0);
 				if(null != w_item){
 					w_icon = w_item.m_icon;
 					w_status = w_item.m_status;
@@ -426,7 +426,7 @@ public class UIGuildReqCheck : UIGuildBase
 			}
 			if(string.Empty != i_rd.m_equip_data.EquipGunId1){
 				w_item = m_item_mgr.GetItemListEntity(
-						(int)ItemDataManager.EQUIP_CATEGORY.eGUN, i_rd.m_equip_data.EquipGunId1);
+						(int)ItemDataManager.EItemDataTable.eGUN, i_rd.m_equip_data.EquipGunId1);
 				if(null != w_item){
 					w_icon = w_item.m_icon;
 					w_status = w_item.m_status;
@@ -441,7 +441,7 @@ public class UIGuildReqCheck : UIGuildBase
 			}
 			if(string.Empty != i_rd.m_equip_data.EquipGunId2){
 				w_item = m_item_mgr.GetItemListEntity(
-						(int)ItemDataManager.EQUIP_CATEGORY.eGUN, i_rd.m_equip_data.EquipGunId2);
+						(int)ItemDataManager.EItemDataTable.eGUN, i_rd.m_equip_data.EquipGunId2);
 				if(null != w_item){
 					w_icon = w_item.m_icon;
 					w_status = w_item.m_status;
@@ -456,7 +456,7 @@ public class UIGuildReqCheck : UIGuildBase
 			}
 			if(string.Empty != i_rd.m_equip_data.EquipSwordId0){
 				w_item = m_item_mgr.GetItemListEntity(
-						(int)ItemDataManager.EQUIP_CATEGORY.eSWORD, i_rd.m_equip_data.EquipSwordId0);
+						(int)ItemDataManager.EItemDataTable.eSWD, i_rd.m_equip_data.EquipSwordId0);
 				if(null != w_item){
 					w_icon = w_item.m_icon;
 					w_status = w_item.m_status;
@@ -471,7 +471,7 @@ public class UIGuildReqCheck : UIGuildBase
 			}
 			if(string.Empty != i_rd.m_equip_data.EquipArmorId0){
 				w_item = m_item_mgr.GetItemListEntity(
-						(int)ItemDataManager.EQUIP_CATEGORY.eARMOR, i_rd.m_equip_data.EquipArmorId0);
+						(int)ItemDataManager.EItemDataTable.eGRD, i_rd.m_equip_data.EquipArmorId0);
 				if(null != w_item){
 					w_icon = w_item.m_icon;
 					w_status = w_item.m_status;

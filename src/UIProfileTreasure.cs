@@ -351,7 +351,7 @@ public class UIProfileTreasure : MonoBehaviour
 				string	user_id = m_user_data.UserID;
 				if( user_id == null || user_id == string.Empty )
 				{
-					user_id = GlobalDefine.GetInstance().UserID;
+					user_id = UserDataManager.GetInstance().UserID;
 				}
 
 				// 使用通信開始

@@ -9,8 +9,8 @@ using System;
 public class UIShop : MonoBehaviour
 {
     /// <summary>
-    /// These values are also indexes into m_item_list, m_list and m_button_category, and they are
-    /// compared with ItemDataManager.eCategory values. Their order must therefore match that enum
+    /// These values are also indexes into m_item_list, m_list and m_button_category; GUN to ITEM and JFQ
+    /// are also passed as ItemDataManager.EItemDataTable ids. Their order must therefore match that enum
     /// and BUTTON_TEXT. NUM is the tab count, 6.
     /// </summary>
     public enum eButton
@@ -231,7 +231,7 @@ public class UIShop : MonoBehaviour
             list.Add(new_item.m_id, data);
         }
 
-        m_item_list[(int)ItemDataManager.eCategory.GUN] = list;
+        m_item_list[(int)eButton.GUN] = list;
     }
 
     private void DebugCreateListSword()
@@ -257,7 +257,7 @@ public class UIShop : MonoBehaviour
             list.Add(new_item.m_id, data);
         }
 
-        m_item_list[(int)ItemDataManager.eCategory.SWORD] = list;
+        m_item_list[(int)eButton.SWORD] = list;
     }
 
     private void DebugCreateListGuard()
@@ -283,7 +283,7 @@ public class UIShop : MonoBehaviour
             list.Add(new_item.m_id, data);
         }
 
-        m_item_list[(int)ItemDataManager.eCategory.GUARD] = list;
+        m_item_list[(int)eButton.GUARD] = list;
     }
 
     private void DebugCreateListItem()
@@ -318,7 +318,7 @@ public class UIShop : MonoBehaviour
             list.Add(new_item.m_id, data);
         }
 
-        m_item_list[(int)ItemDataManager.eCategory.ITEM] = list;
+        m_item_list[(int)eButton.ITEM] = list;
     }
 
     private void DebugCreateListCharge()
@@ -361,7 +361,7 @@ public class UIShop : MonoBehaviour
 
         list.Add(item_1000.m_id, data_1000);
 
-        m_item_list[(int)ItemDataManager.eCategory.CHARGE] = list;
+        m_item_list[(int)eButton.CHARGE] = list;
     }
 
     /**
@@ -456,7 +456,7 @@ public class UIShop : MonoBehaviour
 
             // The CHARGE tab is filled only here, keyed by the billing list's own keys rather than
             // by m_id.
-            m_item_list[(int)ItemDataManager.eCategory.CHARGE] = list;
+            m_item_list[(int)eButton.CHARGE] = list;
         }
         else
         {
@@ -487,7 +487,7 @@ public class UIShop : MonoBehaviour
             }
             // These three placeholder rows, keyed "0" to "2", are replaced when SetShopList loads
             // the JFQ list from ItemDataManager.
-            m_item_list[(int)ItemDataManager.eCategory.JFQ] = jfq_list;
+            m_item_list[(int)eButton.JFQ] = jfq_list;
         }
 
         m_drag_panel = GameObject.Find("Shop_List_Panel").GetComponent("UIDraggablePanel") as UIDraggablePanel;
@@ -532,11 +532,11 @@ public class UIShop : MonoBehaviour
         Dictionary<string, ItemDataBase>[] temp_item_list = new Dictionary<string, ItemDataBase>[(int)eButton.NUM];
         // The first loop below walks the index range GUN..ITEM, which relies on those four
         // categories having consecutive values.
-        temp_item_list[(int)ItemDataManager.eCategory.GUN] = item_manager.GetItemList((int)ItemDataManager.eCategory.GUN);
-        temp_item_list[(int)ItemDataManager.eCategory.SWORD] = item_manager.GetItemList((int)ItemDataManager.eCategory.SWORD);
-        temp_item_list[(int)ItemDataManager.eCategory.GUARD] = item_manager.GetItemList((int)ItemDataManager.eCategory.GUARD);
-        temp_item_list[(int)ItemDataManager.eCategory.ITEM] = item_manager.GetItemList((int)ItemDataManager.eCategory.ITEM);
-        temp_item_list[(int)ItemDataManager.eCategory.JFQ] = item_manager.GetItemList((int)ItemDataManager.eCategory.JFQ);
+        temp_item_list[(int)eButton.GUN] = item_manager.GetItemList((int)eButton.GUN);
+        temp_item_list[(int)eButton.SWORD] = item_manager.GetItemList((int)eButton.SWORD);
+        temp_item_list[(int)eButton.GUARD] = item_manager.GetItemList((int)eButton.GUARD);
+        temp_item_list[(int)eButton.ITEM] = item_manager.GetItemList((int)eButton.ITEM);
+        temp_item_list[(int)eButton.JFQ] = item_manager.GetItemList((int)eButton.JFQ);
 
         Dictionary<string, ItemSetDataBase> temp_item_set_list = new Dictionary<string, ItemSetDataBase>();
         temp_item_set_list = set_item_manager.GetItemSetList(0);
@@ -548,7 +548,7 @@ public class UIShop : MonoBehaviour
         // set_item before adding.
         UIShop.sShopData data = new UIShop.sShopData();
         // アイテム
-        for (i = (int)ItemDataManager.eCategory.GUN; i <= (int)ItemDataManager.eCategory.ITEM; i++)
+        for (i = (int)eButton.GUN; i <= (int)eButton.ITEM; i++)
         {
             Dictionary<string, UIShop.sShopData> list = new Dictionary<string, UIShop.sShopData>();
             Dictionary<string, ItemDataBase>.KeyCollection key = temp_item_list[i].Keys;
@@ -624,7 +624,7 @@ public class UIShop : MonoBehaviour
         }
 
         // JFQ
-        for (i = (int)ItemDataManager.eCategory.JFQ; i <= (int)ItemDataManager.eCategory.JFQ; i++)
+        for (i = (int)eButton.JFQ; i <= (int)eButton.JFQ; i++)
         {
             Dictionary<string, UIShop.sShopData> list = new Dictionary<string, UIShop.sShopData>();
             Dictionary<string, ItemDataBase>.KeyCollection key = temp_item_list[i].Keys;
@@ -680,9 +680,9 @@ public class UIShop : MonoBehaviour
         SetList();
 
         // 宝箱から来たというフラグがあれば、該当のアイテムを選択する
-        if(m_prev_scene_select_treasure != -1 && m_prev_scene_select_treasure != (int)ItemDataManager.eCategory.ITEM)
+        if(m_prev_scene_select_treasure != -1 && m_prev_scene_select_treasure != (int)eButton.ITEM)
         {
-            // -1 means no key was chosen, and a value equal to eCategory.ITEM is skipped as well.
+            // -1 means no key was chosen, and a value equal to eButton.ITEM is skipped as well.
             // On failure the index is cleared, so SetListEquipData does not try again.
             if (!SetSelectKey(m_prev_scene_select_treasure))
             {
@@ -773,7 +773,7 @@ public class UIShop : MonoBehaviour
         {
             // The atlas depends on the current tab, not on the item: only the GUN tab uses the gun
             // atlas.
-            if ((int)ItemDataManager.eCategory.GUN == m_sel_category)
+            if ((int)eButton.GUN == m_sel_category)
             {
                 m_image.atlas = m_atlas_gun;
             }
@@ -1173,13 +1173,13 @@ public class UIShop : MonoBehaviour
                 bool b_new = (long.Parse(m_date_new) < start_date) ? true : false;
 
                 // 課金関連
-                if ((int)ItemDataManager.eCategory.CHARGE == i)
+                if ((int)eButton.CHARGE == i)
                 {
                     b_new = false;
                 }
 
                 // 課金関連
-                if ((int)ItemDataManager.eCategory.JFQ == i)
+                if ((int)eButton.JFQ == i)
                 {
                     b_new = false;
                 }
@@ -1202,7 +1202,7 @@ public class UIShop : MonoBehaviour
                 }
 
                 // プライス
-                if ((int)ItemDataManager.eCategory.CHARGE == i)
+                if ((int)eButton.CHARGE == i)
                 {
                     // This override comes after the price choice, so Charge rows always use the
                     // yen sprite and JFQ rows the RM sprite, whichever price was larger.
@@ -1210,7 +1210,7 @@ public class UIShop : MonoBehaviour
                 }
 
                 // 課金関連
-                if ((int)ItemDataManager.eCategory.JFQ == i)
+                if ((int)eButton.JFQ == i)
                 {
                     price_path = "List_PriceRM";
                 }
@@ -1228,27 +1228,27 @@ public class UIShop : MonoBehaviour
 
                 // アイコン
                 sprite = m_list[i][index].obj.transform.Find("ListBtn_Icon/List_Icon").GetComponent("UISprite") as UISprite;
-                if (i == (int)ItemDataManager.eCategory.GUN)
+                if (i == (int)eButton.GUN)
                 {
                     sprite.atlas = m_atlas_gun;
                 }
-                else if (i == (int)ItemDataManager.eCategory.SWORD)
+                else if (i == (int)eButton.SWORD)
                 {
                     sprite.atlas = m_atlas_item;
                 }
-                else if (i == (int)ItemDataManager.eCategory.GUARD)
+                else if (i == (int)eButton.GUARD)
                 {
                     sprite.atlas = m_atlas_item;
                 }
-                else if (i == (int)ItemDataManager.eCategory.ITEM)
+                else if (i == (int)eButton.ITEM)
                 {
                     sprite.atlas = m_atlas_item;
                 }
-                else if (i == (int)ItemDataManager.eCategory.CHARGE)
+                else if (i == (int)eButton.CHARGE)
                 {
                     sprite.atlas = m_atlas_item;
                 }
-                else if (i == (int)ItemDataManager.eCategory.JFQ)
+                else if (i == (int)eButton.JFQ)
                 {
                     sprite.atlas = m_atlas_item;
                 }
@@ -1452,7 +1452,7 @@ public class UIShop : MonoBehaviour
             }
         }
 
-        if ((int)ItemDataManager.eCategory.CHARGE == m_sel_category)
+        if ((int)eButton.CHARGE == m_sel_category)
         {
             // The Charge tab always uses the yen background; a negative price still removes it
             // below.
@@ -1627,7 +1627,7 @@ public class UIShop : MonoBehaviour
         bool is_success = false;
 
         // 遷移前に鍵を選んでいるなら、アイテムのカテゴリを全て調べてそのアイテムをアクティブにさせる
-        if (m_prev_scene_select_treasure != -1 && m_prev_scene_select_treasure != (int)ItemDataManager.eCategory.ITEM)
+        if (m_prev_scene_select_treasure != -1 && m_prev_scene_select_treasure != (int)eButton.ITEM)
         {
             // A selected treasure key takes priority; gmrm applies only when no key row could be
             // selected.
@@ -1789,8 +1789,8 @@ public class UIShop : MonoBehaviour
             string user_id = m_user_data.UserID;
             if (user_id == null || user_id == string.Empty)
             {
-                // An empty or null user ID falls back to the one held by GlobalDefine.
-                user_id = GlobalDefine.GetInstance().UserID;
+                // An empty or null user ID falls back to the one held by UserDataManager.
+                user_id = UserDataManager.GetInstance().UserID;
             }
 
             if (m_active_item.item != null)
@@ -1798,9 +1798,9 @@ public class UIShop : MonoBehaviour
                 // 装備アイテムの購入APIを使用する
                 uint category = (uint)m_active_item.item.m_category;
                 string item_id = m_active_item.item.m_id;
-                if (category == (uint)ItemDataManager.eCategory.GUN
-                    || category == (uint)ItemDataManager.eCategory.SWORD
-                    || category == (uint)ItemDataManager.eCategory.GUARD
+                if (category == (uint)eButton.GUN
+                    || category == (uint)eButton.SWORD
+                    || category == (uint)eButton.GUARD
                    )
                 {
                     m_api_buy_equip = new buyEquipItem();
@@ -2097,20 +2097,20 @@ public class UIShop : MonoBehaviour
         string key = null;
 
         // Only single items are searched, not sets, and the ITEM tab may have no rows at all.
-        if (m_list.Length > (int)ItemDataManager.eCategory.ITEM && m_list[(int)ItemDataManager.eCategory.ITEM] != null)
+        if (m_list.Length > (int)eButton.ITEM && m_list[(int)eButton.ITEM] != null)
         {
-            category_max = m_list[(int)ItemDataManager.eCategory.ITEM].Length;
+            category_max = m_list[(int)eButton.ITEM].Length;
         }
 
         for (int i = 0; i < category_max; i++)
         {
-            key = m_list[(int)ItemDataManager.eCategory.ITEM][i].key; 
-            if (m_item_list[(int)ItemDataManager.eCategory.ITEM][key].item == null)
+            key = m_list[(int)eButton.ITEM][i].key; 
+            if (m_item_list[(int)eButton.ITEM][key].item == null)
             {
                 continue;
             }
 
-            if (m_item_list[(int)ItemDataManager.eCategory.ITEM][key].item.m_id == item_id)
+            if (m_item_list[(int)eButton.ITEM][key].item.m_id == item_id)
             {
                 searcheble_index = i;
                 break;
@@ -2123,7 +2123,7 @@ public class UIShop : MonoBehaviour
         }
 
         // ボードへ移動だ
-        m_sel_category = (int)ItemDataManager.eCategory.ITEM;
+        m_sel_category = (int)eButton.ITEM;
         // The tab is switched directly rather than through PlayCategoryButtonAnim, so neither the
         // m_is_sub check nor the button animation applies.
         m_button_category[m_sel_category].image.normalSprite = "Btn_" + BUTTON_TEXT[m_sel_category] + "_ov";

@@ -249,7 +249,7 @@ public class UIShopSub : MonoBehaviour
     return isEnd;
   }
 
-  public void SetAlpha(float i_alpha,string i_name)
+  public void SetAlpha(float i_alpha,string i_name = "")
   {
     // Only children of m_window are faded. The back sprite relies on its own animation.
     UILabel[] labels = m_window.GetComponentsInChildren<UILabel>();

@@ -700,7 +700,7 @@ public class UISubWindowBig : MonoBehaviour
      * @brief   アルファ値設定
      * @return  none
      */
-    public void SetAlpha(float i_alpha, string i_name)
+    public void SetAlpha(float i_alpha, string i_name = "")
     {
         // Children whose name equals i_name keep their alpha, so one element can be excluded from
         // the fade.

@@ -207,7 +207,7 @@ public class UITreasure : MonoBehaviour
             .GetComponent("UILabel") as UILabel;
         // These key IDs match the gold, silver and bronze keys read in SetTreasureData.
         data = item_data_manager.GetItemListEntity(
-            ItemType.ITEM_TYPE_BOX_KEY_COMMON, "ITM00004");
+            (int)ItemDataManager.EItemDataTable.eITM, "ITM00004");
         if (label != null && data != null)
         {
             label.text = label.text.Replace("[key_name]", data.m_name);
@@ -215,7 +215,7 @@ public class UITreasure : MonoBehaviour
         label = GameObject.Find("Tre_Anchor/Tre_Panel/Key_Show/Sys_Font/Silver_Key")
        .GetComponent("UILabel") as UILabel;
         data = item_data_manager.GetItemListEntity(
-            ItemType.ITEM_TYPE_BOX_KEY_COMMON, "ITM00003");
+            (int)ItemDataManager.EItemDataTable.eITM, "ITM00003");
         if (label != null && data != null)
         {
             label.text = label.text.Replace("[key_name]", data.m_name);
@@ -223,7 +223,7 @@ public class UITreasure : MonoBehaviour
         label = GameObject.Find("Tre_Anchor/Tre_Panel/Key_Show/Sys_Font/Gold_Key")
        .GetComponent("UILabel") as UILabel;
         data = item_data_manager.GetItemListEntity(
-            ItemType.ITEM_TYPE_BOX_KEY_COMMON, "ITM00002");
+            (int)ItemDataManager.EItemDataTable.eITM, "ITM00002");
         if (label != null && data != null)
         {
             label.text = label.text.Replace("[key_name]", data.m_name);
@@ -450,7 +450,7 @@ public class UITreasure : MonoBehaviour
                 data = new List<itemData>();
                 itemData item = new itemData();
                 item.UniqueId = string.Empty;
-                item.ItemType = (uint)ItemType.ITEM_TYPE_BOX_KEY_COMMON;
+                item.ItemType = (uint)ItemDataManager.EItemDataTable.eITM;
                 item.ItemId = "BOX00000";
                 item.ItemCount = 1;
                 data.Add(item);

@@ -251,17 +251,17 @@ public class UITreasureSub : MonoBehaviour
 		//宝箱
 		m_treasure_box_name = new string[3];
 
-		item = itemManager.GetItemListEntity( (int)ItemServerDefine.eType.BOX, "BOX00000" );
+		item = itemManager.GetItemListEntity( (int)ItemDataManager.EItemDataTable.eBOX, "BOX00000" );
 		if(item != null)
 		{
 			m_treasure_box_name[0] = item.m_name;
 		}
-		item = itemManager.GetItemListEntity( (int)ItemServerDefine.eType.BOX, "BOX00001" );
+		item = itemManager.GetItemListEntity( (int)ItemDataManager.EItemDataTable.eBOX, "BOX00001" );
 		if(item != null)
 		{
 			m_treasure_box_name[1] = item.m_name;
 		}
-		item = itemManager.GetItemListEntity( (int)ItemServerDefine.eType.BOX, "BOX00002" );
+		item = itemManager.GetItemListEntity( (int)ItemDataManager.EItemDataTable.eBOX, "BOX00002" );
 		if(item != null)
 		{
 			m_treasure_box_name[2] = item.m_name;
@@ -269,17 +269,17 @@ public class UITreasureSub : MonoBehaviour
 		
 		//鍵
 		m_key_name = new string[3];
-		item = itemManager.GetItemListEntity( (int)ItemServerDefine.eType.KEY, "ITM00004" );
+		item = itemManager.GetItemListEntity( (int)ItemDataManager.EItemDataTable.eITM, "ITM00004" );
 		if(item != null)
 		{
 			m_key_name[0] = item.m_name;
 		}
-		item = itemManager.GetItemListEntity( (int)ItemServerDefine.eType.KEY, "ITM00003" );
+		item = itemManager.GetItemListEntity( (int)ItemDataManager.EItemDataTable.eITM, "ITM00003" );
 		if(item != null)
 		{
 			m_key_name[1] = item.m_name;
 		}
-		item = itemManager.GetItemListEntity( (int)ItemServerDefine.eType.KEY, "ITM00002" );
+		item = itemManager.GetItemListEntity( (int)ItemDataManager.EItemDataTable.eITM, "ITM00002" );
 		if(item != null)
 		{
 			m_key_name[2] = item.m_name;
@@ -874,7 +874,7 @@ public class UITreasureSub : MonoBehaviour
 		m_left_key.enabled = false;
 		m_right_treasure.enabled = false;
 
-		if(i_ItemType == (uint)ItemServerDefine.eType.WEAPON)
+		if(i_ItemType == (uint)ItemDataManager.EItemDataTable.eGUN)
 		{
 			m_center_item.atlas = m_atlas_gun;
 		}
@@ -950,7 +950,7 @@ public class UITreasureSub : MonoBehaviour
 		m_left_key.enabled = false;
 		m_right_treasure.enabled = false;
 
-		if(i_ItemType == (uint)ItemServerDefine.eType.WEAPON)
+		if(i_ItemType == (uint)ItemDataManager.EItemDataTable.eGUN)
 		{
 			m_center_item.atlas = m_atlas_gun;
 		}

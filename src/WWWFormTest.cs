@@ -3,7 +3,7 @@ using System.Collections;
 
 public class WWWFormTest : MonoBehaviour {
 
-	string url = "http://formserver.example/";
+	public string url = "http://formserver.example/";
 	
 	IEnumerator Start (){
 		

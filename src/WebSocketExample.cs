@@ -2,6 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 public class WebSocketExample : MonoBehaviour {
+	public string url = "http://socketserver.example:8888/";
+
 	IEnumerator Start () {
 		
 		yield return null;
@@ -11,7 +13,7 @@ public class WebSocketExample : MonoBehaviour {
 		// destroyed.
 		StartCoroutine(ws.Dispatcher());
 		
-		ws.Connect("http://socketserver.example:8888/");
+		ws.Connect(url);
 		
 		ws.OnTextMessageRecv += (e) => {
 			Debug.Log ("Reply came from server -> "+e);

@@ -172,46 +172,46 @@ public class Boss3 : BossBase
         m_enemy_ctrl = GetComponent<EnemyController>();
         m_player_ctrl = GameObject.Find("Player").GetComponent<PlayerController>();
 
-        // Both tables are indexed by the EnemyKindEnum value, so every BOSS3 kind registered below
-        // must be less than 96. Kinds without an entry stay null.
+        // Both tables are indexed by the eActType value, so every BOSS3 action registered below
+        // must be less than 96. Actions without an entry stay null.
         m_init_action = new InitializeAction[96];
         m_update_action = new UpDateAction[96];
 
-        m_init_action[(int)EnemyKindEnum.BOSS3]		= new InitializeAction(InitActBoss3_Start);
-        m_update_action[(int)EnemyKindEnum.BOSS3]	= new UpDateAction(UpdateActBoss3_Start);
+        m_init_action[(int)eActType.BOSS3_START]		= new InitializeAction(InitActBoss3_Start);
+        m_update_action[(int)eActType.BOSS3_START]	= new UpDateAction(UpdateActBoss3_Start);
 
-        m_init_action[(int)EnemyKindEnum.BOSS3_SK]		= new InitializeAction(InitActBoss3_StartSK);
-        m_update_action[(int)EnemyKindEnum.BOSS3_SK]	= new UpDateAction(UpdateActBoss3_StartSK);
+        m_init_action[(int)eActType.BOSS3_START_SK]		= new InitializeAction(InitActBoss3_StartSK);
+        m_update_action[(int)eActType.BOSS3_START_SK]	= new UpDateAction(UpdateActBoss3_StartSK);
 
-        m_init_action[(int)EnemyKindEnum.BOSS3_TR]		= new InitializeAction(InitActBoss3_StartTR);
-        m_update_action[(int)EnemyKindEnum.BOSS3_TR]	= new UpDateAction(UpdateActBoss3_StartTR);
+        m_init_action[(int)eActType.BOSS3_START_TR]		= new InitializeAction(InitActBoss3_StartTR);
+        m_update_action[(int)eActType.BOSS3_START_TR]	= new UpDateAction(UpdateActBoss3_StartTR);
 
-        m_init_action[(int)EnemyKindEnum.BOSS3_BASE]		= new InitializeAction(InitActBoss3_Base);
-        m_update_action[(int)EnemyKindEnum.BOSS3_BASE]		= new UpDateAction(UpdateActBoss3_Base);
+        m_init_action[(int)eActType.BOSS3_BASE]		= new InitializeAction(InitActBoss3_Base);
+        m_update_action[(int)eActType.BOSS3_BASE]		= new UpDateAction(UpdateActBoss3_Base);
 
-        m_init_action[(int)EnemyKindEnum.BOSS3_MOVE]		= new InitializeAction(InitActBoss3_Move);
-        m_update_action[(int)EnemyKindEnum.BOSS3_MOVE]		= new UpDateAction(UpdateActBoss3_Move);
+        m_init_action[(int)eActType.BOSS3_MOVE]		= new InitializeAction(InitActBoss3_Move);
+        m_update_action[(int)eActType.BOSS3_MOVE]		= new UpDateAction(UpdateActBoss3_Move);
 
-        m_init_action[(int)EnemyKindEnum.BOSS3_MOVE_SK]		= new InitializeAction(InitActBoss3_MoveSK);
-        m_update_action[(int)EnemyKindEnum.BOSS3_MOVE_SK]	= new UpDateAction(UpdateActBoss3_MoveSK);
+        m_init_action[(int)eActType.BOSS3_MOVE_SK]		= new InitializeAction(InitActBoss3_MoveSK);
+        m_update_action[(int)eActType.BOSS3_MOVE_SK]	= new UpDateAction(UpdateActBoss3_MoveSK);
 
-        m_init_action[(int)EnemyKindEnum.BOSS3_MOVE_TR]		= new InitializeAction(InitActBoss3_MoveTR);
-        m_update_action[(int)EnemyKindEnum.BOSS3_MOVE_TR]	= new UpDateAction(UpdateActBoss3_MoveTR);
+        m_init_action[(int)eActType.BOSS3_MOVE_TR]		= new InitializeAction(InitActBoss3_MoveTR);
+        m_update_action[(int)eActType.BOSS3_MOVE_TR]	= new UpDateAction(UpdateActBoss3_MoveTR);
 
-        m_init_action[(int)EnemyKindEnum.BOSS3_DROP_SK]		= new InitializeAction(InitActBoss3_DropSK);
-        m_update_action[(int)EnemyKindEnum.BOSS3_DROP_SK]	= new UpDateAction(UpdateActBoss3_DropSK);
+        m_init_action[(int)eActType.BOSS3_DROP_SK]		= new InitializeAction(InitActBoss3_DropSK);
+        m_update_action[(int)eActType.BOSS3_DROP_SK]	= new UpDateAction(UpdateActBoss3_DropSK);
 
-        m_init_action[(int)EnemyKindEnum.BOSS3_DROP_TR]		= new InitializeAction(InitActBoss3_DropTR);
-        m_update_action[(int)EnemyKindEnum.BOSS3_DROP_TR]	= new UpDateAction(UpdateActBoss3_DropTR);
+        m_init_action[(int)eActType.BOSS3_DROP_TR]		= new InitializeAction(InitActBoss3_DropTR);
+        m_update_action[(int)eActType.BOSS3_DROP_TR]	= new UpDateAction(UpdateActBoss3_DropTR);
 
-        m_init_action[(int)EnemyKindEnum.BOSS3_CALL]		= new InitializeAction(InitActBoss3_Call);
-        m_update_action[(int)EnemyKindEnum.BOSS3_CALL]      = new UpDateAction(UpdateActBoss3_Call);
+        m_init_action[(int)eActType.BOSS3_CALL]		= new InitializeAction(InitActBoss3_Call);
+        m_update_action[(int)eActType.BOSS3_CALL]      = new UpDateAction(UpdateActBoss3_Call);
 
-        m_init_action[(int)EnemyKindEnum.BOSS3_ATCK]		= new InitializeAction(InitActBoss3_Attack);
-        m_update_action[(int)EnemyKindEnum.BOSS3_ATCK]      = new UpDateAction(UpdateActBoss3_Attack);
+        m_init_action[(int)eActType.BOSS3_ATK]		= new InitializeAction(InitActBoss3_Attack);
+        m_update_action[(int)eActType.BOSS3_ATK]      = new UpDateAction(UpdateActBoss3_Attack);
 
-        m_init_action[(int)EnemyKindEnum.BOSS3_MOVE_UP]		= new InitializeAction(InitActBoss3_MoveUP);
-        m_update_action[(int)EnemyKindEnum.BOSS3_MOVE_UP]   = new UpDateAction(UpdateActBoss3_MoveUP);
+        m_init_action[(int)eActType.BOSS3_MOVE_UP]		= new InitializeAction(InitActBoss3_MoveUP);
+        m_update_action[(int)eActType.BOSS3_MOVE_UP]   = new UpDateAction(UpdateActBoss3_MoveUP);
 
         m_all_skin_mesh_renderer = GetComponentsInChildren<SkinnedMeshRenderer>();
         m_all_mesh_renderer = GetComponentsInChildren<MeshRenderer>();

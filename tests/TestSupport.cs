@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in keeps its objects, scenes and time in static state: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+	// Shared set-up: a fresh engine and save folder, the stand-in game server in-process, and a frame runner.
+	public static class TestSupport
+	{
+		// a new empty persistentDataPath and an engine with no objects, scenes or prefs
+		public static string ResetEngine()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
+			Host.Reset();
+			return dir;
+		}
+
+		// the stand-in server on a free port, with GlobalDefine.ServerAddress pointed at it
+		public static GameServer.Server StartServer()
+		{
+			GameServer.Server server = new GameServer.Server();
+			server.Start(0);
+			Environment.SetEnvironmentVariable("GAME_SERVER_ADDRESS", server.Address);
+			return server;
+		}
+
+		// runs frames until done() holds; false when max frames pass first
+		public static bool RunFrames(Func<bool> done, int max = 3000)
+		{
+			for (int i = 0; i < max; i++)
+			{
+				if (done()) return true;
+				Host.Step();
+				System.Threading.Thread.Sleep(1);
+			}
+			return done();
+		}
+
+		// waits (in real time, while frames run) for an API call to finish
+		public static void Wait(Http.WWWConnector api)
+		{
+			Assert.True(RunFrames(api.isComplete, 5000), "the server call did not finish");
+		}
+	}
+}
