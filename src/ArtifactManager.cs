@@ -35,10 +35,12 @@ public class ArtifactManager
 	private static ArtifactManager s_instance = new ArtifactManager();
 
 	private artifactEffect[] m_effect;
+	private System.DateTime[] m_set_time;	// 効果を設定した時刻 (time counts from here)
 
 	private ArtifactManager()
 	{
 		m_effect = new artifactEffect[(int)eArtifact.NUM];
+		m_set_time = new System.DateTime[(int)eArtifact.NUM];
 		for( int i = 0; i < (int)eArtifact.NUM; i++ )
 		{
 			m_effect[i] = new artifactEffect();
@@ -50,9 +52,18 @@ public class ArtifactManager
 		return s_instance;
 	}
 
+	/// <summary>
+	/// An effect whose time has run out since it was set is over: it goes back to rate 1.
+	/// </summary>
 	public artifactEffect GetArtifactEffect(eArtifact i_artifact)
 	{
-		return m_effect[(int)i_artifact];
+		artifactEffect eff = m_effect[(int)i_artifact];
+		if( eff.valid && eff.time <= (System.DateTime.UtcNow - m_set_time[(int)i_artifact]).TotalSeconds )
+		{
+			eff = new artifactEffect();
+			m_effect[(int)i_artifact] = eff;
+		}
+		return eff;
 	}
 
 	public void SetArtifactEffect(eArtifact i_artifact, artifactEffect i_effect)
@@ -62,6 +73,7 @@ public class ArtifactManager
 		eff.valid = i_effect.valid;
 		eff.time = i_effect.time;
 		m_effect[(int)i_artifact] = eff;
+		m_set_time[(int)i_artifact] = System.DateTime.UtcNow;
 	}
 
 	/// <summary>

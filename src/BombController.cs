@@ -26,6 +26,7 @@ public class BombController : MonoBehaviour
 		m_barrel_bomb_num = (int)( game_data.BombCharge / BOMB_CHARGE_UNIT );
 
 		m_has_helper_bomb = ( game_data.HelperID != null && game_data.HelperID.Length > 0 );
+		game_data.HelperUseCount = 0;	// the helper's bomb is counted per stage
 		m_help_bomb_num = PlayerPrefs.GetInt( BOMB_COUNT_KEY );
 		if( m_has_helper_bomb ) {
 			m_help_bomb_num++;

@@ -386,6 +386,11 @@ public class EquipSceneController : UnityEngine.MonoBehaviour
             m_status = eStatus.CHECK_QTS_PAY;
             m_ui_connecting.StartDispConnecting();
         }
+        else
+        {
+            // Guests have no QTS check: their equipment is read from the local save at once.
+            m_status = eStatus.INIT;
+        }
 	}
 	
 	// Update is called once per frame
@@ -1939,6 +1944,11 @@ public class EquipSceneController : UnityEngine.MonoBehaviour
 			}
 			else if (m_retry_status == eStatus.REQUEST_TIME)
 			{
+				m_ui_connecting.StartDispConnecting();
+			}
+			else if (m_retry_status == eStatus.CHECK_QTS_PAY)
+			{
+				m_check_Item_Is_Pay_api.request(m_user_id, 8u, "QTS001", "QTS002", "QTS003");
 				m_ui_connecting.StartDispConnecting();
 			}
 			else if (m_retry_status == EquipSceneController.eStatus.CHANGE_EQUIP)

@@ -25,7 +25,6 @@ public class GuestUserDataManager
 	[Serializable]
 	public class GuestData
 	{
-		public string user_name = string.Empty;			// ユーザ名
 		public ushort level = 1;						// レベル
 		public uint exp = 0;							// 経験値 (累計)
 		public uint gm = 0;								// ゴールド
@@ -561,7 +560,8 @@ public class GuestUserDataManager
 		UpdateRestTime();
 
 		startMainMenu.responseData res = new startMainMenu.responseData();
-		res.userName = m_data.user_name;
+		// A guest's name is the one InitialCheck gave and the console rename changed.
+		res.userName = UserDataManager.GetInstance().UserName;
 		res.restTime = m_data.rest_time;
 		res.timeMax = TIME_MAX;
 		res.restHealTime = GetRestHealTime();

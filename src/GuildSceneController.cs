@@ -534,7 +534,7 @@ public class GuildSceneController : MonoBehaviour
 			m_network_mgr.LoadRequestList(m_my_guild.m_guild_id, 1, 1);
 			m_status = eStatus.INIT_REQ_EXIST;
 		}
-		else if (m_network_mgr.IsGuildListFailed)
+		else if (m_network_mgr.IsCheckJoinGuildFailed)
 		{
 			m_show_error = ENetworkError.eJOIN_PROHIBITED;
 			m_status = eStatus.MAIN;
@@ -1199,7 +1199,7 @@ public class GuildSceneController : MonoBehaviour
 			m_next_screen = EScreen.eMEMBER;
 			Fadeout();
 		}
-		else if (m_network_mgr.IsGetAvatarListRecieved)
+		else if (m_network_mgr.IsGetAvatarListFailed)
 		{
 			m_show_error = ENetworkError.eMEM_AVATAR_LIST;
 			m_status = eStatus.MAIN;
@@ -1221,7 +1221,7 @@ public class GuildSceneController : MonoBehaviour
 			m_next_screen = EScreen.eREQ_CHECK;
 			Fadeout();
 		}
-		else if (m_network_mgr.IsGetAvatarListRecieved)
+		else if (m_network_mgr.IsGetAvatarListFailed)
 		{
 			m_show_error = ENetworkError.eREQ_AVATAR_LIST;
 			m_status = eStatus.MAIN;
@@ -2298,8 +2298,8 @@ public class GuildSceneController : MonoBehaviour
 			m_status = eStatus.WAIT_GUILD;
 			break;
 		case ENetworkError.eJOIN_PROHIBITED:
-			// The retry asks for one entry of the guild list and polls it in INIT_PROHIBITED.
-			m_network_mgr.LoadGuildList(m_my_guild.m_guild_id, 1, 1);
+			// The retry sends the join check again and polls it in INIT_PROHIBITED.
+			m_network_mgr.CheckJoinGuild();
 			m_status = eStatus.INIT_PROHIBITED;
 			break;
 		case ENetworkError.eREQ_EXIST:

@@ -590,13 +590,21 @@ public class MainMenuSceneController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Guests never reach the main menu API and go straight to the news request. For members this
-	/// sends one combined request and waits in WAIT_MAIN_MENU_API.
+	/// Guests never reach the main menu API: their sections are filled locally, then they go
+	/// straight to the news request. For members this sends one combined request and waits in
+	/// WAIT_MAIN_MENU_API.
 	/// </summary>
 	private void UpdateMainMenuAPI()
 	{
 		if(!GameDataManager.GetInstance().MembershipFlag )
 		{
+			// Guests have no reply: the sections with a guest branch read GuestUserDataManager.
+			mainMenuApi.responseData guest_data = new mainMenuApi.responseData();
+			mStartMainMenu(guest_data);
+			this.getValueData(guest_data);
+			this.getFeverData(guest_data);
+			mCheckTreasureMax(guest_data);
+			mGetStageBoss(guest_data);
 			m_status = eStatus.REQUEST_OTHER;
 			return;
 		}
@@ -4147,7 +4155,7 @@ public class MainMenuSceneController : MonoBehaviour {
 		switch(name)
 		{
 			case "Btn_Yes" : {
-				InitFadeout("shop");
+				InitFadeout("Shop");
 			}break;
 			
 			case "Btn_No" : {

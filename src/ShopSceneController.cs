@@ -702,7 +702,7 @@ public class ShopSceneController : MonoBehaviour
             }
             else if (m_active_set_item != null)
             {
-                int total_gm = m_user_data.GameMoney + m_active_item.m_sell_price_gm;
+                int total_gm = m_user_data.GameMoney + m_active_set_item.m_sell_price_gm;
                 if (total_gm < 0)
                 {
                     //error

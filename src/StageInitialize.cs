@@ -770,6 +770,7 @@ public class StageInitialize : MonoBehaviour
 			
 			m_time_manager.SetTime((float)res.restTime);
 			m_gd_mng.BombCharge = res.bombCharge;
+			m_gd_mng.BombUseCount = 0;
 			m_score_manager.FeverFlag = res.isFever;
 			m_gd_mng.TreasureGoldNum	= res.treasureGold;
 			m_gd_mng.TreasureSilverNum	= res.treasureSilver;

@@ -3,7 +3,7 @@ using System;
 using Http;
 
 /// <summary>
-/// Changes the user's name. hasUserName 0 means the new name was taken.
+/// Changes the user's name. hasUserName 0 means no other user has the new name, so it is taken on.
 /// </summary>
 public class renameUser : gameAPI
 {
@@ -37,6 +37,10 @@ public class renameUser : gameAPI
     public responseData getResponse() {
         var responseData = new responseData();
         getJsonData();
+        // UIConsoleBase reads this for guests too, who send no request: no reply keeps hasUserName 0.
+        if (m_Data == null) {
+            return responseData;
+        }
 
         responseData.hasUserName = uint.Parse((string)m_Data["hasUserName"]);
 

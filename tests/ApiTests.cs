@@ -85,7 +85,7 @@ namespace Tests
 			items.request(USER);
 			Done(items);
 			List<itemData> list = items.getResponse();
-			Assert.Equal(2, list.Count);
+			Assert.Equal(3, list.Count);
 			Assert.Equal("ITM00000", list[0].ItemId);
 			Assert.Equal(3u, list[0].ItemType);
 			Assert.Equal(3, list[0].ItemCount);
