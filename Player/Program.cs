@@ -124,7 +124,7 @@ namespace PlayerStart
 		/// <summary>
 		/// The object at i_path ("Root/Child/..."), made with its missing parents, given the components in order.
 		/// </summary>
-		static GameObject Make(string i_path, params Type[] i_components)
+		public static GameObject Make(string i_path, params Type[] i_components)
 		{
 			Transform parent = null;
 			foreach (string name in i_path.Split('/'))
