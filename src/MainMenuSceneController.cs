@@ -3557,7 +3557,15 @@ public class MainMenuSceneController : MonoBehaviour {
 						m_ui_connecting.StartDispConnecting();
 						break;
 					case eStatus.SUB :
-						m_ui_menu.ClickButtonSandglassUse();
+						// The console request that failed is sent again: the rename, or the sandglass use.
+						if( m_next_status == eStatus.SUB_WINDOW_RENAME_OUT )
+						{
+							m_ui_menu.ClickButtonRenameUse();
+						}
+						else
+						{
+							m_ui_menu.ClickButtonSandglassUse();
+						}
 						m_status = m_back_status;
 						m_ui_connecting.StartDispConnecting();
 						break;

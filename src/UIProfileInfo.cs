@@ -111,9 +111,10 @@ public class UIProfileInfo : MonoBehaviour
 		// Example: 3725 s gives hour 1 and minute 2.
 		int hour = i_second / 60 / 60;
 		int minute = (i_second % (60 * 60)) / 60;
-		// "0000" must be replaced before "00", because "00" also matches inside "0000".
-		m_time.text = m_time.text.Replace("0000", hour.ToString());
-		m_time.text = m_time.text.Replace("00", minute.ToString());
+		// "0000" is held by a mark while "00" is replaced, as "00" also matches inside "0000" and
+		// inside an hour count such as 100.
+		m_time.text = m_time.text.Replace("0000", "\u0001");
+		m_time.text = m_time.text.Replace("00", minute.ToString()).Replace("\u0001", hour.ToString());
 	}
 
 	public void SetBeat(uint i_num)

@@ -1649,6 +1649,8 @@ public class UIShop : MonoBehaviour
             m_is_sub = false;
             m_button_category[0].image.normalSprite = "Btn_" + BUTTON_TEXT[0] + "_ov";
             m_button_category[0].normal.spriteName = "Btn_" + BUTTON_TEXT[0] + "_ov";
+            // The static tab is kept from the last visit unless it left by Btn_Back.
+            m_sel_category = 0;
             ChangeList(0);
             m_is_sub = true;
         }

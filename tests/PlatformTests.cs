@@ -4,7 +4,6 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Net.WebSockets;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -56,8 +55,6 @@ namespace Tests
 			Environment.SetEnvironmentVariable("api_endpoint_achievement", "achievements/");
 			try
 			{
-				// a new process: the manager's tables are made once a run
-				typeof(AchievementDataManager).GetField("m_is_initialize", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 				new GameObject("MainSystem", typeof(UserDataManager), typeof(GaiaAchievementAPIManager), typeof(AchievementDataManager));
 				Host.Step();
 				AchievementDataManager acv = AchievementDataManager.GetInstance();

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,9 +12,17 @@ namespace Tests
 	// Shared set-up: a fresh engine and save folder, the stand-in game server in-process, and a frame runner.
 	public static class TestSupport
 	{
-		// a new empty persistentDataPath and an engine with no objects, scenes or prefs
+		// managers that set themselves up once a process, by a static flag
+		static readonly Type[] s_once_a_process = { typeof(AchievementDataManager), typeof(UserDataManager) };
+
+		// a new empty persistentDataPath and an engine with no objects, scenes or prefs; the managers
+		// above set themselves up again, as in a new process
 		public static string ResetEngine()
 		{
+			foreach (Type type in s_once_a_process)
+			{
+				type.GetField("m_is_initialize", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			}
 			string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);

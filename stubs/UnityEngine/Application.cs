@@ -113,6 +113,7 @@ namespace UnityEngine
 	}
 
 	// data files are read from the folder UNITY_RESOURCES_PATH (default: Resources beside the program);
+	// a file's extension decides its asset type (".anim": an AnimationClip, else a TextAsset);
 	// missing art is a blank placeholder
 	public static class Resources
 	{
@@ -131,6 +132,12 @@ namespace UnityEngine
 		{
 			string file = FindFile(path);
 			string name = Path.GetFileName(path);
+			if (file != null && Path.GetExtension(file) == ".anim" && systemTypeInstance.IsAssignableFrom(typeof(AnimationClip)))
+			{
+				AnimationClip clip = new AnimationClip();
+				clip.name = name;
+				return clip;
+			}
 			if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
 			{
 				TextAsset t = new TextAsset();
