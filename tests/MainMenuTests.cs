@@ -33,7 +33,7 @@ namespace Tests
 		}
 
 		// A player past the tutorial, as Title or a result scene leaves the managers
-		private static void ReturningPlayer(bool i_member)
+		internal static void ReturningPlayer(bool i_member)
 		{
 			MasterDataTests.LoadMasterData();
 			Make("MainSystem", typeof(QuitSaveBehaviour), typeof(UserDataManager), typeof(ScoreManager), typeof(SoundManager),
@@ -52,7 +52,7 @@ namespace Tests
 		}
 
 		// the game loads "MainMenu"; after Start its buttons stay off until the menu is ready
-		private static void OpenMainMenu()
+		internal static void OpenMainMenu()
 		{
 			Host.RegisterScene("MainMenu", BuildMainMenu);
 			Application.LoadLevel("MainMenu");
@@ -60,7 +60,7 @@ namespace Tests
 			Host.Step();
 		}
 
-		private static void BuildMainMenu()
+		internal static void BuildMainMenu()
 		{
 			Make("Screen", typeof(ScreenManager));
 			const string QUIT = "ClaseWindow/ClaseWindow_Anchor/ClaseWindow_Panel/";
@@ -227,7 +227,7 @@ namespace Tests
 		}
 
 		// a player's tap: once the button takes touches (its collider is on), NGUI sends it OnClick
-		private static void Tap(string i_path)
+		internal static void Tap(string i_path)
 		{
 			GameObject button = GameObject.Find(i_path);
 			Assert.True(TestSupport.RunFrames(() => button.GetComponent<BoxCollider>().enabled, 5000), i_path + " takes no touches");
@@ -240,7 +240,7 @@ namespace Tests
 			return GameObject.Find(CONSOLE + i_path).GetComponent<UISprite>().spriteName;
 		}
 
-		private static bool Reached(string i_scene)
+		internal static bool Reached(string i_scene)
 		{
 			return TestSupport.RunFrames(() => Host.SceneRequested == i_scene, 5000);
 		}

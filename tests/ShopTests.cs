@@ -37,7 +37,7 @@ namespace Tests
 
 		// A player past the tutorial as the main menu leaves one: the manager object (DontDestroyOnLoad)
 		// and the static singletons, which outlive Host.Reset; i_build makes i_scene when it is loaded.
-		private static void Player(bool i_member, string i_scene, Action i_build)
+		internal static void Player(bool i_member, string i_scene, Action i_build)
 		{
 			Make("MainSystem", typeof(QuitSaveBehaviour), typeof(UserDataManager), typeof(ScoreManager), typeof(SoundManager),
 				typeof(TimeManager), typeof(AchievementDataManager), typeof(ItemDataManager), typeof(ItemSetDataManager), typeof(BillingItemDataManager));
@@ -215,7 +215,7 @@ namespace Tests
 
 		// "Equip": the loadout screen (three gun slots, sub gun, sword, guard), the equipment list,
 		// and the gun-slot purchase window of EquipSubWindow
-		private static void BuildEquip()
+		internal static void BuildEquip()
 		{
 			BuildCommon(typeof(TutorialWindowMenu), typeof(TutorialArrow));
 			for (int i = 1; i <= 3; i++)
@@ -272,7 +272,7 @@ namespace Tests
 		}
 
 		// loads i_scene by name as the main menu does and runs its first frame (Start)
-		private static void Load(string i_scene)
+		internal static void Load(string i_scene)
 		{
 			Application.LoadLevel(i_scene);
 			Host.Step();

@@ -159,6 +159,7 @@ namespace UnityEngine
 		}
 
 		// an untyped load of missing art gives a blank prefab: a GameObject outside the scene with a blank animation
+		// and a blank particle system (effect prefabs are read for one)
 		static Object Placeholder(Type type, string name)
 		{
 			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
@@ -167,6 +168,7 @@ namespace UnityEngine
 				AnimationClip clip = new AnimationClip();
 				clip.name = name;
 				((Animation)go.AddComponent(typeof(Animation))).clip = clip;
+				go.AddComponent(typeof(ParticleSystem));
 				if (type == typeof(Object) || type == typeof(GameObject)) return go;
 				return go.GetComponent(type) ?? go.AddComponent(type);
 			}
