@@ -8,6 +8,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using PlayerStart;
+using static PlayerStart.Program;
 using UnityEngine;
 using Xunit;
 
@@ -250,28 +251,6 @@ namespace Tests
 				Host.Reset();
 				listener.Close();
 			}
-		}
-
-		// the object at i_path ("Root/Child/..."), made with its missing parents, given the components in order
-		static GameObject Make(string i_path, params Type[] i_components)
-		{
-			Transform parent = null;
-			foreach (string name in i_path.Split('/'))
-			{
-				GameObject root = (parent == null) ? GameObject.Find("/" + name) : null;
-				Transform next = (parent == null) ? (root != null ? root.transform : null) : parent.Find(name);
-				if (next == null)
-				{
-					next = new GameObject(name).transform;
-					next.parent = parent;
-				}
-				parent = next;
-			}
-			foreach (Type type in i_components)
-			{
-				parent.gameObject.AddComponent(type);
-			}
-			return parent.gameObject;
 		}
 	}
 }

@@ -161,7 +161,7 @@ namespace Tests
 		}
 
 		// a player past the tutorial entering Stage0101 level 1, as StageInitialize leaves the managers
-		static void PlayStage()
+		internal static void PlayStage()
 		{
 			MainMenuTests.ReturningPlayer(false);
 			ScoreManager score = ScoreManager.GetInstance();
