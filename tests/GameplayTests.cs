@@ -36,7 +36,7 @@ namespace Tests
 
 		// a sword skeleton below the group as a stage scene holds it: the object is inactive until the group
 		// appears, and its fields (set in the scene, before Awake) give its colour, start delay and one long action
-		static EnemyController Skeleton(GameObject group, string name, Skeleton.eColor color, float start_delay)
+		internal static EnemyController Skeleton(GameObject group, string name, Skeleton.eColor color, float start_delay)
 		{
 			GameObject go = new GameObject(name);
 			go.SetActive(false);

@@ -124,8 +124,8 @@ namespace Tests
 			player.animation.AddClip(rail, "rail");
 
 			GameObject group = Make("Enemy/L1GpA", typeof(EnemyGroup));
-			Skeleton(group, "Ske0");
-			Skeleton(group, "Ske1");
+			GameplayTests.Skeleton(group, "Ske0", global::Skeleton.eColor.DEFAULT, 0f);
+			GameplayTests.Skeleton(group, "Ske1", global::Skeleton.eColor.DEFAULT, 0f);
 
 			GameObject system = Make("GameSystem", typeof(UITimeOver), typeof(UIGameScore), typeof(UIGameTime), typeof(UIGameGun),
 				typeof(UIArtifact), typeof(UIQuit), typeof(Game2DController));
@@ -134,22 +134,6 @@ namespace Tests
 			stage.m_order = new[] {
 				Order(StageSceneController.eOrder.CAM_PAUSE, ""), Order(StageSceneController.eOrder.ENE_GP_ACT, "GpA"),
 				Order(StageSceneController.eOrder.CAM_PLAY_NO_ENEMY, ""), Order(StageSceneController.eOrder.AREA_CLEAR, "") };
-		}
-
-		// a sword skeleton of the group, inactive until the group appears, with one long action (as GameplayTests)
-		static void Skeleton(GameObject i_group, string i_name)
-		{
-			GameObject go = new GameObject(i_name);
-			go.SetActive(false);
-			go.transform.parent = i_group.transform;
-			go.AddComponent<CharacterController>();
-			go.AddComponent<Animation>();
-			Skeleton ske = go.AddComponent<Skeleton>();
-			Enemy.cAction act = (Enemy.cAction)Activator.CreateInstance(typeof(Enemy.cAction), true);
-			act.type = Enemy.eActType.BASE;
-			act.time = 100f;
-			ske.m_act = new Enemy.cAction[] { act };
-			go.AddComponent<EnemyController>();
 		}
 
 		static StageSceneController.cOrder Order(StageSceneController.eOrder i_order, string i_group)
