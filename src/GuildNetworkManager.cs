@@ -894,7 +894,7 @@ public class GuildNetworkManager : MonoBehaviour
 			return false;
 		
 		acceptRequestGuild.requestData client_data = new acceptRequestGuild.requestData();
-		client_data.userId = i_target_id;
+		client_data.userId = m_user_id;
 		client_data.targetUserId = i_target_id;
 		client_data.guildId = i_guild_id;
 		m_api_accept_request.request( client_data );

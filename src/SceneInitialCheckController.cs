@@ -875,6 +875,7 @@ public class SceneInitialCheckController : MonoBehaviour {
 	/// </summary>
 	private void UpdateNext() {
 		m_ui_connecting.EndDisp();
+		SaveDataManager.GetInstance().SaveCommon(true);
 		Application.LoadLevel("Title");
 	}
 

@@ -371,6 +371,36 @@ namespace Tests
 			Assert.True(TestSupport.RunFrames(() => GameObject.Find(MAP + "Btn_Shop").GetComponent<BoxCollider>().enabled, 5000));
 		}
 
+		// J44: in a debug build a member's tap on the "Maney(RM)" money box sends addUserGmRm with +1000
+		// of each money, and the console shows the new sums at once
+		[Fact]
+		public void DebugBuildMoneyBoxAddsMoney()
+		{
+			Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", "1");
+			try
+			{
+				ReplyMainMenu("{\"gm\":\"1234567\",\"rm\":\"89\"}", "[]");
+				ReturningPlayer(true);
+				OpenMainMenu();
+				Assert.True(TestSupport.RunFrames(() => GameObject.Find(MAP + "Btn_Shop").GetComponent<BoxCollider>().enabled, 5000));
+				Host.SetMousePosition(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));	// on the box, at (0, 0) of the layout
+				Host.SetMouseButton(0, true);
+				Host.Step();
+				Host.SetMouseButton(0, false);
+
+				Assert.True(TestSupport.RunFrames(() => m_server.LastRequest("/userApi/addUserGmRm.php") != null, 5000));
+				Assert.Contains("\"gameMoney\":1000", m_server.LastRequest("/userApi/addUserGmRm.php"));
+				Assert.Contains("\"realMoney\":1000", m_server.LastRequest("/userApi/addUserGmRm.php"));
+				Assert.Equal(1089, UserDataManager.GetInstance().RealMoney);
+				Assert.Equal("ManeyNum_1", Sprite("Maney(RM)/ManeyNumRM_4"));
+				Assert.Equal("ManeyNum_5", Sprite("Maney(GM)/ManeyNumGM_4"));
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", null);
+			}
+		}
+
 		// J14/J15: a console request that fails shows the network-error dialog, and its "Retry" sends
 		// that same request again: the sandglass is used once; the rename renames and uses no sandglass
 		[Theory]

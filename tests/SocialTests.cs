@@ -227,7 +227,8 @@ namespace Tests
 
 		// J37: a member's guild screen loads the player's guild (getGuildMemberData, then getGuildData
 		// for its id) and shows it; in the member list the player greets a member: greetUser carries
-		// both ids, and the pop-up shows the bomb gauge before and after the charge the greeting gave
+		// both ids, and the pop-up shows the bomb gauge before and after the charge the greeting gave;
+		// then the player accepts a request to join
 		[Fact]
 		public void GuildLoadsTheMembersGuildAndGreetsAMember()
 		{
@@ -269,6 +270,21 @@ namespace Tests
 			Click(SUB + "window/Btn_Ok");
 			Assert.True(Reached(guild, "MAIN"));
 			Assert.True(GameObject.Find("ListGrid/ListBtn_Member1/Icon_Ahoi").GetComponent<UISprite>().enabled);
+
+			// the leader accepts the request of user0002: the leader is userId, the applicant targetUserId
+			Click("Guild2_Base/Btn_Back");
+			Assert.True(TestSupport.RunFrames(() => GameObject.Find("Guild1_Panel/Btn_Kakunin") != null, 5000));
+			Assert.True(Reached(guild, "MAIN"));
+			Click("Guild1_Panel/Btn_Kakunin");
+			Assert.True(TestSupport.RunFrames(() => GameObject.Find("ListGrid/ListBtn_Reqest0") != null, 5000));
+			Assert.True(Reached(guild, "MAIN"));
+			Click("ListGrid/ListBtn_Reqest0");
+			Assert.True(Reached(guild, "MAIN"));
+			Click("RequestGild/Btn_Kyoka");
+			Assert.True(TestSupport.RunFrames(() => m_server.LastRequest("/guildApi/acceptRequestGuild.php") != null, 5000));
+			string accept = m_server.LastRequest("/guildApi/acceptRequestGuild.php");
+			Assert.Contains("\"userId\":\"" + USER + "\"", accept);
+			Assert.Contains("\"targetUserId\":\"user0002\"", accept);
 		}
 
 		// ---- Ranking ----

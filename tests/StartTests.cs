@@ -75,8 +75,9 @@ namespace Tests
 			}
 		}
 
-		// the second start on the same phone reads the save back: a member is only checked
-		// (checkUserMobileId with the saved mobile id), a guest is not registered again
+		// the second start on the same phone reads the saves back: a member gets no login prompt (the
+		// start answers one as a guest would, and the member stays a member) and is only checked
+		// (checkUserMobileId with the saved mobile id); a guest is not registered again
 		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]
@@ -98,8 +99,9 @@ namespace Tests
 			GameServer.Server server = TestSupport.StartServer();
 			try
 			{
-				Assert.Equal(Program.eResult.TITLE, Program.Run(i_member, MAX_FRAMES));
+				Assert.Equal(Program.eResult.TITLE, Program.Run(false, MAX_FRAMES));
 
+				Assert.Equal(i_member, GameDataManager.GetInstance().MembershipFlag);
 				Assert.Null(server.LastRequest("/userApi/registUser.php"));
 				Assert.Null(server.LastRequest("/userApi/registGuestUser.php"));
 				if (i_member)

@@ -33,7 +33,8 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return false; } }
+		// a release build unless UNITY_DEBUG_BUILD is 1
+		public static bool isDebugBuild { get { return System.Environment.GetEnvironmentVariable("UNITY_DEBUG_BUILD") == "1"; } }
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void Log(object message, Object context) { Console.WriteLine(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
