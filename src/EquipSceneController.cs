@@ -468,6 +468,12 @@ public class EquipSceneController : UnityEngine.MonoBehaviour
 			else
 			{
 				e_data = GuestUserDataManager.GetInstance().Data.equip_data;
+				// Guests hold their gun slots without buying them (no QTS check).
+				for (int i = 0; i < e_data.GunSlotCount; i++)
+				{
+					qiangTaoSuo[i] = 1;
+					m_ui_equip.SetQTSButtonColor(UIEquip.eButton.GUN1 + i, colorTotal, false);
+				}
 			}
 			m_game_data.EquipData = e_data;
 

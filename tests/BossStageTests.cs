@@ -30,6 +30,10 @@ namespace Tests
 			"BomIcon_Anchor/Bom/Icon_Bom", "BomIcon_Anchor/Bom/Icon_Bom_Num", "BomIcon_Anchor/Bom/Icon_Bom_Kakeru", "BomIcon_Anchor/Help/Icon_Help",
 			"GunTarget/GunTarget_Panel/Sprite (target)", "GunTarget/GunTarget_Panel/target_ef", "Effect/Effect_GunHit_Snow",
 			"ClaseWindow_Anchor/ClaseWindow_Panel/SubWindow_Back", "ClaseWindow_Anchor/ClaseWindow_Panel/window/Btn_Yes", "ClaseWindow_Anchor/ClaseWindow_Panel/window/Btn_No",
+			// the boss window of stage 1's boss area (UIBossWindow)
+			"BossWindow01_Anchor/Black/Sprite (WhiteChip)", "BossWindow01_Anchor/Window/Boss", "BossWindow01_Anchor/Window/WeekPoint", "BossWindow01_Anchor/Window/Btn_OK",
+			"BossWindow01_Anchor/Window/Text01", "BossWindow01_Anchor/Window/Text02_HP", "BossWindow01_Anchor/Window/Text03_HPtotal",
+			"BossWindow01_Anchor/Window/BG/Text_bgHP", "BossWindow01_Anchor/Window/BG/Text_bgSlash",
 		};
 		static readonly Type[] WIDGETS = { typeof(UISprite), typeof(UIPanel), typeof(UILabel), typeof(Animation), typeof(BoxCollider),
 			typeof(SphereCollider), typeof(UIButtonMessage), typeof(TweenColor) };
@@ -47,9 +51,9 @@ namespace Tests
 			}
 		}
 
-		// the boss as the scene holds it: "bos_base" under Enemy/BossGroup, one action slot the
-		// controller's orders write their type into
-		static void BuildBossStage(BossStageSceneController.eBossOrder[] i_orders)
+		// the boss as the scene holds it: i_boss under Enemy/BossGroup, one action slot the
+		// controller's orders write their type into; the scene's controller on "GameSystem"
+		static void BuildBossStage(string i_boss, Type i_controller)
 		{
 			foreach (string path in HUD) Widgets(path);
 			for (int i = 1; i <= 4; i++)
@@ -85,7 +89,7 @@ namespace Tests
 			Make("GunController", typeof(GunController));
 			Make("Bomb", typeof(BombController));
 
-			GameObject boss = Make("Enemy/BossGroup/bos_base", typeof(CharacterController), typeof(Animation));
+			GameObject boss = Make("Enemy/BossGroup/" + i_boss, typeof(CharacterController), typeof(Animation));
 			BossSkeleton ske = boss.AddComponent<BossSkeleton>();
 			Enemy.cAction act = (Enemy.cAction)Activator.CreateInstance(typeof(Enemy.cAction), true);
 			act.type = Enemy.eActType.NUM;
@@ -94,8 +98,14 @@ namespace Tests
 			Make("Enemy/BossGroup", typeof(EnemyGroup));
 
 			GameObject system = Make("GameSystem", typeof(UITimeOver), typeof(UIGameScore), typeof(UIGameTime), typeof(UIGameGun), typeof(UIArtifact),
-				typeof(UIQuit), typeof(Game2DController));
-			BossStageSceneController ctrl = system.AddComponent<BossStageSceneController>();
+				typeof(UIQuit), typeof(UIBossWindow), typeof(Game2DController));
+			system.AddComponent(i_controller);
+		}
+
+		static void BuildBossStage(BossStageSceneController.eBossOrder[] i_orders)
+		{
+			BuildBossStage("bos_base", typeof(BossStageSceneController));
+			BossStageSceneController ctrl = GameObject.Find("GameSystem").GetComponent<BossStageSceneController>();
 			ctrl.m_boss_order = new BossStageSceneController.cBossOrder[i_orders.Length];
 			for (int i = 0; i < i_orders.Length; i++)
 			{
@@ -104,8 +114,8 @@ namespace Tests
 			}
 		}
 
-		[Fact]
-		public void BossGoesThroughItsOrdersAndItsDefeatEndsTheStage()
+		// the managers as StageInitialize leaves them for a boss fight
+		static ScoreManager BossFight()
 		{
 			TestSupport.ResetEngine();
 			Make("MainSystem", typeof(QuitSaveBehaviour), typeof(UserDataManager), typeof(ScoreManager), typeof(TimeManager), typeof(SoundManager), typeof(AchievementDataManager),
@@ -116,10 +126,15 @@ namespace Tests
 			score.NextTutorial = false;
 			score.NextRaidBoss = false;
 			score.StageNum = 0;
-			// the boss stage of stage 1 is area 4 ("Stage0105"), but there the HUD builds the boss HP bar and
-			// damage numbers from prefabs whose children the engine stand-in's blank art does not have
-			score.AreaNum = 3;
 			score.StageLevel = 0;
+			return score;
+		}
+
+		[Fact]
+		public void BossGoesThroughItsOrdersAndItsDefeatEndsTheStage()
+		{
+			ScoreManager score = BossFight();
+			score.AreaNum = 4;	// the boss area: the HUD builds the boss HP bar and damage numbers from their prefabs
 			score.SetBossMaxHp(0, 1000);
 			score.SetBossHp(0, 1000);
 
@@ -128,9 +143,14 @@ namespace Tests
 				BossStageSceneController.eBossOrder.BOSS_START, BossStageSceneController.eBossOrder.BOSS_R_JUMP,
 				BossStageSceneController.eBossOrder.BOSS_L_JUMP, BossStageSceneController.eBossOrder.BOSS_BASE,
 			};
-			Host.RegisterScene("Stage0104", () => BuildBossStage(orders));
-			Application.LoadLevel("Stage0104");
+			Host.RegisterScene("Stage0105", () => BuildBossStage(orders));
+			Application.LoadLevel("Stage0105");
 			Assert.True(TestSupport.RunFrames(() => GameObject.Find("bos_base") != null, 10));
+
+			// the boss window opens first and the fight starts after its OK
+			UIBossWindow window = GameObject.Find("GameSystem").GetComponent<UIBossWindow>();
+			Assert.True(TestSupport.RunFrames(() => window.GetStatus() == UIBossWindow.eStatus.SHOW_WINDOW, 100));
+			MainMenuTests.Tap("BossWindow01_Anchor/Window/Btn_OK");
 
 			Enemy boss = GameObject.Find("bos_base").GetComponent<EnemyController>().GetEnemy();
 			List<Enemy.eActType> seen = new List<Enemy.eActType>();
@@ -142,15 +162,43 @@ namespace Tests
 			}, 3000);
 			Assert.Equal(new Enemy.eActType[] { Enemy.eActType.BOSS_START, Enemy.eActType.BOSS_R_JUMP, Enemy.eActType.BOSS_L_JUMP, Enemy.eActType.BOSS_BASE }, seen);
 
-			// shot as GunController hits it: the HP left is kept in ScoreManager frame by frame
+			// shot as GunController hits it (the physics stand-in hits nothing): the damage number is shown
+			// and the HP left is kept in ScoreManager frame by frame
 			boss.gameObject.SendMessage("Damage", 400);
+			GameObject.Find("GameSystem").GetComponent<Game2DController>().PlayBossDamage(400, Vector3.zero);
+			const string DAMAGE = "BossDamage(Clone)/BossDamage_Anchor/BossDamage_Panel";
+			Assert.True(GameObject.Find(DAMAGE).GetComponent<UIPanel>().enabled);
+			Assert.Equal("TimeNum_m4", GameObject.Find(DAMAGE + "/Num_3").GetComponent<UISprite>().spriteName);
+			Assert.Equal("TimeNum_m0", GameObject.Find(DAMAGE + "/Num_5").GetComponent<UISprite>().spriteName);
+			Assert.False(GameObject.Find(DAMAGE + "/Num_2").GetComponent<UISprite>().enabled);
 			Host.Step();
 			Assert.Equal(600, score.GetBossHp(0));
-			Assert.Equal("Stage0104", Host.SceneRequested);	// still playing
+			Assert.Equal("Stage0105", Host.SceneRequested);	// still playing
 			boss.gameObject.SendMessage("Damage", 700);
 			Assert.True(TestSupport.RunFrames(() => Host.SceneRequested == "AfterStage", 3000), "the stage did not end");
 			Assert.Equal(0, score.GetBossHp(0));
 			Assert.True(score.ClearFlag);
+		}
+
+		// J19: the raid fight ("Raid0001"): its HUD builds the boss HP bar and damage numbers from their
+		// prefabs with the raid's HP, and after the start the fight goes on to MAIN
+		[Fact]
+		public void RaidFightLeavesItsStart()
+		{
+			ScoreManager score = BossFight();
+			score.NextRaidBoss = true;
+			score.BattleStageRaidBossMaxHP = 5000;
+			Host.RegisterScene("Raid0001", () =>
+			{
+				BuildBossStage("ride1_base", typeof(RaidBoss1StageSceneController));
+				GameObject.Find("GameSystem").GetComponent<RaidBoss1StageSceneController>().m_boss_order = new RaidBoss1StageSceneController.cBossOrder[0];
+			});
+			Application.LoadLevel("Raid0001");
+			Host.Step();
+			StageSceneController raid = GameObject.Find("GameSystem").GetComponent<RaidBoss1StageSceneController>();
+			System.Reflection.FieldInfo status = typeof(StageSceneController).GetField("m_status", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			Assert.True(TestSupport.RunFrames(() => status.GetValue(raid).ToString() == "MAIN", 1000), "the raid stayed in " + status.GetValue(raid));
+			Assert.NotNull(GameObject.Find("BossHP(Clone)/BossHP_Bar/Sprite (BossHP_Bar)"));
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static PlayerStart.Program;
@@ -129,8 +128,8 @@ namespace Tests
 			Make("TutorialSystem", i_tutorial);
 		}
 
-		// "Treasure": the box list (a row of five cells), key counts, sell/back buttons and the
-		// open/reward sub window
+		// "Treasure": the box list (its rows of five cells come from their prefab), key counts,
+		// sell/back buttons and the open/reward sub window
 		private static void BuildTreasure()
 		{
 			BuildCommon(typeof(TutorialWindowMenu), typeof(TutorialArrow));
@@ -142,12 +141,6 @@ namespace Tests
 			Make(TRE + "Tre_Panel/Scroll_Bar", typeof(UIScrollBar));
 			Make(TRE + "Tre_List_Panel", typeof(UIDraggablePanel));
 			Make(TRE + "Tre_List_Panel/ListGrid_Ver", typeof(UIGrid));
-			for (int i = 1; i <= UITreasure.LIST_HORI_TREASURE_NUM; i++)
-			{
-				string cell = TRE + "Tre_List_Panel/ListGrid_Ver/ListGrid_Hori/Box" + i;
-				Make(cell, typeof(UIDragPanelContents), typeof(BoxCollider));
-				Each(cell + "/", typeof(UISprite), "Tre_01", "Tre_01_sel");
-			}
 
 			SubWindow(TRE_SUB, "Btn_Yes", "Btn_No", "Btn_Ok");
 			Each(TRE_SUB + "window/", typeof(UIPanel), "Many", "Many/Many_GMback");
@@ -158,10 +151,6 @@ namespace Tests
 				typeof(UIQuit), typeof(TreasureSceneController));
 			scene.GetComponent<UITreasureSub>().m_get_item_base_msg = "got [item_name]";
 			scene.GetComponent<UITreasureSub>().m_get_item_base_msg_guest = "kept [item_name]";
-			// the row prefab (Resources "SubMenu/2D/Shop/Layout/Treasure_tree/ListGrid_Hori") is the
-			// template row the scene holds
-			typeof(UITreasure).GetField("m_list_grid_hori_prefab", BindingFlags.Instance | BindingFlags.NonPublic)
-				.SetValue(scene.GetComponent<UITreasure>(), GameObject.Find(TRE + "Tre_List_Panel/ListGrid_Ver/ListGrid_Hori"));
 		}
 
 		// "Shop": category tabs, item details, the list, the buy window and the guest-only window
@@ -254,8 +243,10 @@ namespace Tests
 			Each(QTS + "window/", typeof(UISprite), "Btn_Yes/Background", "Btn_No/Background", "Btn_Ok/Background");
 			Make("2D/_SubWindow_Big", typeof(EquipSubWindow));
 
-			Make("System/Scene", typeof(UIConsoleEquip), typeof(UIEquip), typeof(UIEquipList), typeof(UIConnecting), typeof(UIQuit), typeof(PlayerEquip),
-				typeof(EquipSceneController)).GetComponent<UIEquipList>().m_prefab = RowPrefab("Prefab/ListBtn", "List_Dura_Bar/Bar_Gun1_orange", "ListBtn_status/st_num");
+			UIEquipList list = Make("System/Scene", typeof(UIConsoleEquip), typeof(UIEquip), typeof(UIEquipList), typeof(UIConnecting), typeof(UIQuit),
+				typeof(PlayerEquip), typeof(EquipSceneController)).GetComponent<UIEquipList>();
+			list.m_prefab = RowPrefab("Prefab/ListBtn", "List_Dura_Bar/Bar_Gun1_orange", "ListBtn_status/st_num");
+			list.m_str_type = new string[] { "Pistol", "Rifle", "Shotgun", "Special" };	// the type names the gun list shows (set in the scene)
 		}
 
 		// the player's tap on i_button once the screen has enabled it
@@ -403,7 +394,9 @@ namespace Tests
 
 		// J24: from the main menu's stage choice (ScoreManager.Next) the player picks a better sword
 		// from the list and equips it, then starts: a member's loadout reaches the server (equipItem),
-		// a guest's is saved on the device, and StageInitialize is asked for
+		// a guest's is saved on the device, and StageInitialize is asked for. J07: in a guest's Equip
+		// tutorial Btn_Gun1 leads to the gun list (the guest holds the slot, nothing to buy), and the
+		// gun equipped there is saved on the device
 		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]
@@ -451,6 +444,27 @@ namespace Tests
 				Assert.True(TestSupport.RunFrames(() => !guest.IsDataSaving, 1000));
 				guest.Load();
 				Assert.Equal("SWD10000", guest.Data.equip_data.EquipSwordId0);
+
+				// the tutorial visit: its window's OK, then Btn_Gun1 (the arrow's button) and OK on the list
+				const string OK = "TutorialM_Panel/window/Btn_Ok";
+				guest.AddItem((uint)ItemDataManager.EItemDataTable.eGUN, "GUN10000", 1);
+				ScoreManager.GetInstance().TutorialStateAdvance = ScoreManager.eTutorialStateAdvance.Tresure;
+				Load("Equip");
+				Tap(OK);
+				Assert.True(TestSupport.RunFrames(() => !Enabled(OK), 1000));
+				Tap(E1 + "Btn_Gun1");
+				Tap(OK);
+				GameObject rifle = null;
+				Assert.True(TestSupport.RunFrames(() => (rifle = Row(E2_GRID, "Assault Rifle")) != null, 5000), "no gun list");
+				Assert.True(TestSupport.RunFrames(() =>
+				{
+					rifle.SendMessage("OnClick");
+					return rifle.transform.Find("ListBtn_Base/ListBtnSel").GetComponent<UISprite>().enabled;
+				}, 100));
+				Tap(E2 + "Btn_Equip");
+				Assert.True(TestSupport.RunFrames(() => !guest.IsDataSaving, 1000));
+				guest.Load();
+				Assert.Equal("GUN10000", guest.Data.equip_data.EquipGunId0);
 			}
 		}
 	}

@@ -1,6 +1,8 @@
 // Plain stand-in of the Unity engine (UnityEngine.dll) for building and running the game's scripts without Unity:
-// Application (levels load the scene builders the host registered), PlayerPrefs (a file), Resources (data files),
-// TextAsset, AssetBundle, and the Android bridge (does nothing).
+// Application (levels load the scene builders the host registered), PlayerPrefs (a file), Resources (data files;
+// missing art is a blank placeholder, and a prefab whose children the code looks up is built from a text file
+// under Resources/ naming just those children and their components), TextAsset, AssetBundle, and the Android
+// bridge (does nothing).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -138,6 +140,10 @@ namespace UnityEngine
 				clip.name = name;
 				return clip;
 			}
+			if (file != null && Path.GetExtension(file) == ".prefab" && systemTypeInstance.IsAssignableFrom(typeof(GameObject)))
+			{
+				return Prefab(file, name);
+			}
 			if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
 			{
 				TextAsset t = new TextAsset();
@@ -176,6 +182,36 @@ namespace UnityEngine
 			Object o = (Object)Activator.CreateInstance(type, true);
 			o.name = name;
 			return o;
+		}
+
+		// a prefab whose children the code looks up: a text file, a line "child/path: Component Component"
+		// for each object ("." is the prefab itself), built on the blank prefab; the art stays blank
+		static Object Prefab(string file, string name)
+		{
+			GameObject root = (GameObject)Placeholder(typeof(GameObject), name);
+			foreach (string line in File.ReadAllLines(file))
+			{
+				int colon = line.IndexOf(':');
+				if (line.StartsWith("#") || colon < 0) continue;
+				Transform t = root.transform;
+				string path = line.Substring(0, colon).Trim();
+				foreach (string part in path == "." ? new string[0] : path.Split('/'))
+				{
+					Transform child = t.Find(part);
+					if (child == null)
+					{
+						child = new GameObject(part, true).transform;
+						child.m_parent = t;
+						t.m_children.Add(child);
+					}
+					t = child;
+				}
+				foreach (string component in line.Substring(colon + 1).Split(' ', StringSplitOptions.RemoveEmptyEntries))
+				{
+					t.gameObject.AddComponent(component);
+				}
+			}
+			return root;
 		}
 
 		public static AsyncOperation UnloadUnusedAssets()

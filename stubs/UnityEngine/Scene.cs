@@ -115,7 +115,7 @@ namespace UnityEngine
 			if (s_types.TryGetValue(name, out found)) return found;
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				Type t = a.GetType(name);
+				Type t = a.GetType(name) ?? a.GetType("UnityEngine." + name);
 				if (t != null && typeof(Component).IsAssignableFrom(t)) { found = t; break; }
 			}
 			s_types[name] = found;
