@@ -1,10 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// 耐久値 (base of Sword, Gun and Guard). Each use takes one point; an inexhaustive item never
-/// wears and is shown as full.
+/// 耐久値 (base of Sword, Gun and Guard; a component, as the scene holds its Sword components on the
+/// sword controller). Each use takes one point; an inexhaustive item never wears and is shown as full.
 /// </summary>
-public class Durability
+public class Durability : MonoBehaviour
 {
 	protected int	m_max_durability_point = 0;			//耐久値の最大
 	public int		m_now_durability_point = 0;			//現在の耐久値

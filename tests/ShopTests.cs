@@ -249,6 +249,29 @@ namespace Tests
 			list.m_str_type = new string[] { "Pistol", "Rifle", "Shotgun", "Special" };	// the type names the gun list shows (set in the scene)
 		}
 
+		// "StageBossYell": the yell list (its rows come from their prefab), the back button and the
+		// result window, with the menu and sub tutorial windows on "TutorialSystem"
+		private static void BuildYell()
+		{
+			BuildCommon(typeof(TutorialWindowMenu), typeof(TutorialSubWindow));
+			const string TSUB = "Tutorial_Sub/Tutorial_Sub_Panel/";
+			SubWindow(TSUB, "Btn_Ok");
+			Each(TSUB + "window/", typeof(UIPanel), "Item", "Item/Item_back", "Many", "Many/GM_back");
+			Each(TSUB + "window/", typeof(UILabel), "Label_Text", "Item/Label_Item", "Item/Label_Num", "Many/Label_Num");
+			Make(TSUB + "window/Many/GM_back/GMplate2", typeof(UISprite));
+			Make("Yell/Yell_Panel/Btn_Back", typeof(BoxCollider), typeof(UIButtonMessage)).GetComponent<UIButtonMessage>().functionName = "ClickButton";
+			Make("Yell/Yell_Panel/Scroll Bar", typeof(UIScrollBar));
+			Make("Yell/Yell_List_Panel", typeof(UIDraggablePanel));
+			Make("Yell/Yell_List_Panel/ListGrid", typeof(UIGrid));
+			const string SUB = "Shop_Sub_Anchor/Shop_Sub_Panel/";
+			SubWindow(SUB, "Btn_Ok");
+			Each(SUB + "window/", null, "Many", "Btn_Yes", "Btn_No", "Hihou");
+			Make(SUB + "window/Label_Text", typeof(UILabel));
+			UIStageBossYellSub sub = Make("System/Scene", typeof(UIStageBossYellConsole), typeof(UIStageBossYell), typeof(UIStageBossYellSub),
+				typeof(UIConnecting), typeof(UIQuit), typeof(StageBossYellSceneController)).GetComponent<UIStageBossYellSub>();
+			sub.m_success_msg = "user_name: charge1 -> charge2";	// the scene's texts
+		}
+
 		// the player's tap on i_button once the screen has enabled it
 		private static void Tap(string i_button)
 		{
@@ -466,6 +489,34 @@ namespace Tests
 				guest.Load();
 				Assert.Equal("GUN10000", guest.Data.equip_data.EquipGunId0);
 			}
+		}
+
+		// J20: a member's yell list shows the bosses of the getYellDataList reply; two taps on a boss
+		// that can be cheered send yellStageBoss with its id, and the result window shows the charge
+		[Fact]
+		public void MemberCheersAStageBossFromTheYellList()
+		{
+			m_server.SetReply("/yellApi/getYellDataList.php", "{\"result\":0,\"listCount\":\"2\",\"yellList\":["
+				+ "{\"yellState\":\"2\",\"uniqueBossId\":\"5\",\"userName\":\"Anne\",\"bossId\":\"BOS00101\",\"adventDate\":\"2026/12/01\"},"
+				+ "{\"yellState\":\"1\",\"uniqueBossId\":\"9\",\"userName\":\"Mary\",\"bossId\":\"BOS00101\",\"adventDate\":\"2026/12/02\"}]}");
+			m_server.SetReply("/yellApi/yellStageBoss.php", "{\"result\":0,\"bombCharge\":\"30\"}");
+			Player(true, "StageBossYell", BuildYell);
+			GameDataManager.GetInstance().BombCharge = 20;
+			Load("StageBossYell");
+
+			const string ROWS = "Yell/Yell_List_Panel/ListGrid/";
+			Assert.True(TestSupport.RunFrames(() => GameObject.Find(ROWS + "ListBtn1") != null, 5000), "no yell list");
+			Assert.Equal("Anne", GameObject.Find(ROWS + "ListBtn0/Label_Name").GetComponent<UILabel>().text);
+			Assert.True(GameObject.Find(ROWS + "ListBtn0/ListBtn_Off").GetComponent<UISprite>().enabled);	// state 2: not to be cheered
+			Assert.Equal("Mary", GameObject.Find(ROWS + "ListBtn1/Label_Name").GetComponent<UILabel>().text);
+			Tap(ROWS + "ListBtn1");
+			Tap(ROWS + "ListBtn1");
+
+			Assert.True(TestSupport.RunFrames(() => m_server.LastRequest("/yellApi/yellStageBoss.php") != null, 5000), "no yell sent");
+			Assert.Contains("\"uniqueBossId\":9", m_server.LastRequest("/yellApi/yellStageBoss.php"));
+			Assert.True(TestSupport.RunFrames(() => GameObject.Find("Shop_Sub_Panel/window").GetComponent<UIPanel>().enabled, 5000), "no result window");
+			Assert.Equal("Mary: 20 -> 30", GameObject.Find("Shop_Sub_Panel/window/Label_Text").GetComponent<UILabel>().text);
+			Assert.Equal(30u, GameDataManager.GetInstance().BombCharge);
 		}
 	}
 }

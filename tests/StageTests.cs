@@ -8,7 +8,7 @@ namespace Tests
 {
 	// A "Stage0101"-like scene: StageSceneController and Game2DController on "GameSystem" with the HUD
 	// objects they and their UI helpers look up, "Player", one enemy group of two skeletons and scripted
-	// orders; loaded by name and run over frames as the game plays it.
+	// orders, the first QTE and the sword; loaded by name and run over frames as the game plays it.
 	public class StageTests
 	{
 		const string TIME_OVER = "TimeOver_Anchor/Window/";
@@ -62,6 +62,10 @@ namespace Tests
 			new object[] { "GunTarget/GunTarget_Panel/Sprite (target)", typeof(UISprite) },
 			new object[] { "GunTarget/GunTarget_Panel/target_ef", typeof(UISprite) },
 			new object[] { "Effect/Effect_GunHit_Snow" },
+			new object[] { "Effect/Effect_SwordHit", typeof(ParticleSystem) },
+			new object[] { "Effect/Effect_SwordHit2", typeof(ParticleSystem) },
+			new object[] { "line_Panel", typeof(UIPanel) },
+			new object[] { "line_Panel/Sprite (QTE_line)", typeof(UISprite) },
 			new object[] { QUIT + "SubWindow_Back", typeof(UISprite) },
 			new object[] { QUIT + "window/Btn_Yes", typeof(BoxCollider), typeof(UIButtonMessage) },
 			new object[] { QUIT + "window/Btn_No", typeof(BoxCollider), typeof(UIButtonMessage) },
@@ -115,7 +119,21 @@ namespace Tests
 			Make("SlicerQTE_Panel/Btn", typeof(BoxCollider));
 			Make("SlicerQTE_Panel/Btn/SlideBtn", typeof(UISprite));
 			Make("SlicerQTE_Panel/Btn/SlideBtn_ov", typeof(UISprite));
-			Make("Qte", typeof(QteSCLeftTime), typeof(QteSCTargetMark), typeof(QteSC), typeof(QteController));
+			// the QTE that QteController takes first (marks to tap or join) and its marks; the sword controller with the
+			// sword that its success strikes with (Sword00 takes the "Effect_SwordHit" cut and "Effect_SwordHit2" thrust)
+			for (int i = 1; i <= QteFTTargetMark.s_qteMarkNum; i++)
+			{
+				string mark = "mark" + i + "_Panel/";
+				Make(mark + "base_btn", typeof(BoxCollider), typeof(UIImageButton));
+				Make(mark + "base_btn/Background", typeof(UISprite));
+				Make(mark + "Sprite (QTE_num" + i + ")", typeof(UISprite));
+				Make(mark + "Sprite (QTEmark_ef)", typeof(TweenColor));
+			}
+			GameObject qte = Make("Qte", typeof(QteFTLeftTime), typeof(QteFTInputCheck), typeof(QteFTInputLine), typeof(QteFTInputTouch),
+				typeof(QteFTInputResult), typeof(QteFTSuccess), typeof(QteFTFailure), typeof(QteFTData), typeof(QteFTTargetMark),
+				typeof(QteFTTargetLine), typeof(QteFT), typeof(QteSCLeftTime), typeof(QteSCTargetMark), typeof(QteSC), typeof(QteController));
+			qte.GetComponent<QteFTData>().m_textFile = null;		// unset: the stage's QTE table loads from Resources
+			Make("Sword", typeof(SwordController), typeof(Sword00));
 
 			// the player: its camera rail is one clip
 			GameObject player = Make("Player", typeof(Animation), typeof(Player), typeof(PlayerEquip), typeof(PlayerController), typeof(CameraController));
@@ -223,6 +241,46 @@ namespace Tests
 			Host.SetKey(KeyCode.Escape, false);
 			MainMenuTests.Tap(QUIT + "window/Btn_Yes");
 			Assert.True(Host.QuitRequested);
+		}
+
+		// a skeleton that reaches the player starts the stage's first QTE; the player's finger takes its marks in
+		// turn, and the success strikes with the sword (its effect set off the sword controller) and downs the
+		// skeleton, with no exception logged by the frame loop on the way
+		[Fact]
+		public void ASkeletonReachingThePlayerStartsAQteWhoseSuccessStrikesWithTheSword()
+		{
+			TestSupport.ResetEngine();
+			TextWriter stdout = Console.Out;
+			StringWriter log = new StringWriter();
+			Console.SetOut(log);		// the frame loop logs a behaviour's exception (Debug.LogException) and goes on
+			try
+			{
+				PlayStage();
+				EnemyController ske = GameObject.Find("Enemy").GetComponentsInChildren<EnemyController>(true)[0];
+				Assert.True(TestSupport.RunFrames(() => ske.IsVisible, 100), "the enemy did not appear");
+				for (int i = 0; i < 30; i++) Host.Step();
+				GameObject.Find("Player").SendMessage("OnTriggerEnter", ske.GetComponent<Collider>());	// as the physics does on contact
+				GameObject qte = GameObject.Find("Qte");
+				Assert.True(TestSupport.RunFrames(() => qte.GetComponent<QteFT>().QteState == QteDefine.State.RUN, 10), "no QTE started");
+				QteFTData.TargetMarkData[] marks = qte.GetComponent<QteFTData>().actionData.target;
+				for (int i = 0; i < marks.Length; i++)
+				{
+					// from the marks' 854-wide 2D space to screen pixels
+					Vector2 at = new Vector2(marks[i].pos.x, marks[i].pos.y) * (Screen.width / 854f) + new Vector2(Screen.width, Screen.height) * 0.5f;
+					Host.SetTouches(new Touch { position = at, phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved });
+					Host.Step();
+				}
+				Assert.True(TestSupport.RunFrames(() => ske.GetEnemy().HP == 0, 100), "the QTE did not succeed");
+				Transform sword = GameObject.Find("Sword").transform;
+				float cut = Vector3.Distance(GameObject.Find("Effect_SwordHit").transform.position, sword.position);
+				float thrust = Vector3.Distance(GameObject.Find("Effect_SwordHit2").transform.position, sword.position);
+				Assert.Equal(0.2f, Math.Max(cut, thrust), 3);		// a cut for a line, a thrust for a tap
+			}
+			finally
+			{
+				Console.SetOut(stdout);
+			}
+			Assert.DoesNotContain("Exception:", log.ToString());
 		}
 	}
 }
