@@ -153,8 +153,8 @@ namespace Tests
 			scene.GetComponent<UITreasureSub>().m_get_item_base_msg_guest = "kept [item_name]";
 		}
 
-		// "Shop": category tabs, item details, the list, the buy window and the guest-only window
-		private static void BuildShop()
+		// BuildCommon with the sub tutorial window (the present it gives) beside the menu one
+		private static void BuildCommonWithSubTutorial()
 		{
 			BuildCommon(typeof(TutorialWindowMenu), typeof(TutorialSubWindow));
 			const string TUTORIAL = "Tutorial_Sub/Tutorial_Sub_Panel/";
@@ -162,6 +162,12 @@ namespace Tests
 			Each(TUTORIAL + "window/", typeof(UIPanel), "Item", "Item/Item_back", "Many", "Many/GM_back");
 			Each(TUTORIAL + "window/", typeof(UILabel), "Label_Text", "Item/Label_Item", "Item/Label_Num", "Many/Label_Num");
 			Make(TUTORIAL + "window/Many/GM_back/GMplate2", typeof(UISprite));
+		}
+
+		// "Shop": category tabs, item details, the list, the buy window and the guest-only window
+		private static void BuildShop()
+		{
+			BuildCommonWithSubTutorial();
 
 			Each(SHOP + "Item_Show/", typeof(UILabel), "Price_and_Have/Label_Price", "Label_ItemName", "Label_Text");
 			Make(SHOP + "Item_Show/Price_and_Have/Label_Have", typeof(UILabel)).GetComponent<UILabel>().text = "HAVE NOW  000";
@@ -253,12 +259,7 @@ namespace Tests
 		// result window, with the menu and sub tutorial windows on "TutorialSystem"
 		private static void BuildYell()
 		{
-			BuildCommon(typeof(TutorialWindowMenu), typeof(TutorialSubWindow));
-			const string TSUB = "Tutorial_Sub/Tutorial_Sub_Panel/";
-			SubWindow(TSUB, "Btn_Ok");
-			Each(TSUB + "window/", typeof(UIPanel), "Item", "Item/Item_back", "Many", "Many/GM_back");
-			Each(TSUB + "window/", typeof(UILabel), "Label_Text", "Item/Label_Item", "Item/Label_Num", "Many/Label_Num");
-			Make(TSUB + "window/Many/GM_back/GMplate2", typeof(UISprite));
+			BuildCommonWithSubTutorial();
 			Make("Yell/Yell_Panel/Btn_Back", typeof(BoxCollider), typeof(UIButtonMessage)).GetComponent<UIButtonMessage>().functionName = "ClickButton";
 			Make("Yell/Yell_Panel/Scroll Bar", typeof(UIScrollBar));
 			Make("Yell/Yell_List_Panel", typeof(UIDraggablePanel));
