@@ -181,7 +181,7 @@ namespace Tests
 		}
 
 		// J19: the raid fight ("Raid0001"): its HUD builds the boss HP bar and damage numbers from their
-		// prefabs with the raid's HP, and after the start the fight goes on to MAIN
+		// prefabs, and after the start the fight goes on to MAIN
 		[Fact]
 		public void RaidFightLeavesItsStart()
 		{

@@ -201,8 +201,7 @@ namespace UnityEngine
 					if (child == null)
 					{
 						child = new GameObject(part, true).transform;
-						child.m_parent = t;
-						t.m_children.Add(child);
+						child.SetParent(t, false);
 					}
 					t = child;
 				}

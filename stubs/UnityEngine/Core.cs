@@ -34,7 +34,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		// a release build unless UNITY_DEBUG_BUILD is 1
-		public static bool isDebugBuild { get { return System.Environment.GetEnvironmentVariable("UNITY_DEBUG_BUILD") == "1"; } }
+		public static bool isDebugBuild { get { return Environment.GetEnvironmentVariable("UNITY_DEBUG_BUILD") == "1"; } }
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void Log(object message, Object context) { Console.WriteLine(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
