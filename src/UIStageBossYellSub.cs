@@ -76,7 +76,7 @@ public class UIStageBossYellSub : MonoBehaviour {
 			target.SetActiveRecursively(false);	
 		}
 		
-		m_button_ok		= GameObject.Find("Btn_Ok");
+		m_button_ok		= GameObject.Find("Shop_Sub_Panel/window/Btn_Ok");
 		if( m_button_ok != null ) {
 			UIButtonMessage button	= m_button_ok.GetComponent("UIButtonMessage") as UIButtonMessage;
 			if( button != null ) {

@@ -493,13 +493,15 @@ namespace Tests
 		}
 
 		// J20: a member's yell list shows the bosses of the getYellDataList reply; two taps on a boss
-		// that can be cheered send yellStageBoss with its id, and the result window shows the charge
+		// that can be cheered send yellStageBoss with its id, and the result window shows the charge;
+		// its OK closes it, a second boss is cheered, and Back leads to the main menu
 		[Fact]
 		public void MemberCheersAStageBossFromTheYellList()
 		{
-			m_server.SetReply("/yellApi/getYellDataList.php", "{\"result\":0,\"listCount\":\"2\",\"yellList\":["
+			m_server.SetReply("/yellApi/getYellDataList.php", "{\"result\":0,\"listCount\":\"3\",\"yellList\":["
 				+ "{\"yellState\":\"2\",\"uniqueBossId\":\"5\",\"userName\":\"Anne\",\"bossId\":\"BOS00101\",\"adventDate\":\"2026/12/01\"},"
-				+ "{\"yellState\":\"1\",\"uniqueBossId\":\"9\",\"userName\":\"Mary\",\"bossId\":\"BOS00101\",\"adventDate\":\"2026/12/02\"}]}");
+				+ "{\"yellState\":\"1\",\"uniqueBossId\":\"9\",\"userName\":\"Mary\",\"bossId\":\"BOS00101\",\"adventDate\":\"2026/12/02\"},"
+				+ "{\"yellState\":\"1\",\"uniqueBossId\":\"12\",\"userName\":\"Kate\",\"bossId\":\"BOS00101\",\"adventDate\":\"2026/12/03\"}]}");
 			m_server.SetReply("/yellApi/yellStageBoss.php", "{\"result\":0,\"bombCharge\":\"30\"}");
 			Player(true, "StageBossYell", BuildYell);
 			GameDataManager.GetInstance().BombCharge = 20;
@@ -518,6 +520,16 @@ namespace Tests
 			Assert.True(TestSupport.RunFrames(() => GameObject.Find("Shop_Sub_Panel/window").GetComponent<UIPanel>().enabled, 5000), "no result window");
 			Assert.Equal("Mary: 20 -> 30", GameObject.Find("Shop_Sub_Panel/window/Label_Text").GetComponent<UILabel>().text);
 			Assert.Equal(30u, GameDataManager.GetInstance().BombCharge);
+
+			// the result window's own OK closes it, and the next boss can be cheered
+			Tap("Shop_Sub_Panel/window/Btn_Ok");
+			Assert.True(TestSupport.RunFrames(() => !GameObject.Find("Shop_Sub_Panel/window").GetComponent<UIPanel>().enabled, 5000), "result window stays");
+			Tap(ROWS + "ListBtn2");
+			Tap(ROWS + "ListBtn2");
+			Assert.True(TestSupport.RunFrames(() => m_server.LastRequest("/yellApi/yellStageBoss.php").Contains("\"uniqueBossId\":12"), 5000), "second yell not sent");
+			Tap("Shop_Sub_Panel/window/Btn_Ok");
+			Tap("Yell/Yell_Panel/Btn_Back");
+			Assert.True(Reached("MainMenu"), "asked for " + Host.SceneRequested);
 		}
 	}
 }
