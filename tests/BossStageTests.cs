@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 using static PlayerStart.Program;
@@ -30,10 +31,13 @@ namespace Tests
 			"BomIcon_Anchor/Bom/Icon_Bom", "BomIcon_Anchor/Bom/Icon_Bom_Num", "BomIcon_Anchor/Bom/Icon_Bom_Kakeru", "BomIcon_Anchor/Help/Icon_Help",
 			"GunTarget/GunTarget_Panel/Sprite (target)", "GunTarget/GunTarget_Panel/target_ef", "Effect/Effect_GunHit_Snow",
 			"ClaseWindow_Anchor/ClaseWindow_Panel/SubWindow_Back", "ClaseWindow_Anchor/ClaseWindow_Panel/window/Btn_Yes", "ClaseWindow_Anchor/ClaseWindow_Panel/window/Btn_No",
-			// the boss window of stage 1's boss area (UIBossWindow)
-			"BossWindow01_Anchor/Black/Sprite (WhiteChip)", "BossWindow01_Anchor/Window/Boss", "BossWindow01_Anchor/Window/WeekPoint", "BossWindow01_Anchor/Window/Btn_OK",
-			"BossWindow01_Anchor/Window/Text01", "BossWindow01_Anchor/Window/Text02_HP", "BossWindow01_Anchor/Window/Text03_HPtotal",
-			"BossWindow01_Anchor/Window/BG/Text_bgHP", "BossWindow01_Anchor/Window/BG/Text_bgSlash",
+		};
+		// the boss window of each stage's boss area (UIBossWindow), under "BossWindow0" + stage
+		static readonly string[] BOSS_WINDOW =
+		{
+			"_Anchor/Black/Sprite (WhiteChip)", "_Anchor/Window/Boss", "_Anchor/Window/WeekPoint", "_Anchor/Window/Btn_OK",
+			"_Anchor/Window/Text01", "_Anchor/Window/Text02_HP", "_Anchor/Window/Text03_HPtotal",
+			"_Anchor/Window/BG/Text_bgHP", "_Anchor/Window/BG/Text_bgSlash",
 		};
 		static readonly Type[] WIDGETS = { typeof(UISprite), typeof(UIPanel), typeof(UILabel), typeof(Animation), typeof(BoxCollider),
 			typeof(SphereCollider), typeof(UIButtonMessage), typeof(TweenColor) };
@@ -53,9 +57,13 @@ namespace Tests
 
 		// the boss as the scene holds it: i_boss under Enemy/BossGroup, one action slot the
 		// controller's orders write their type into; the scene's controller on "GameSystem"
-		static void BuildBossStage(string i_boss, Type i_controller)
+		static void BuildBossStage(string i_boss, Type i_boss_type, Type i_controller)
 		{
 			foreach (string path in HUD) Widgets(path);
+			foreach (string stage in new string[] { "1", "2" })
+			{
+				foreach (string part in BOSS_WINDOW) Widgets("BossWindow0" + stage + part);
+			}
 			for (int i = 1; i <= 4; i++)
 			{
 				Widgets("Reload_Anchor/Reload (nokori)/ReloadNokoriNum_" + i);
@@ -76,7 +84,10 @@ namespace Tests
 			Make("2D_Camera", typeof(Camera));
 			Make("_SubWindow_Big", typeof(HelpSubWindow));
 			Make("Main Camera", typeof(Camera)).tag = "MainCamera";
-			Make("Qte", typeof(QteFT), typeof(QteCritical), typeof(QteSC), typeof(QteController));
+			Make("Qte", typeof(QteFT), typeof(QteCritical), typeof(QteSCLeftTime), typeof(QteSCTargetMark), typeof(QteSC), typeof(QteController));
+			Make("SlicerQTE_Panel/Btn", typeof(BoxCollider));	// the slicer QTE's mark (paused with the game)
+			Make("SlicerQTE_Panel/Btn/SlideBtn", typeof(UISprite));
+			Make("SlicerQTE_Panel/Btn/SlideBtn_ov", typeof(UISprite));
 			Make("GunTarget", typeof(GunTargetController));
 			// the rail camera: the player's animation of 20 s
 			AnimationClip rail = new AnimationClip();
@@ -90,10 +101,11 @@ namespace Tests
 			Make("Bomb", typeof(BombController));
 
 			GameObject boss = Make("Enemy/BossGroup/" + i_boss, typeof(CharacterController), typeof(Animation));
-			BossSkeleton ske = boss.AddComponent<BossSkeleton>();
+			boss.transform.position = new Vector3(0f, 0f, 10f);
+			Enemy enemy = (Enemy)boss.AddComponent(i_boss_type);
 			Enemy.cAction act = (Enemy.cAction)Activator.CreateInstance(typeof(Enemy.cAction), true);
 			act.type = Enemy.eActType.NUM;
-			ske.m_act = new Enemy.cAction[] { act };
+			enemy.m_act = new Enemy.cAction[] { act };
 			boss.AddComponent<EnemyController>();
 			Make("Enemy/BossGroup", typeof(EnemyGroup));
 
@@ -104,7 +116,7 @@ namespace Tests
 
 		static void BuildBossStage(BossStageSceneController.eBossOrder[] i_orders)
 		{
-			BuildBossStage("bos_base", typeof(BossStageSceneController));
+			BuildBossStage("bos_base", typeof(BossSkeleton), typeof(BossStageSceneController));
 			BossStageSceneController ctrl = GameObject.Find("GameSystem").GetComponent<BossStageSceneController>();
 			ctrl.m_boss_order = new BossStageSceneController.cBossOrder[i_orders.Length];
 			for (int i = 0; i < i_orders.Length; i++)
@@ -153,14 +165,8 @@ namespace Tests
 			MainMenuTests.Tap("BossWindow01_Anchor/Window/Btn_OK");
 
 			Enemy boss = GameObject.Find("bos_base").GetComponent<EnemyController>().GetEnemy();
-			List<Enemy.eActType> seen = new List<Enemy.eActType>();
-			TestSupport.RunFrames(() =>
-			{
-				Enemy.eActType type = boss.CurrentType;
-				if (type != Enemy.eActType.NUM && (seen.Count == 0 || seen[seen.Count - 1] != type)) seen.Add(type);
-				return seen.Count == 4;
-			}, 3000);
-			Assert.Equal(new Enemy.eActType[] { Enemy.eActType.BOSS_START, Enemy.eActType.BOSS_R_JUMP, Enemy.eActType.BOSS_L_JUMP, Enemy.eActType.BOSS_BASE }, seen);
+			Assert.Equal(new Enemy.eActType[] { Enemy.eActType.BOSS_START, Enemy.eActType.BOSS_R_JUMP, Enemy.eActType.BOSS_L_JUMP, Enemy.eActType.BOSS_BASE },
+				Actions(boss, 4, null));
 
 			// shot as GunController hits it (the physics stand-in hits nothing): the damage number is shown
 			// and the HP left is kept in ScoreManager frame by frame
@@ -180,25 +186,185 @@ namespace Tests
 			Assert.True(score.ClearFlag);
 		}
 
-		// J19: the raid fight ("Raid0001"): its HUD builds the boss HP bar and damage numbers from their
-		// prefabs, and after the start the fight goes on to MAIN
+		// the boss's actions in the order they begin, until i_count have begun and the last has ended;
+		// i_each sees the current one every frame
+		static List<Enemy.eActType> Actions(Enemy i_boss, int i_count, Action<Enemy.eActType> i_each)
+		{
+			List<Enemy.eActType> seen = new List<Enemy.eActType>();
+			TestSupport.RunFrames(() =>
+			{
+				Enemy.eActType type = i_boss.CurrentType;
+				if (type != Enemy.eActType.NUM && (seen.Count == 0 || seen[seen.Count - 1] != type)) seen.Add(type);
+				if (i_each != null) i_each(type);
+				return seen.Count == i_count && type == Enemy.eActType.NUM;
+			}, 3000);
+			return seen;
+		}
+
+		// an entry of a scene controller's order list (the scene's serializer makes it: its constructor is private)
+		static T Order<T>(object i_order, float i_value, Vector3 i_pos)
+		{
+			T order = (T)Activator.CreateInstance(typeof(T), true);
+			typeof(T).GetField("boss_order").SetValue(order, i_order);
+			typeof(T).GetField("pur_value").SetValue(order, i_value);
+			typeof(T).GetField("pur_pos").SetValue(order, i_pos);
+			return order;
+		}
+
+		// a projectile prefab as Resources gives it (outside the scene), for a throw generator's list
+		static GameObject Projectile(string i_name, Type i_type)
+		{
+			GameObject prefab = (GameObject)Resources.Load(i_name);
+			prefab.AddComponent(i_type);
+			return prefab;
+		}
+
+		// runs i_play with the console captured: the frame loop logs a behaviour's exception there and goes on
+		static string Logged(Action i_play)
+		{
+			TextWriter stdout = Console.Out;
+			StringWriter log = new StringWriter();
+			Console.SetOut(log);
+			try
+			{
+				i_play();
+			}
+			finally
+			{
+				Console.SetOut(stdout);
+			}
+			return log.ToString();
+		}
+
+		// J31, boss 2 ("Stage0205"): Boss2 on bos2_base goes through its controller's orders in turn,
+		// to the places they give; its fire attack throws through Boss2ThrowGenerator, and its defeat
+		// ends the stage
 		[Fact]
-		public void RaidFightLeavesItsStart()
+		public void Boss2GoesThroughItsOrdersThrowsAndItsDefeatEndsTheStage()
 		{
 			ScoreManager score = BossFight();
+			score.StageNum = 1;
+			score.AreaNum = 4;
+			score.SetBossMaxHp(1, 1000);
+			score.SetBossHp(1, 1000);
+			Host.RegisterScene("Stage0205", () =>
+			{
+				BuildBossStage("bos2_base", typeof(Boss2), typeof(Boss2StageSceneController));
+				Make("Boss2ThrowGenerator", typeof(Boss2ThrowGenerator)).GetComponent<Boss2ThrowGenerator>().m_prefab =
+					new GameObject[] { Projectile("bos2_ballet", typeof(Boss2BalletThrow)), Projectile("bos2_slash", typeof(Boss2SlashThrow)) };
+				GameObject.Find("GameSystem").GetComponent<Boss2StageSceneController>().m_boss_order = new Boss2StageSceneController.cBossOrder[]
+				{
+					Order<Boss2StageSceneController.cBossOrder>(Boss2StageSceneController.eBossOrder.BOSS_START, 0f, Vector3.zero),
+					Order<Boss2StageSceneController.cBossOrder>(Boss2StageSceneController.eBossOrder.BOSS_R_MOVE, 0f, new Vector3(3f, 0f, 10f)),
+					Order<Boss2StageSceneController.cBossOrder>(Boss2StageSceneController.eBossOrder.BOSS_ATK00, 0f, Vector3.zero),
+					Order<Boss2StageSceneController.cBossOrder>(Boss2StageSceneController.eBossOrder.BOSS_JUMP, 0f, new Vector3(-3f, 0f, 12f)),
+					Order<Boss2StageSceneController.cBossOrder>(Boss2StageSceneController.eBossOrder.BOSS_LANDING, 0f, Vector3.zero),
+					Order<Boss2StageSceneController.cBossOrder>(Boss2StageSceneController.eBossOrder.BOSS_BASE, 0.5f, Vector3.zero),
+				};
+			});
+			string log = Logged(() =>
+			{
+				Application.LoadLevel("Stage0205");
+				Assert.True(TestSupport.RunFrames(() => GameObject.Find("bos2_base") != null, 10));
+				UIBossWindow window = GameObject.Find("GameSystem").GetComponent<UIBossWindow>();
+				Assert.True(TestSupport.RunFrames(() => window.GetStatus() == UIBossWindow.eStatus.SHOW_WINDOW, 100));
+				MainMenuTests.Tap("BossWindow02_Anchor/Window/Btn_OK");
+
+				Enemy boss = GameObject.Find("bos2_base").GetComponent<EnemyController>().GetEnemy();
+				bool thrown = false;
+				Assert.Equal(new Enemy.eActType[] { Enemy.eActType.BOSS2_START, Enemy.eActType.BOSS2_R_MOVE, Enemy.eActType.BOSS2_ATK00,
+					Enemy.eActType.BOSS2_JUMP, Enemy.eActType.BOSS2_LANDING, Enemy.eActType.BOSS2_BASE },
+					Actions(boss, 6, type => thrown |= GameObject.Find("bos2_ballet(Clone)") != null));
+				Assert.True(thrown, "the fire attack threw nothing");
+				Assert.Equal(-3f, boss.transform.position.x, 3);	// landed where the jump went
+				Assert.Equal(12f, boss.transform.position.z, 3);
+
+				boss.gameObject.SendMessage("Damage", 400);
+				Host.Step();
+				Assert.Equal(600, score.GetBossHp(1));
+				boss.gameObject.SendMessage("Damage", 600);
+				Assert.True(TestSupport.RunFrames(() => Host.SceneRequested == "AfterStage", 3000), "the stage did not end");
+				Assert.True(score.ClearFlag);
+			});
+			Assert.DoesNotContain("Exception:", log);
+		}
+
+		// J19: the raid fight ("Raid0001"): RaidBoss1 on ride1_base goes through its orders in turn (its
+		// shot thrown through BossR1ThrowGenerator, its call bringing in its group until that is shot
+		// down, its landing at the order's place); a hit lowers its HP, and when the time runs out the
+		// raid result sends the damage done
+		[Fact]
+		public void RaidBossGoesThroughItsOrdersAndTheDamageDoneIsSentAtTimeOver()
+		{
+			ScoreManager score = BossFight();
+			GameServer.Server server = TestSupport.StartServer();
 			score.NextRaidBoss = true;
 			score.BattleStageRaidBossMaxHP = 5000;
+			score.SetBossHp(0, 5000);
+			score.SetBossFistHp(0, 5000);
+			UserDataManager.GetInstance().Sandglass = 0;
+			UserDataManager.GetInstance().RealMoney = 0;
+			EnemyController minion = null;
 			Host.RegisterScene("Raid0001", () =>
 			{
-				BuildBossStage("ride1_base", typeof(RaidBoss1StageSceneController));
-				GameObject.Find("GameSystem").GetComponent<RaidBoss1StageSceneController>().m_boss_order = new RaidBoss1StageSceneController.cBossOrder[0];
+				BuildBossStage("ride1_base", typeof(RaidBoss1), typeof(RaidBoss1StageSceneController));
+				Make("BossR1ThrowGenerator", typeof(BossR1ThrowGenerator)).GetComponent<BossR1ThrowGenerator>().m_prefab =
+					new GameObject[] { Projectile("ride1_bullet", typeof(BossR1BalletThrow)) };
+				minion = GameplayTests.Skeleton(Make("Enemy/L1Group1", typeof(EnemyGroup)), "Minion", global::Skeleton.eColor.DEFAULT, 0f);
+				GameObject.Find("GameSystem").GetComponent<RaidBoss1StageSceneController>().m_boss_order = new RaidBoss1StageSceneController.cBossOrder[]
+				{
+					Order<RaidBoss1StageSceneController.cBossOrder>(RaidBoss1StageSceneController.eBossOrder.BOSS_START, 0f, Vector3.zero),
+					Order<RaidBoss1StageSceneController.cBossOrder>(RaidBoss1StageSceneController.eBossOrder.BOSS_SHOOT, 0f, Vector3.zero),
+					Order<RaidBoss1StageSceneController.cBossOrder>(RaidBoss1StageSceneController.eBossOrder.BOSS_CALL, 0f, Vector3.zero),
+					Order<RaidBoss1StageSceneController.cBossOrder>(RaidBoss1StageSceneController.eBossOrder.BOSS_BASE, 0.5f, Vector3.zero),
+					Order<RaidBoss1StageSceneController.cBossOrder>(RaidBoss1StageSceneController.eBossOrder.BOSS_LAND, 0f, new Vector3(4f, 0f, 12f)),
+				};
 			});
-			Application.LoadLevel("Raid0001");
-			Host.Step();
-			StageSceneController raid = GameObject.Find("GameSystem").GetComponent<RaidBoss1StageSceneController>();
-			System.Reflection.FieldInfo status = typeof(StageSceneController).GetField("m_status", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-			Assert.True(TestSupport.RunFrames(() => status.GetValue(raid).ToString() == "MAIN", 1000), "the raid stayed in " + status.GetValue(raid));
-			Assert.NotNull(GameObject.Find("BossHP(Clone)/BossHP_Bar/Sprite (BossHP_Bar)"));
+			try
+			{
+				string log = Logged(() =>
+				{
+					Application.LoadLevel("Raid0001");
+					Assert.True(TestSupport.RunFrames(() => GameObject.Find("ride1_base") != null, 10));
+
+					Enemy boss = GameObject.Find("ride1_base").GetComponent<EnemyController>().GetEnemy();
+					bool thrown = false, called = false;
+					Assert.Equal(new Enemy.eActType[] { Enemy.eActType.RAID_BOSS1_START, Enemy.eActType.RAID_BOSS1_SHOOT, Enemy.eActType.RAID_BOSS1_CALL,
+						Enemy.eActType.RAID_BOSS1_BASE, Enemy.eActType.RAID_BOSS1_LAND }, Actions(boss, 5, type =>
+					{
+						thrown |= GameObject.Find("ride1_bullet(Clone)") != null;
+						if (type == Enemy.eActType.RAID_BOSS1_CALL && minion.IsVisible && minion.GetEnemy().HP > 0)
+						{
+							called = true;
+							minion.Damage(99999);	// the called minion, once it has appeared, is shot down
+						}
+					}));
+					Assert.True(thrown, "the shot threw nothing");
+					Assert.True(called, "the call brought in no minion");
+					Assert.NotNull(GameObject.Find("BossHP(Clone)/BossHP_Bar/Sprite (BossHP_Bar)"));
+					Assert.Equal(4f, boss.transform.position.x, 3);
+					Assert.Equal(12f, boss.transform.position.z, 3);
+
+					boss.gameObject.SendMessage("Damage", 1200);
+					Host.Step();
+					Assert.Equal(3800, score.GetBossHp(0));
+					TimeManager.GetInstance().SetTime(0.1f);		// the play time runs out
+					MainMenuTests.Tap("TimeOver_Anchor/Window/Btn_No");
+					Assert.True(TestSupport.RunFrames(() => Host.SceneRequested == "AfterStage", 500), "the fight did not end");
+
+					Host.RegisterScene("BossResult", ResultTests.BuildBossResult);
+					Application.LoadLevel("BossResult");
+					Assert.True(TestSupport.RunFrames(() => server.LastRequest("/raidBossApi/resultRaidBoss.php") != null, 5000), "no raid result sent");
+				});
+				Assert.DoesNotContain("Exception:", log);
+				string sent = server.LastRequest("/raidBossApi/resultRaidBoss.php");
+				Assert.Contains("\"damage\":1200", sent);
+				Assert.Contains("\"isKilled\":\"0\"", sent);
+			}
+			finally
+			{
+				server.Stop();
+			}
 		}
 	}
 }

@@ -195,7 +195,7 @@ namespace Tests
 		}
 
 		// "BossResult": the items UIBossResultManager finds when it wakes, so they come first
-		private static void BuildBossResult()
+		internal static void BuildBossResult()
 		{
 			BuildCommon();
 			const string DETAIL = "Result/Result_Anchor/ResultBoss_Detail/";

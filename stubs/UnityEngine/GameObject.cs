@@ -63,11 +63,11 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(c)) return c;
 			return null;
 		}
+		// by class name, then as GetComponent(Type): a subclass's component answers too
 		public Component GetComponent(string type)
 		{
-			foreach (Component c in m_components)
-				if (c.GetType().Name == type || c.GetType().FullName == type) return c;
-			return null;
+			Type t = Scene.FindType(type);
+			return t != null ? GetComponent(t) : null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component[] GetComponents(Type type) { return Collect(type, false, false).ToArray(); }

@@ -1,6 +1,8 @@
 // Plain stand-in of the Unity engine (UnityEngine.dll) for building and running the game's scripts without Unity:
-// physics - colliders keep their state, casts hit nothing; a character controller moves freely.
+// physics - colliders keep their state, casts hit nothing, an overlap finds the objects in its sphere; a character
+// controller moves freely.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -51,7 +53,15 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-		public static Collider[] OverlapSphere(Vector3 position, float radius) { return new Collider[0]; }
+		// the enabled colliders of active objects whose position lies in the sphere (objects are points here)
+		public static Collider[] OverlapSphere(Vector3 position, float radius)
+		{
+			List<Collider> hits = new List<Collider>();
+			foreach (GameObject go in Scene.Objects())
+				if (go.activeInHierarchy && Vector3.Distance(go.transform.position, position) <= radius)
+					foreach (Collider c in go.GetComponents<Collider>()) if (c.enabled) hits.Add(c);
+			return hits.ToArray();
+		}
 		public static RaycastHit[] CapsuleCastAll(Vector3 point1, Vector3 point2, float radius, Vector3 direction, float distance) { return new RaycastHit[0]; }
 	}
 }
