@@ -94,6 +94,64 @@ public class BossBase : Enemy {
 		return null;
 	}
 
+	/// <summary>
+	/// OverInitDamage of a boss whose attack waits in a QTE, as BossSkeleton's does: a hit during
+	/// the wait sends the boss back to the attack's start point (m_tmp) at double speed.
+	/// </summary>
+	protected void InitDamageInQteWait()
+	{
+		InitDamage();
+
+		Status = eStatus.DAMAGE;
+
+		if( m_is_qte && m_qte_state == eQTEState.BOSS_WAIT )
+		{
+			IsTargetPos = true;
+			TargetPos = m_tmp;
+			m_speed = 2.0f;
+		}
+	}
+
+	/// <summary>
+	/// OverUpdateDamage to match: once the damage motion is over and the boss is back, the QTE and
+	/// the attack end.
+	/// </summary>
+	protected void UpdateDamageInQteWait()
+	{
+		if( m_is_qte && m_qte_state == eQTEState.BOSS_WAIT )
+		{
+			// 元の位置に戻す
+			UpdateMove(true, true);
+
+			if( UpdateDamage() && IsMoveEnd(true) )
+			{
+				IsPlayDamageMotion = true;
+				m_qte_state = eQTEState.BOSS_START;
+				m_is_qte = false;
+				m_speed = 1;
+
+				EndBossAct();
+			}
+		}
+		else if( UpdateDamage() )
+		{
+			IsPlayDamageMotion = true;
+			SetStateFromAct();
+		}
+	}
+
+	// 投げ物をカメラへ投げる: a straight projectile from a throw generator
+	protected void ThrowToCamera( GameObject i_obj_instance, float i_speed, float i_damage, int i_hp )
+	{
+		ProjectileStraight projectile = i_obj_instance.GetComponent<ProjectileStraight>();
+		projectile.SetTargetToCamera();
+		projectile.Speed = i_speed;
+		projectile.PlayerDamage = i_damage;
+		projectile.AttackPower = (int)i_damage;
+		projectile.HP = i_hp;
+		projectile.Throw();
+	}
+
 	// 子アクティブ
 	protected void CallEnemy( string i_eg_name )
 	{

@@ -158,13 +158,7 @@ public class RaidBoss1 : BossBase {
 			BossR1ThrowGenerator generator = GameObject.Find("BossR1ThrowGenerator").GetComponent<BossR1ThrowGenerator>();
 			GameObject obj_instance = generator.GenerateBullet( transform.position, transform.rotation, Vector3.one );
 
-			ProjectileStraight projectile = obj_instance.GetComponent<ProjectileStraight>();
-			projectile.SetTargetToCamera();
-			projectile.Speed = m_throw_speed;
-			projectile.PlayerDamage = m_throw_dmg;
-			projectile.AttackPower = (int)m_throw_dmg;
-			projectile.HP = m_throw_hp;
-			projectile.Throw();
+			ThrowToCamera( obj_instance, m_throw_speed, m_throw_dmg, m_throw_hp );
 
 			if( m_snd_mgr != null )
 			{
@@ -318,40 +312,11 @@ public class RaidBoss1 : BossBase {
 
 	public override void OverInitDamage()
 	{
-		InitDamage();
-
-		Status = eStatus.DAMAGE;
-
-		// A hit during the QTE wait sends the boss back to the attack's start point at double speed.
-		if( m_is_qte && m_qte_state == eQTEState.BOSS_WAIT )
-		{
-			base.IsTargetPos = true;
-			TargetPos = m_tmp;
-			m_speed = 2.0f;
-		}
+		InitDamageInQteWait();
 	}
 	public override void OverUpdateDamage()
 	{
-		if( m_is_qte && m_qte_state == eQTEState.BOSS_WAIT )
-		{
-			// 元の位置に戻す
-			UpdateMove(true, true);
-
-			if( UpdateDamage() && IsMoveEnd(true) )
-			{
-				IsPlayDamageMotion = true;
-				m_qte_state = eQTEState.BOSS_START;
-				m_is_qte = false;
-				m_speed = 1;
-
-				EndBossAct();
-			}
-		}
-		else if( UpdateDamage() )
-		{
-			IsPlayDamageMotion = true;
-			SetStateFromAct();
-		}
+		UpdateDamageInQteWait();
 	}
 
 	public override void OverStopQteBoss( bool i_flag )

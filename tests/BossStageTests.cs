@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 using static PlayerStart.Program;
@@ -118,12 +117,7 @@ namespace Tests
 		{
 			BuildBossStage("bos_base", typeof(BossSkeleton), typeof(BossStageSceneController));
 			BossStageSceneController ctrl = GameObject.Find("GameSystem").GetComponent<BossStageSceneController>();
-			ctrl.m_boss_order = new BossStageSceneController.cBossOrder[i_orders.Length];
-			for (int i = 0; i < i_orders.Length; i++)
-			{
-				ctrl.m_boss_order[i] = (BossStageSceneController.cBossOrder)Activator.CreateInstance(typeof(BossStageSceneController.cBossOrder), true);
-				ctrl.m_boss_order[i].boss_order = i_orders[i];
-			}
+			ctrl.m_boss_order = Array.ConvertAll(i_orders, order => Order<BossStageSceneController.cBossOrder>(order, 0f, Vector3.zero));
 		}
 
 		// the managers as StageInitialize leaves them for a boss fight
@@ -219,23 +213,6 @@ namespace Tests
 			return prefab;
 		}
 
-		// runs i_play with the console captured: the frame loop logs a behaviour's exception there and goes on
-		static string Logged(Action i_play)
-		{
-			TextWriter stdout = Console.Out;
-			StringWriter log = new StringWriter();
-			Console.SetOut(log);
-			try
-			{
-				i_play();
-			}
-			finally
-			{
-				Console.SetOut(stdout);
-			}
-			return log.ToString();
-		}
-
 		// J31, boss 2 ("Stage0205"): Boss2 on bos2_base goes through its controller's orders in turn,
 		// to the places they give; its fire attack throws through Boss2ThrowGenerator, and its defeat
 		// ends the stage
@@ -262,7 +239,7 @@ namespace Tests
 					Order<Boss2StageSceneController.cBossOrder>(Boss2StageSceneController.eBossOrder.BOSS_BASE, 0.5f, Vector3.zero),
 				};
 			});
-			string log = Logged(() =>
+			string log = TestSupport.Logged(() =>
 			{
 				Application.LoadLevel("Stage0205");
 				Assert.True(TestSupport.RunFrames(() => GameObject.Find("bos2_base") != null, 10));
@@ -322,7 +299,7 @@ namespace Tests
 			});
 			try
 			{
-				string log = Logged(() =>
+				string log = TestSupport.Logged(() =>
 				{
 					Application.LoadLevel("Raid0001");
 					Assert.True(TestSupport.RunFrames(() => GameObject.Find("ride1_base") != null, 10));

@@ -250,10 +250,7 @@ namespace Tests
 		public void ASkeletonReachingThePlayerStartsAQteWhoseSuccessStrikesWithTheSword()
 		{
 			TestSupport.ResetEngine();
-			TextWriter stdout = Console.Out;
-			StringWriter log = new StringWriter();
-			Console.SetOut(log);		// the frame loop logs a behaviour's exception (Debug.LogException) and goes on
-			try
+			string log = TestSupport.Logged(() =>
 			{
 				PlayStage();
 				EnemyController ske = GameObject.Find("Enemy").GetComponentsInChildren<EnemyController>(true)[0];
@@ -275,12 +272,8 @@ namespace Tests
 				float cut = Vector3.Distance(GameObject.Find("Effect_SwordHit").transform.position, sword.position);
 				float thrust = Vector3.Distance(GameObject.Find("Effect_SwordHit2").transform.position, sword.position);
 				Assert.Equal(0.2f, Math.Max(cut, thrust), 3);		// a cut for a line, a thrust for a tap
-			}
-			finally
-			{
-				Console.SetOut(stdout);
-			}
-			Assert.DoesNotContain("Exception:", log.ToString());
+			});
+			Assert.DoesNotContain("Exception:", log);
 		}
 	}
 }

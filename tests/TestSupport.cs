@@ -56,5 +56,22 @@ namespace Tests
 		{
 			Assert.True(RunFrames(api.isComplete, 5000), "the server call did not finish");
 		}
+
+		// runs i_play with the console captured: the frame loop logs a behaviour's exception there and goes on
+		public static string Logged(Action i_play)
+		{
+			TextWriter stdout = Console.Out;
+			StringWriter log = new StringWriter();
+			Console.SetOut(log);
+			try
+			{
+				i_play();
+			}
+			finally
+			{
+				Console.SetOut(stdout);
+			}
+			return log.ToString();
+		}
 	}
 }
