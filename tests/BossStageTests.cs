@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 using static PlayerStart.Program;
@@ -127,6 +128,9 @@ namespace Tests
 			Make("MainSystem", typeof(QuitSaveBehaviour), typeof(UserDataManager), typeof(ScoreManager), typeof(TimeManager), typeof(SoundManager), typeof(AchievementDataManager),
 				typeof(EnemyDataManager), typeof(ItemDataManager));
 			ItemDataManager.GetInstance().LoadItemData();
+			ResultTests.DefaultEquipment();
+			UserDataManager.GetInstance().UserID = "member-1";	// the player's own save folder
+			Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "member-1"));
 			ScoreManager score = ScoreManager.GetInstance();
 			score.TutorialStateAdvance = ScoreManager.eTutorialStateAdvance.End;
 			score.NextTutorial = false;

@@ -38,13 +38,7 @@ namespace Tests
 			game_data.MembershipFlag = i_member;
 			game_data.HelperUseCount = 0;
 			game_data.BombUseCount = 0;
-			game_data.EquipData = new equipData();
-			game_data.EquipData.GunSlotCount = 1;
-			game_data.EquipData.EquipGunId0 = "GUN00000";
-			game_data.EquipData.EquipGunId1 = string.Empty;
-			game_data.EquipData.EquipGunId2 = string.Empty;
-			game_data.EquipData.EquipSwordId0 = "SWD00000";
-			game_data.EquipData.EquipArmorId0 = "GRD00000";
+			DefaultEquipment();
 			UserDataManager user_data = UserDataManager.GetInstance();
 			user_data.UserID = i_member ? "member-1" : "guest-1";
 			Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, user_data.UserID));
@@ -79,6 +73,19 @@ namespace Tests
 			Assert.True(File.Exists(score_file));
 			Host.RegisterScene(i_scene, i_build);
 			return score_file;
+		}
+
+		// the default equipment, as the stage leaves it in GameDataManager
+		internal static void DefaultEquipment()
+		{
+			GameDataManager game_data = GameDataManager.GetInstance();
+			game_data.EquipData = new equipData();
+			game_data.EquipData.GunSlotCount = 1;
+			game_data.EquipData.EquipGunId0 = "GUN00000";
+			game_data.EquipData.EquipGunId1 = string.Empty;
+			game_data.EquipData.EquipGunId2 = string.Empty;
+			game_data.EquipData.EquipSwordId0 = "SWD00000";
+			game_data.EquipData.EquipArmorId0 = "GRD00000";
 		}
 
 		// screen fade, quit window and the big sub window (broken items / achievements / checks)

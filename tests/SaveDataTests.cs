@@ -100,6 +100,7 @@ namespace Tests
 			game.DebugData = new GameDataManager.debugData();
 			save.LoadDebug();
 			Assert.True(game.DebugData.invincible);
+			game.DebugData = new GameDataManager.debugData();	// a release player again for the tests after
 		}
 
 		[Fact]

@@ -173,7 +173,6 @@ namespace Tests
 			score.NextTutorial = false;
 			score.NextRaidBoss = false;
 			TimeManager.GetInstance().TimeInit();		// a full play time
-			GameDataManager.GetInstance().DebugData.invincible = false;	// a release player
 			Host.RegisterScene("Stage0101", BuildStage);
 			Application.LoadLevel("Stage0101");
 			Host.Step();
