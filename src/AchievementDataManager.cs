@@ -851,9 +851,10 @@ public class AchievementDataManager : MonoBehaviour
 			break;
 		}
 		
-		if( GetClearAchievement( flag ) )
+		if( GetClearAchievement( flag ) && GetClearAchievement( flag2 ) )
 		{
-			CalcAchievementClearTaskNum( type, 1 );
+			CalcAchievementClearTaskNum( type, cAcievementAllTaskNum[ (int)type ] );
+			CalcAchievementClearTaskNum( type2, cAcievementAllTaskNum[ (int)type2 ] );
 			return;
 		}
 

@@ -89,6 +89,32 @@ namespace Tests
 			}
 		}
 
+		// J22: a rank's two clear tiers are earned one after the other: 36 areas earn the first, and
+		// clearing on to all 48 earns the second at a later result
+		[Fact]
+		public void RankClearTiersAreEarnedOneAfterTheOther()
+		{
+			TestSupport.ResetEngine();
+			new GameObject("MainSystem", typeof(UserDataManager), typeof(GaiaAchievementAPIManager), typeof(AchievementDataManager));
+			Host.Step();
+			UserDataManager user = UserDataManager.GetInstance();
+			AchievementDataManager acv = AchievementDataManager.GetInstance();
+			for (int i = 0; i < 48; i++)
+			{
+				user.SetClearStatus(i / 12, i / 3 % 4, i % 3, i < 40 ? UserDataManager.eClearStatus.RANK_S : UserDataManager.eClearStatus.NONE);
+			}
+			acv.CheckClearAchievementInResult();
+			Assert.True(acv.GetClearAchievement(AchievementDataManager.eAcievementFlag.CLEAR_ALL_RANK_S));
+			Assert.False(acv.GetClearAchievement(AchievementDataManager.eAcievementFlag.CLEAR_ALL_RANK_S2));
+
+			for (int i = 40; i < 48; i++)
+			{
+				user.SetClearStatus(i / 12, i / 3 % 4, i % 3, UserDataManager.eClearStatus.RANK_S);
+			}
+			acv.CheckClearAchievementInResult();
+			Assert.True(acv.GetClearAchievement(AchievementDataManager.eAcievementFlag.CLEAR_ALL_RANK_S2));
+		}
+
 		// J09: the "LoginBonus" scene on day 3 (as Title leaves it): the stamps up to today, the
 		// day's reward, and Btn_Ok (taken only once the show has ended) leading to NextScene
 		[Fact]
