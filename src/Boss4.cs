@@ -1076,6 +1076,13 @@ public class Boss4 : BossBase {
 	void SetBossObjVisible(sBossSubObj io_obj, bool i_b_visible)
 	{
 		io_obj.b_visible = i_b_visible;
+		// 値渡しのため、対応するメンバーの可視フラグも更新する
+		if(io_obj.skin_mesh_renderer != null){
+			if(io_obj.skin_mesh_renderer == m_start_obj.skin_mesh_renderer) m_start_obj.b_visible = i_b_visible;
+			if(io_obj.skin_mesh_renderer == m_hand_atk_obj.skin_mesh_renderer) m_hand_atk_obj.b_visible = i_b_visible;
+			if(io_obj.skin_mesh_renderer == m_eye_obj.skin_mesh_renderer) m_eye_obj.b_visible = i_b_visible;
+			if(io_obj.skin_mesh_renderer == m_base_eye_obj.skin_mesh_renderer) m_base_eye_obj.b_visible = i_b_visible;
+		}
 
 		// スキンメッシュのレンダー有効無効
 		foreach(SkinnedMeshRenderer skin_mesh_renderer in io_obj.skin_mesh_renderer){
