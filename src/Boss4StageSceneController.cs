@@ -160,10 +160,10 @@ public class Boss4StageSceneController : StageSceneController
 				m_cur_order_index = order;
 			}
 
-			m_b_init_boss_order = true;				// 再開と同じフレームで遷移させる
+			m_b_init_boss_order = false;				// 再開と同じフレームで遷移させる
 			
-			// When the target is the last entry, the flag stays true and the target's init does
-			// not run.
+			// The flag is cleared here, so the target's init runs even when the target is the
+			// last entry.
 			StartNextOrder( false );				// 移動先の命令から利用する
 		}
 	}
