@@ -70,6 +70,7 @@ public class BossHPController {
 			}
 		} else {
 			m_now_damage = 0.0f;
+			m_max_damage = 0.0f;
 		}
 
 		UpdateTimeBar(m_time_now_num / m_time_max_num);
