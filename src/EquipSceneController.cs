@@ -1311,6 +1311,7 @@ public class EquipSceneController : UnityEngine.MonoBehaviour
 					// スロット0/1
 					int num = (int)m_game_data.EquipData.GunSlotCount;
                     num = qts_num;
+					int slot = 0;
 					for (int i = 0; i < num; i++)
                     {
                         if (i >= guns.Length)
@@ -1318,11 +1319,17 @@ public class EquipSceneController : UnityEngine.MonoBehaviour
                             break;
                         }
                         
-						if (ChangeGun(i, guns[i].equip_data.ItemId, guns[i].equip_data.Durability))
+						while (qiangTaoSuo[slot] == 0)
+						{
+							slot++;
+						}
+
+						if (ChangeGun(slot, guns[i].equip_data.ItemId, guns[i].equip_data.Durability))
 						{
 							b_gun = true;
-							m_ui_list.SetEquipGun(i, guns[i].equip_data.ItemId);
+							m_ui_list.SetEquipGun(slot, guns[i].equip_data.ItemId);
                         }
+						slot++;
                     }
                 }
 
@@ -1877,6 +1884,7 @@ public class EquipSceneController : UnityEngine.MonoBehaviour
             m_error_mes = m_check_Item_Is_Pay_api.GetErrorMessage;
             m_retry_status = EquipSceneController.eStatus.CHECK_QTS_PAY;
             m_status = EquipSceneController.eStatus.NETWORK_ERROR;
+            m_ui_connecting.EndDisp();
             
 
             return;

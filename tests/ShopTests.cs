@@ -492,6 +492,30 @@ namespace Tests
 			}
 		}
 
+		// J24: the recommend button fills the gun slots the player has bought (here the second and
+		// third), each gun with its own copy's durability, and sends the loadout
+		[Fact]
+		public void RecommendFillsTheBoughtGunSlots()
+		{
+			Player(true, "Equip", BuildEquip);
+			ScoreManager.GetInstance().Next = true;
+			m_server.SetReply("/paymentItemApi/checkQTSIsPayApi.php", "{\"result\":0,\"QTS001\":\"0\",\"QTS002\":\"1\",\"QTS003\":\"1\"}");
+			m_server.SetReply("/equipItemApi/getEquipItemList.php", "{\"result\":0,\"itemListCount\":\"4\",\"itemList\":["
+				+ "{\"itemType\":\"0\",\"itemId\":\"GUN10000\",\"itemCount\":\"1\",\"durabilityCount\":\"1\",\"durability\":[\"90\"]},"
+				+ "{\"itemType\":\"0\",\"itemId\":\"GUN20000\",\"itemCount\":\"1\",\"durabilityCount\":\"1\",\"durability\":[\"80\"]},"
+				+ "{\"itemType\":\"1\",\"itemId\":\"SWD00000\",\"itemCount\":\"1\",\"durabilityCount\":\"1\",\"durability\":[\"100\"]},"
+				+ "{\"itemType\":\"2\",\"itemId\":\"GRD00000\",\"itemCount\":\"1\",\"durabilityCount\":\"1\",\"durability\":[\"100\"]}]}");
+			string log = TestSupport.Logged(() =>
+			{
+				Load("Equip");
+				Tap(E1 + "Btn_Osusu");
+				Assert.True(TestSupport.RunFrames(() => m_server.LastRequest("/equipApi/equipItem.php") != null, 5000), "no loadout sent");
+			});
+			Assert.DoesNotContain("Exception:", log);
+			equipData equip = GameDataManager.GetInstance().EquipData;
+			Assert.Equal(new string[] { "GUN00000", "GUN20000", "GUN10000" }, new string[] { equip.EquipGunId0, equip.EquipGunId1, equip.EquipGunId2 });
+		}
+
 		// J20: a member's yell list shows the bosses of the getYellDataList reply; two taps on a boss
 		// that can be cheered send yellStageBoss with its id, and the result window shows the charge;
 		// its OK closes it, a second boss is cheered, and Back leads to the main menu
