@@ -765,7 +765,7 @@ public class InfoSceneController : MonoBehaviour
         m_add_present_api = new addPresent();
 
         // ユーザーＩＤ取得
-        string userid = UserDataManager.GetInstance().UserID;
+        string userid = m_user_id;
 
         // アイテム数計算
         uint item_num = (uint)m_tutorial_present_item.Length;
@@ -805,7 +805,7 @@ public class InfoSceneController : MonoBehaviour
         // API発行
         setTutorialData.requestData request;
         request = new setTutorialData.requestData();
-        request.userId = m_user_data.UserID;
+        request.userId = m_user_id;
         request.tutorialStep = (uint)m_score_mng.TutorialStateAdvance;
         request.tutorialFlag = (uint)m_score_mng.TutorialStateOnce;
 
