@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class ItemDataGun : ItemDataBase {
 	public int m_effect_type;			//!< 武器特殊効果
@@ -60,8 +61,8 @@ public class ItemDataGun : ItemDataBase {
         m_max_loaded_num =  int.Parse((string)i_list[(int)ItemID_Gun.MaxLoadedNum]);
         m_remained_num =    int.Parse((string)i_list[(int)ItemID_Gun.RemainedNum]);
         m_attack_range =    int.Parse((string)i_list[(int)ItemID_Gun.AttackRange]);
-        // float.Parse uses the current culture, so the decimal separator must match it.
-        m_auto_speed =      float.Parse((string)i_list[(int)ItemID_Gun.AutoSpeed]);
+        // float.Parse uses the invariant culture, so the decimal separator is always a dot.
+        m_auto_speed =      float.Parse((string)i_list[(int)ItemID_Gun.AutoSpeed], CultureInfo.InvariantCulture);
 
         m_priority =        int.Parse((string)i_list[(int)ItemID_Gun.Priority]);
     }
