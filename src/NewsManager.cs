@@ -71,7 +71,7 @@ public class NewsManager : MonoBehaviour
     // APIエラーコード取得
     public int GetErrorCode()
     {
-        // m_api is only assigned once UpdateRequest has sent a request.
+        // m_api is assigned once UpdateRequest has passed the guild check.
         return m_api.GetErrorCode;
     }
 
@@ -135,6 +135,7 @@ public class NewsManager : MonoBehaviour
         else
         {
             CustomDebug.Log("[E] UserID is not found.");
+            m_api = new getAnnounceDataGuild();
             m_status = eStatus.FAILED;
         }
     }
