@@ -79,10 +79,10 @@ public class QteSCTargetCounter : MonoBehaviour {
             float l_rate = m_QteSCLeftTime.GetLeftTimeRate();
             m_targetCounter.spriteNumber1.alpha = l_rate;
             m_targetCounter.spriteNumber2.alpha = l_rate;
-            m_targetCounter.tweenNumber1_ef.from.a *= l_rate;
-            m_targetCounter.tweenNumber1_ef.to.a *= l_rate;
-            m_targetCounter.tweenNumber2_ef.from.a *= l_rate;
-            m_targetCounter.tweenNumber2_ef.to.a *= l_rate;
+            m_targetCounter.tweenNumber1_ef.from.a = l_rate;
+            m_targetCounter.tweenNumber1_ef.to.a = l_rate;
+            m_targetCounter.tweenNumber2_ef.from.a = l_rate;
+            m_targetCounter.tweenNumber2_ef.to.a = l_rate;
 
             // Only two digits are shown. For example, 23 left gives numL 3 and numR 2, and 123
             // also shows as 23.
