@@ -876,14 +876,14 @@ public class RaidBoss3 : BossBase {
 	 * @brief アニメーションの一時停止
 	 */
 	void AnimationPause() {
-		animation.Stop();
+		animation[ m_current_anim_name ].speed = 0.0f;
 	}
 
 	/**
 	 * @brief アニメーションの再開
 	 */
 	void AnimationResume() {
-		animation.Play();
+		animation[ m_current_anim_name ].speed = 1.0f;
 	}
 
 	/**
