@@ -824,11 +824,25 @@ public class RankingSceneController : MonoBehaviour
             m_ui_connecting.EndDisp();
         }
 
-        // Choosing skip drops the failed request and returns to MAIN whatever m_retry_status
-        // holds.
+        // Choosing skip drops the failed request. During the startup chain it goes on to the
+        // fade-in; otherwise it returns to MAIN, with letter input enabled again after a tutorial step.
         if ( ErrorDialog.NetworkErrorSkip() == true )
         {
-            m_status = eStatus.MAIN;
+            if ( m_retry_status == eStatus.UPDATE_PLAYINGDATE || m_retry_status == eStatus.REQUEST_GUILD_MEMBER
+                || m_retry_status == eStatus.REQUEST_CHECK_JOIN_GUILD || m_retry_status == eStatus.REQEST_MY_LIST )
+            {
+                m_screen.enabled = true;
+                m_screen.Fadein();
+                m_status = eStatus.FADEIN;
+            }
+            else
+            {
+                if ( m_retry_status == eStatus.TUTORIAL_2 || m_retry_status == eStatus.TUTORIAL_3 )
+                {
+                    m_ui_console.SetValidLetter( true );
+                }
+                m_status = eStatus.MAIN;
+            }
         }
     }
 
