@@ -197,8 +197,8 @@ public class RecommendedEquip
 		++temp_d.use;
 		temp[0] = temp_d;
 		equip[id] = temp_d;
-		// Slot n takes durability from Durability[n], so the third slot reads Durability[2].
-		equip[id].durability = equip[id].equip_data.Durability[id];
+		// Each slot takes durability from the entry of the copy it uses, Durability[use - 1].
+		equip[id].durability = equip[id].equip_data.Durability[temp_d.use - 1];
 		type = equip[id].type;
 		++id;
 
@@ -210,7 +210,7 @@ public class RecommendedEquip
 			++temp_d.use;
 			temp[i] = temp_d;
 			equip[id] = temp_d;
-			equip[id].durability = equip[id].equip_data.Durability[id];
+			equip[id].durability = equip[id].equip_data.Durability[temp_d.use - 1];
 			++id;
 			break;
 		}
@@ -221,7 +221,7 @@ public class RecommendedEquip
 			++temp_d.use;
 			temp[i] = temp_d;
 			equip[id] = temp_d;
-			equip[id].durability = equip[id].equip_data.Durability[id];
+			equip[id].durability = equip[id].equip_data.Durability[temp_d.use - 1];
 			++id;
 			break;
 		}
@@ -234,7 +234,7 @@ public class RecommendedEquip
 				++temp_d.use;
 				temp[i] = temp_d;
 				equip[id] = temp_d;
-				equip[id].durability = equip[id].equip_data.Durability[id];
+				equip[id].durability = equip[id].equip_data.Durability[temp_d.use - 1];
 				++id;
 				break;
 			}
