@@ -1269,6 +1269,7 @@ public class SceneBossResultController : MonoBehaviour
 					
 				case "Btn_NexrArea":
 					Debug.Log("SceneBossResultController UpdateDestroyItemOut");
+					m_status = eStatus.WAIT;
 					checkIfPayment( m_score_manager.StageNum + 1);
 					break;
 				}
@@ -1296,6 +1297,7 @@ public class SceneBossResultController : MonoBehaviour
 				
 			case "Btn_NexrArea":
 				Debug.Log("SceneBossResultController UpdateAchievementOut");
+				m_status = eStatus.WAIT;
 				checkIfPayment( m_score_manager.StageNum + 1);
 				break;
 			}

@@ -335,6 +335,25 @@ namespace Tests
 			Assert.False(File.Exists(score_file));
 		}
 
+		// J34: a gun broken in the fight is shown after Next Area; its OK goes on to the next stage's
+		// pay check, whose unpaid answer opens the payment dialog
+		[Fact]
+		public void NextAreaAfterTheBrokenGunNoticeAsksToPayForTheNextStage()
+		{
+			StageBossPlayed(true, 0);
+			GameObject.Find("MainSystem").AddComponent<ItemDataManager>().LoadItemData();	// names the broken gun
+			GameDataManager.GetInstance().EquipData.EquipGunId0 = "GUN00001";
+			GameDataManager.GetInstance().EquipData.GunDurability0[0] = 0;
+			Application.LoadLevel("BossResult");
+
+			Tap(MENU_BUTTONS + "Btn_NexrArea");
+			Tap(BIG + "window/Btn_Ok");
+			UILabel text = GameObject.Find(BIG + "window/Label_Text1").GetComponent<UILabel>();
+			// one check, answered in a few frames (a check sent anew each frame is hardly ever answered)
+			Assert.True(TestSupport.RunFrames(() => text.text.Contains("200"), 60), "no payment dialog: " + text.text);
+			Assert.Contains("LEV00003", m_server.LastRequest("/paymentItemApi/checkItemIsPayApi.php"));
+		}
+
 		// J34: a guest's stage boss result stays on the device: the boss keeps the HP left for the
 		// next challenge and the won GM is added, with no server call
 		[Fact]
