@@ -76,7 +76,7 @@ public class GlobalDefine
 	}
 
 	/// <summary>
-	/// This client's version; getReleaseVersion answers the latest one, compared as a string.
+	/// This client's version; getReleaseVersion answers the latest one, compared part by part as numbers.
 	/// </summary>
 	public string Version
 	{

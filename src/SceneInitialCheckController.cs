@@ -1178,7 +1178,7 @@ public class SceneInitialCheckController : MonoBehaviour {
 
 
 
-				if( latest_version.CompareTo (GlobalDefine.GetInstance().Version) > 0 ){
+				if( CompareVersion( latest_version, GlobalDefine.GetInstance().Version ) > 0 ){
 					m_ver_window.StartSub();
 					
 					m_state = eState.VERSION;
@@ -1212,6 +1212,30 @@ public class SceneInitialCheckController : MonoBehaviour {
 	/// </summary>
 	private void UpdateVersion(){
 		m_ver_window.UpdateSub();
+	}
+
+	/// <summary>
+	/// バージョン文字列を区切りごとに数値として比較する.
+	/// </summary>
+	private static int CompareVersion( string a, string b ){
+		string[] pa = a.Split('.');
+		string[] pb = b.Split('.');
+		int n = System.Math.Max( pa.Length, pb.Length );
+		for( int i = 0; i < n; i++ ){
+			string sa = i < pa.Length ? pa[i] : "0";
+			string sb = i < pb.Length ? pb[i] : "0";
+			int ia, ib;
+			int c;
+			if( int.TryParse( sa, out ia ) && int.TryParse( sb, out ib ) ){
+				c = ia.CompareTo( ib );
+			}else{
+				c = sa.CompareTo( sb );
+			}
+			if( c != 0 ){
+				return c;
+			}
+		}
+		return 0;
 	}
 
 	/// <summary>
