@@ -214,6 +214,12 @@ public class SceneInitialDownloadController : MonoBehaviour {
 				LoginBonusDataManager.GetInstance ().LoadData ();
 				
 				m_state = eState.NEXT;
+			} else if (GlobalDefine.GetInstance ().AssetTextDownload.isDone) {
+				GlobalDefine.GetInstance ().AssetTextDownload = null;
+				m_error_code = (int)eErrorCode.ASSET_BUNDLE_DOWNLOAD_ERROR;
+				m_error_mes  = "ASSET_BUNDLE_DOWNLOAD_ERROR";
+				m_retry_state = eState.CSV_DATALOAD;
+				m_state = eState.NET_ERROR;
 			}
 		}
 	}
