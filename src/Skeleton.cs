@@ -368,7 +368,7 @@ public class Skeleton : Enemy {
 			type =Enemy.eAnimType.LAND_GUN;
 		}else if( m_wp_type == eWPType.SD_SHIELD )
 		{
-			type = Enemy.eAnimType.LAND_SWORD;
+			type = Enemy.eAnimType.LAND_SWORD_SD;
 		}
 		LoadAnim( type );
 		animation[ type.ToString() ].wrapMode = WrapMode.ClampForever;
@@ -1218,8 +1218,6 @@ public class Skeleton : Enemy {
 			
 		} else if (m_wp_type == eWPType.SD_SHIELD ) 
 		{
-			// Looks for "LAND_SWORD_SD", but LoadAnim4Landing loads only "LAND_SWORD" for
-			// SD_SHIELD.
 			this.animation.Play("LAND_SWORD_SD");
 			
 		}
