@@ -441,6 +441,7 @@ public class StageInitialize : MonoBehaviour
 			StartDispTips();
 			m_screen.Fadein();
 			m_state = eState.REQUEST_GUILD_MEMBER;
+			return;
 		}
 		
 		// Story IDs are the stage number zero-padded to five digits, so stage 3 gives "STR00003".
@@ -1261,6 +1262,12 @@ public class StageInitialize : MonoBehaviour
 						m_load_no = 0;
 						m_load_end = false;
 						
+						m_state = eState.DOWNLOAD;
+					}
+					else
+					{
+						m_load_no = 0;
+						m_load_end = false;
 						m_state = eState.DOWNLOAD;
 					}
 				}
