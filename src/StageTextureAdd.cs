@@ -118,9 +118,9 @@ public class StageTextureAdd : MonoBehaviour {
 		
 		Debug.Log ("StageTextureAdd  stageTag: " + stageTag +"-----Material Name : " + material.ToString()  + "-----Start Load Texture now : " + obj.ToString());
 
-		// The shader property name is the loaded object's ToString. If the asset is not a
+		// The loaded object becomes the material's main texture. If the asset is not a
 		// Texture2D, the cast passes null.
-		material.SetTexture (obj.ToString (), obj as Texture2D);		
+		material.mainTexture = obj as Texture2D;		
 		
 
 	}
