@@ -874,7 +874,7 @@ public class UIConsoleBase : MonoBehaviour
 
 	public void ClickRename()
 	{
-		m_button_SoundManager.obj.animation.Play();
+		m_button_Rename.obj.animation.Play();
 	}
 
 	public void ClickPlusManager()

@@ -90,7 +90,7 @@ namespace Tests
 			}
 			Make(CONSOLE + "BossIcon_Stage/RaidBoss_Button", typeof(Animation));
 			Make(CONSOLE + "BossIcon_Stage/StageBoss_Button", typeof(Animation));
-			Make(CONSOLE + "Rename/Rename_Button", typeof(BoxCollider));
+			Make(CONSOLE + "Rename/Rename_Button", typeof(BoxCollider), typeof(Animation));
 			Make(CONSOLE + "Letter/Letter_Btn");
 			Make(CONSOLE + "Letter/Letter_ov/Letter_ov_Btn");
 			Make(CONSOLE + "Label_UserName", typeof(UILabel));
