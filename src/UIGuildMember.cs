@@ -315,6 +315,7 @@ public class UIGuildMember : UIGuildBase
 			this.m_drag_panel.ResetPosition();
 			this.m_scroll.scrollValue = 0f;
 			this.SetDrag(true);
+			this.m_scroll.alpha = 1f;
 		}
 		Vector4 clipRange = this.m_list_panel.clipRange;
 		clipRange.x = 2f;
@@ -525,6 +526,7 @@ public class UIGuildMember : UIGuildBase
 		if (i_rd.m_avatar_url == null)
 		{
 			m_b_avatar = false;
+			m_avatar_thumbnail.SetVisibility(false);
 		}
 		else
 		{
