@@ -270,6 +270,7 @@ public class UIInfo : MonoBehaviour
 		{
 			SetDrag( true );
 			m_b_drag = true;
+			m_scroll.alpha = 1.0f;
 		}
 
 		// Select the first row, or clear the selection when the tab is empty.
