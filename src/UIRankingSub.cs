@@ -108,6 +108,7 @@ public class UIRankingSub : MonoBehaviour
 	void StartSub()
 	{
 		m_elpasedTime = 0.0f;
+		m_status = eStatus.FADEOUT;
 		m_back.enabled = true;
 		m_window.enabled = true;
 		m_back.alpha = 0.0f;
