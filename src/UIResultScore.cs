@@ -755,20 +755,33 @@ public class UIResultScore : MonoBehaviour {
 						m_new_record_sprite.alpha = 1.0f;
 					}
 					
-					// Without a clear, only the menu button is laid out and enabled. The treasure
-					// button keeps its state from Start.
+					// Without a clear, the menu button and, if a treasure was obtained, the treasure
+					// button are laid out and enabled.
 					if( m_score_manager.ClearFlag == false )
 					{
 						m_status = eStatus.BUTTON;				// ステータス変更
 						// ボタンの位置を調整する
-						Vector3 pos = new Vector3();
-						pos = m_button_menu.transform.localPosition;
-						pos.x = 0.0f;
-						m_button_menu.transform.localPosition = pos;
+						if (!m_is_treasure)
+						{
+							Vector3 pos = new Vector3();
+							pos = m_button_menu.transform.localPosition;
+							pos.x = 0.0f;
+							m_button_menu.transform.localPosition = pos;
+						}
+						else
+						{
+							Vector3 pos = new Vector3();
+							pos = m_button_menu.transform.localPosition;
+							pos.x = -150.0f;
+							m_button_menu.transform.localPosition = pos;
+							pos.x = 150.0f;
+							m_button_treasure.transform.localPosition = pos;
+						}
 						
 						// ボタンを有効にしておく
 						SetValidButton(m_button_menu, true);
 						SetValidButton(m_button_next, false);
+						SetValidButton(m_button_treasure, m_is_treasure);
 						// チュートリアルが終了していたら、無効にしておく
 						if( m_score_manager.IsEndTutorialAdvance() )
 						{
@@ -778,6 +791,7 @@ public class UIResultScore : MonoBehaviour {
 						// α値最小
 						m_button_menu_sprite.alpha = 0.0f;
 						m_button_next_sprite.alpha = 0.0f;
+						m_button_treasure_sprite.alpha = 0.0f;
 					}
 					else
 					{

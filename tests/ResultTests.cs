@@ -278,6 +278,22 @@ namespace Tests
 			Assert.Contains("{\"targetType\":0,\"progressCount\":7}", m_server.LastRequest("/questApi/updateQuest.php"));
 		}
 
+		// J33: an area lost with a level-up still offers the treasure found in it, beside the menu button
+		[Fact]
+		public void LostAreaWithALevelUpOffersTheTreasureFound()
+		{
+			StagePlayed(true, 2, "Result", BuildResult);
+			ScoreManager score = ScoreManager.GetInstance();
+			score.ClearFlag = false;
+			score.SetItem(1, 1);
+			SaveDataManager.GetInstance().SaveScore();
+			Assert.True(TestSupport.RunFrames(() => !SaveDataManager.GetInstance().IsSavingScore(), 1000));
+			m_server.SetReply("/areaApi/areaResult.php", "{\"result\":0,\"isUpLevel\":\"1\",\"feverGuildMemberName\":\"\",\"restTime\":\"3600\"}");
+			Application.LoadLevel("Result");
+
+			Tap(MENU_BUTTONS + "Btn_Treasure");
+		}
+
 		// J33: a guest's area result never reaches the server: the won GM and experience go into the
 		// guest's local save, the score file is deleted and the menu button leads to the main menu
 		[Fact]
