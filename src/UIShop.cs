@@ -1657,6 +1657,7 @@ public class UIShop : MonoBehaviour
         else if (!is_success && gmrm == 1)
         {
             m_is_sub = false;
+            m_sel_category = 5;
             m_button_category[5].image.normalSprite = "Btn_" + BUTTON_TEXT[5] + "_ov";
             m_button_category[5].normal.spriteName = "Btn_" + BUTTON_TEXT[5] + "_ov";
             ChangeList(5);
@@ -1665,6 +1666,7 @@ public class UIShop : MonoBehaviour
         else if (!is_success && gmrm == 2)
         {
             m_is_sub = false;
+            m_sel_category = 4;
             m_button_category[4].image.normalSprite = "Btn_" + BUTTON_TEXT[4] + "_ov";
             m_button_category[4].normal.spriteName = "Btn_" + BUTTON_TEXT[4] + "_ov";
             ChangeList(4);
