@@ -421,6 +421,7 @@ public class UISubWindowBig : MonoBehaviour
             "2000银币，\n" +
             "1把金钥匙，\n" +
             "1颗炸弹。";
+        m_message = eMessageType.SHOW_Payment_Dialog;
         RegistButtonCallbackFunction("ClickButtonSubBigPaymentDialog");
     }   // StartSubBigPaymentDialog
 
