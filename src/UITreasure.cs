@@ -471,11 +471,12 @@ public class UITreasure : MonoBehaviour
 	//宝箱データ取得のエラー状況確認
 	public bool IsTreasureDataError()
 	{
-        // These error getters reflect the item list request only.
+        // The error check covers both requests; the code and message getters reflect the item list request only.
         if (GameDataManager.GetInstance().MembershipFlag && !m_is_tutorial &&
             m_api_get_treasure.isComplete() == true)
         {
-			return m_api_get_treasure.isError ();
+			return m_api_get_treasure.isError () ||
+				(m_api_max_treasure.isComplete() == true && m_api_max_treasure.isError());
 		}
 		return false;
 	}
