@@ -14,11 +14,11 @@ internal struct TimeField
 	public TimeField(UInt64 time)
 	{
 		// DateTime ticks are 100 ns units, so subtracting the epoch's ticks keeps that unit.
-		UInt64 timestamp100ns = time - (UInt64)DateTime.Parse("1582/9/15").Ticks;
+		UInt64 timestamp100ns = time - (UInt64)DateTime.Parse("1582/10/15").Ticks;
 
-		UInt64 tmp = timestamp100ns / 0x100000000 * 10000 & 0x0FFFFFFF;
+		UInt64 tmp = timestamp100ns / 0x100000000 & 0x0FFFFFFF;
 
-		low = (timestamp100ns & 0x0FFFFFFF) * 10000 % 0x100000000;
+		low = timestamp100ns % 0x100000000;
 		mid = tmp & 0xFFFF;
 		hi = tmp >> 16;
 
@@ -56,7 +56,7 @@ public class UUIDGenerator
 		}
 		else if (i_Length <= 53)
 		{
-			return (UInt64)(0 | (UInt64)(UnityEngine.Random.value * (1 << 30))) + (UInt64)(0 | (UInt64)(UnityEngine.Random.value * (1 << 30) * (1 << (i_Length - 30))));
+			return (UInt64)UnityEngine.Random.Range(0, 1 << 30) | ((UInt64)UnityEngine.Random.Range(0, 1 << (i_Length - 30)) << 30);
 		}
 		else
 		{
