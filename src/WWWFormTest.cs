@@ -11,11 +11,11 @@ public class WWWFormTest : MonoBehaviour {
 		w.AddField ("hello", "world");
 		w.AddBinaryData ("file", new byte[]{0x41,0x41,0x41,0x41});
 	
-		// Request built from the form. The loop below ends only when an exception is recorded.
+		// Request built from the form. The loop below ends when the request is done, logging an exception if one is recorded.
 		HTTP.Request r = new HTTP.Request(url,w);
 		r.Send ();
 		
-		while(true){
+		while(!r.isDone || r.exception != null){
 			if(r.exception != null){
 				Debug.Log(r.exception.ToString());
 				break;

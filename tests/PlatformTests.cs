@@ -264,6 +264,7 @@ namespace Tests
 
 				Assert.True(TestSupport.RunFrames(() => log.ToString().Contains("Finished.") && form != null
 					&& log.ToString().Contains("Reply came from server -> Goodbye"), 5000));
+				Assert.True(TestSupport.RunFrames(() => log.ToString().Contains("Stream has finished"), 100), "the form sample never ends");
 				string text = log.ToString();
 				Assert.Equal(30, text.Split("alive /keep").Length - 1);
 				Assert.Contains("Reply came from server -> Hello\n", text.Replace("\r", ""));
