@@ -924,12 +924,12 @@ public class Boss3 : BossBase
 
     private void AnimationPause()
     {
-        animation.Stop();
+        animation[m_current_anim_name].speed = 0.0f;
     }
 
     private void AnimationResume()
     {
-        animation.Play();
+        animation[m_current_anim_name].speed = 1.0f;
     }
 
     private bool AnimationIsEnd()
