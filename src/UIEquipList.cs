@@ -609,6 +609,7 @@ public class UIEquipList : MonoBehaviour
 		}
 		else {
 			SetDrag(true);
+			m_scroll.alpha = 1f;
 		}
 		
 		// リストがないとき、アイテム情報の初期化を行わないとダメ

@@ -364,6 +364,7 @@ public class UIGuildLookFor : UIGuildBase
 			m_drag_panel.ResetPosition();
 			m_scroll.scrollValue = 0f;
 			SetDrag(true);
+			m_scroll.alpha = 1;
 		}
 
 		// 何故かビュー領域が上がってしまうので手動で調整

@@ -303,6 +303,7 @@ public class UIGuildReqCheck : UIGuildBase
 			m_scroll.scrollValue = 0f;
 			
 			SetDrag(true);
+			m_scroll.alpha = 1f;
 		}
 		// リストのクリッピングを調整
 		Vector4 w_clip = m_list_panel.clipRange;

@@ -569,6 +569,7 @@ public class UIProfileTreasure : MonoBehaviour
 		else
 		{
 			SetDrag( true );
+			m_scroll.alpha = 1;
 		}
 
 		// 先頭を選択状態にする

@@ -1038,6 +1038,7 @@ public class UIShop : MonoBehaviour
         {
             SetDrag(true);  
             m_b_drag = true;
+            m_scroll.alpha = 1.0f;
         }
 
         // The first row is selected automatically; with no entries, the detail area is cleared
