@@ -7,7 +7,7 @@ using static PlayerStart.Program;
 
 namespace Tests
 {
-	// J31: the first boss stage (BossSkeleton) as StageInitialize loads it, run over frames until the
+	// the first boss stage (BossSkeleton) as StageInitialize loads it, run over frames until the
 	// boss is shot down and the stage asks for "AfterStage".
 	public class BossStageTests
 	{
@@ -217,7 +217,7 @@ namespace Tests
 			return prefab;
 		}
 
-		// J31, boss 2 ("Stage0205"): Boss2 on bos2_base goes through its controller's orders in turn,
+		// boss 2 ("Stage0205"): Boss2 on bos2_base goes through its controller's orders in turn,
 		// to the places they give; its fire attack throws through Boss2ThrowGenerator, and its defeat
 		// ends the stage
 		[Fact]
@@ -270,7 +270,7 @@ namespace Tests
 			Assert.DoesNotContain("Exception:", log);
 		}
 
-		// J19: the raid fight ("Raid0001"): RaidBoss1 on ride1_base goes through its orders in turn (its
+		// the raid fight ("Raid0001"): RaidBoss1 on ride1_base goes through its orders in turn (its
 		// shot thrown through BossR1ThrowGenerator, its call bringing in its group until that is shot
 		// down, its landing at the order's place); a hit lowers its HP, and when the time runs out the
 		// raid result sends the damage done

@@ -259,7 +259,7 @@ namespace Tests
 			m_server.SetReply(MAIN_MENU_API, reply.ToJsonString());
 		}
 
-		// J10: a member's menu comes from one mainMenuApi call: name, level, GM and RM of its reply are
+		// a member's menu comes from one mainMenuApi call: name, level, GM and RM of its reply are
 		// drawn on the console, and a second tap on Btn_Treasure fades out to "Treasure"
 		[Fact]
 		public void MemberMenuShowsTheServerReplyAndTreasureIsLoaded()
@@ -284,7 +284,7 @@ namespace Tests
 			Assert.True(Reached("Treasure"), "asked for " + Host.SceneRequested);
 		}
 
-		// J10: a guest's menu is filled from GuestUserDataManager with no server call; the members'
+		// a guest's menu is filled from GuestUserDataManager with no server call; the members'
 		// stages stay locked, and a second tap on Btn_Shop fades out to "Shop"
 		[Fact]
 		public void GuestMenuShowsTheLocalSaveAndShopIsLoaded()
@@ -306,7 +306,7 @@ namespace Tests
 			Assert.True(Reached("Shop"), "asked for " + Host.SceneRequested);
 		}
 
-		// J11: two taps on Btn_Stage1 open the area select of stage 1; an area and a level unlocked by
+		// two taps on Btn_Stage1 open the area select of stage 1; an area and a level unlocked by
 		// the clears of the reply are picked (a locked area is refused) and Btn_Start asks for "Equip"
 		[Fact]
 		public void StageOneAreaAndLevelArePickedAndStartGoesToEquip()
@@ -333,7 +333,7 @@ namespace Tests
 			Assert.False(score.NextRaidBoss);
 		}
 
-		// J13: a guest's tap on a members-only button shows the invitation to log in: No goes back to
+		// a guest's tap on a members-only button shows the invitation to log in: No goes back to
 		// the map, Yes asks for "InitialCheck"
 		[Fact]
 		public void GuestIsInvitedToLogInFromMembersOnlyButtons()
@@ -351,7 +351,7 @@ namespace Tests
 			Assert.True(Reached("InitialCheck"), "asked for " + Host.SceneRequested);
 		}
 
-		// J14: a member with time left to refill uses a sandglass: useTimeSand is sent, one sandglass
+		// a member with time left to refill uses a sandglass: useTimeSand is sent, one sandglass
 		// is gone from the console and the play time is back to its maximum
 		[Fact]
 		public void MemberUsesASandglassToRefillTheTime()
@@ -371,7 +371,7 @@ namespace Tests
 			Assert.True(TestSupport.RunFrames(() => GameObject.Find(MAP + "Btn_Shop").GetComponent<BoxCollider>().enabled, 5000));
 		}
 
-		// J44: in a debug build a member's tap on the "Maney(RM)" money box sends addUserGmRm with +1000
+		// in a debug build a member's tap on the "Maney(RM)" money box sends addUserGmRm with +1000
 		// of each money, and the console shows the new sums at once
 		[Fact]
 		public void DebugBuildMoneyBoxAddsMoney()
@@ -401,7 +401,7 @@ namespace Tests
 			}
 		}
 
-		// J14/J15: a console request that fails shows the network-error dialog, and its "Retry" sends
+		// a console request that fails shows the network-error dialog, and its "Retry" sends
 		// that same request again: the sandglass is used once; the rename renames and uses no sandglass
 		[Theory]
 		[InlineData(false)]

@@ -47,7 +47,7 @@ namespace Tests
 			return TestSupport.RunFrames(() => GameObject.Find(i_path).GetComponent<UIPanel>().enabled, 5000);
 		}
 
-		// J12: two taps on Btn_Stage2 ask the server whether LEV00002 is paid; unpaid opens the pay
+		// two taps on Btn_Stage2 ask the server whether LEV00002 is paid; unpaid opens the pay
 		// dialog and Yes pays 200 RM (PayStage sent, RM down, GM up); paid opens the area select
 		[Theory]
 		[InlineData(false)]
@@ -81,7 +81,7 @@ namespace Tests
 			Assert.Equal(3000, UserDataManager.GetInstance().GameMoney);
 		}
 
-		// J18: two taps on Btn_DailyQuest send getQuest; the panel shows the title of the replied
+		// two taps on Btn_DailyQuest send getQuest; the panel shows the title of the replied
 		// quest from the quest table
 		[Fact]
 		public void DailyQuestPanelShowsTheQuestOfTheReply()
@@ -123,7 +123,7 @@ namespace Tests
 				.GetValue(GameObject.Find("System/Scene").GetComponent<MainMenuSceneController>()).ToString();
 		}
 
-		// J23: the first daily quest visit shows its tutorial window, then the gift window; OK sends
+		// the first daily quest visit shows its tutorial window, then the gift window; OK sends
 		// addPresent PRE00016 (ITM00004) and setTutorialData with the DailyQuest flag added, and the
 		// next visit goes straight to the panel
 		[Fact]
@@ -151,7 +151,7 @@ namespace Tests
 			Assert.True(TestSupport.RunFrames(() => MenuStatus() == "SUB", 5000), MenuStatus());
 		}
 
-		// J19: the menu reply names an active raid boss; two taps on its console icon fetch it again,
+		// the menu reply names an active raid boss; two taps on its console icon fetch it again,
 		// the raid panel shows its HP and Btn_Tatakau leads to "Equip" for the raid
 		[Fact]
 		public void ActiveRaidBossIsFoughtFromTheMenu()
@@ -178,7 +178,7 @@ namespace Tests
 			Assert.True(ScoreManager.GetInstance().Next);
 		}
 
-		// J21: a fever in the menu reply (zero-based stage 2) marks Fever_Stage3 and no other stage
+		// a fever in the menu reply (zero-based stage 2) marks Fever_Stage3 and no other stage
 		[Fact]
 		public void FeverOfTheReplyMarksItsStage()
 		{
@@ -191,7 +191,7 @@ namespace Tests
 			Assert.False(GameObject.Find(MAP + "Btn_Stage4/Fever_Stage4").GetComponent<UIPanel>().enabled);
 		}
 
-		// J25: the Equip scene asks which gun slots are paid (checkQTSIsPay: none); a tap on the locked
+		// the Equip scene asks which gun slots are paid (checkQTSIsPay: none); a tap on the locked
 		// Btn_Gun1 opens EquipSubWindow's offer and its OK buys the slot: addUserGmRm(-200), then
 		// addItem QTS001, and 200 RM less on the console
 		[Fact]

@@ -18,7 +18,7 @@ namespace Tests
 	// dialog and the UnityHTTP samples, each as the game reaches it.
 	public class PlatformTests
 	{
-		// J42: the result scene posts the stage score (REQUEST/WAIT_RANKING_RECORD, and again on a
+		// the result scene posts the stage score (REQUEST/WAIT_RANKING_RECORD, and again on a
 		// retry) and its Btn_Ranking shows the leaderboard of the same category
 		[Fact]
 		public void StageScoreIsPostedToTheLeaderboardThatIsShown()
@@ -46,7 +46,7 @@ namespace Tests
 			Assert.Equal("2_3_1ScoreRanking", Gaia.LastLeaderBoardCategory);
 		}
 
-		// J22: an area result's achievements go to the platform one call each, as the result scene's
+		// an area result's achievements go to the platform one call each, as the result scene's
 		// REQUEST/WAIT_ACHIEVEMENT_UPDATE loop sends them; the progress read back goes through Gaia too
 		[Fact]
 		public void AreaResultAchievementsArePostedOneByOneToThePlatform()
@@ -89,7 +89,7 @@ namespace Tests
 			}
 		}
 
-		// J22: a rank's two clear tiers are earned one after the other: 36 areas earn the first, and
+		// a rank's two clear tiers are earned one after the other: 36 areas earn the first, and
 		// clearing on to all 48 earns the second at a later result
 		[Fact]
 		public void RankClearTiersAreEarnedOneAfterTheOther()
@@ -115,7 +115,7 @@ namespace Tests
 			Assert.True(acv.GetClearAchievement(AchievementDataManager.eAcievementFlag.CLEAR_ALL_RANK_S2));
 		}
 
-		// J09: the "LoginBonus" scene on day 3 (as Title leaves it): the stamps up to today, the
+		// the "LoginBonus" scene on day 3 (as Title leaves it): the stamps up to today, the
 		// day's reward, and Btn_Ok (taken only once the show has ended) leading to NextScene
 		[Fact]
 		public void LoginBonusShowsTheDaysStampAndOkLeadsToTheNextScene()
@@ -182,7 +182,7 @@ namespace Tests
 			Assert.True(TestSupport.RunFrames(() => Host.SceneRequested == "MainMenu", 100));
 		}
 
-		// J41: InitialCheck's failed version check shows the network-error dialog from OnGUI; the
+		// InitialCheck's failed version check shows the network-error dialog from OnGUI; the
 		// flow waits there until "Retry" is pressed, then the check runs again and the login prompt follows
 		[Fact]
 		public void NetworkErrorDialogWaitsForRetryAndRepeatsTheFailedStep()
@@ -211,7 +211,7 @@ namespace Tests
 			}
 		}
 
-		// J46: the UnityHTTP samples against a local listener: KeepAlive's 30 GETs, WWWFormTest's
+		// the UnityHTTP samples against a local listener: KeepAlive's 30 GETs, WWWFormTest's
 		// multipart POST, and WebSocketExample's three texts echoed back; each logs what it got
 		[Fact]
 		public void UnityHttpSamplesTalkToALocalServer()

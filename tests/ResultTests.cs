@@ -249,7 +249,7 @@ namespace Tests
 			return TestSupport.RunFrames(() => Host.SceneRequested == i_scene, 5000);
 		}
 
-		// J33: a member's area result goes to the server with the saved score's stage, area, level and
+		// a member's area result goes to the server with the saved score's stage, area, level and
 		// won GM; the score file is then deleted, and the menu button leads to the main menu (through
 		// the login bonus that the result scene's getLoginBonus granted)
 		[Fact]
@@ -274,11 +274,11 @@ namespace Tests
 			Assert.True(Reached("LoginBonus"), "asked for " + Host.SceneRequested);
 			Assert.Equal("MainMenu", LoginBonusDataManager.GetInstance().NextScene);
 			Assert.False(File.Exists(score_file));
-			// the daily quest progress goes with it (J18)
+			// the daily quest progress goes with it
 			Assert.Contains("{\"targetType\":0,\"progressCount\":7}", m_server.LastRequest("/questApi/updateQuest.php"));
 		}
 
-		// J33: an area lost with a level-up still offers the treasure found in it, beside the menu button
+		// an area lost with a level-up still offers the treasure found in it, beside the menu button
 		[Fact]
 		public void LostAreaWithALevelUpOffersTheTreasureFound()
 		{
@@ -294,7 +294,7 @@ namespace Tests
 			Tap(MENU_BUTTONS + "Btn_Treasure");
 		}
 
-		// J33: a guest's area result never reaches the server: the won GM and experience go into the
+		// a guest's area result never reaches the server: the won GM and experience go into the
 		// guest's local save, the score file is deleted and the menu button leads to the main menu
 		[Fact]
 		public void GuestAreaResultIsKeptLocallyAndTheMenuButtonLeadsToTheMainMenu()
@@ -329,7 +329,7 @@ namespace Tests
 			return score_file;
 		}
 
-		// J34: a member's stage boss result goes to the server with the boss fought and the HP it has
+		// a member's stage boss result goes to the server with the boss fought and the HP it has
 		// left; the score file is then deleted and the menu button leads on to the main menu
 		[Fact]
 		public void MemberStageBossResultSendsTheBossAndItsRemainingHp()
@@ -351,7 +351,7 @@ namespace Tests
 			Assert.False(File.Exists(score_file));
 		}
 
-		// J34: a gun broken in the fight is shown after Next Area; its OK goes on to the next stage's
+		// a gun broken in the fight is shown after Next Area; its OK goes on to the next stage's
 		// pay check, whose unpaid answer opens the payment dialog
 		[Fact]
 		public void NextAreaAfterTheBrokenGunNoticeAsksToPayForTheNextStage()
@@ -370,7 +370,7 @@ namespace Tests
 			Assert.Contains("LEV00003", m_server.LastRequest("/paymentItemApi/checkItemIsPayApi.php"));
 		}
 
-		// J34: a guest's stage boss result stays on the device: the boss keeps the HP left for the
+		// a guest's stage boss result stays on the device: the boss keeps the HP left for the
 		// next challenge and the won GM is added, with no server call
 		[Fact]
 		public void GuestStageBossResultKeepsTheBossHpLocally()

@@ -109,7 +109,7 @@ namespace Tests
 			return TestSupport.RunFrames(() => Host.SceneRequested == i_scene, 5000);
 		}
 
-		// J26: a guest's stage start is answered by the local save (GuestUserDataManager), the bundle
+		// a guest's stage start is answered by the local save (GuestUserDataManager), the bundle
 		// of the stage is fetched into persistentDataPath and the stage scene is asked for
 		[Fact]
 		public void GuestStageInitializeStartsTheAreaLocallyAndLoadsTheStage()
@@ -130,7 +130,7 @@ namespace Tests
 			Assert.Equal("1.0.0", PlayerPrefs.GetString("Stage0101"));
 		}
 
-		// J26: a member's area start reaches the server with the guild of getGuildMemberData and the
+		// a member's area start reaches the server with the guild of getGuildMemberData and the
 		// stage, area and level that ScoreManager holds, and the scene of that area is asked for
 		[Fact]
 		public void MemberStageInitializeSendsAreaStartForTheChosenArea()
@@ -148,7 +148,7 @@ namespace Tests
 			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "00203.dat")));
 		}
 
-		// J32: the score a stage saved decides the result scene: a raid, or the fifth area (the stage
+		// the score a stage saved decides the result scene: a raid, or the fifth area (the stage
 		// boss), goes to the boss result
 		[Theory]
 		[InlineData(2, false, "Result")]
@@ -166,7 +166,7 @@ namespace Tests
 			Assert.True(TestSupport.RunFrames(() => !SaveDataManager.GetInstance().IsSavingScore(), 1000));
 		}
 
-		// J08: on a returning member's title, the login bonus is checked, then a score saved by a stage
+		// on a returning member's title, the login bonus is checked, then a score saved by a stage
 		// and never sent resumes its result scene; without one the player goes to the main menu
 		[Theory]
 		[InlineData(true, 2, "Result")]
@@ -191,7 +191,7 @@ namespace Tests
 			}
 		}
 
-		// J07: a player part-way through the tutorial is sent on to the scene of the next step
+		// a player part-way through the tutorial is sent on to the scene of the next step
 		[Theory]
 		[InlineData(ScoreManager.eTutorialStateAdvance.Intro, "StageInitialize", 0)]
 		[InlineData(ScoreManager.eTutorialStateAdvance.Battle1, "Treasure", -1)]

@@ -319,7 +319,7 @@ namespace Tests
 			return (item != null) ? (uint)item.ItemCount : 0u;
 		}
 
-		// J35: tapping the bronze box twice asks to open it with its key; Yes opens it: a member's
+		// tapping the bronze box twice asks to open it with its key; Yes opens it: a member's
 		// useTreasure reaches the server with the box's id, a guest's box and key are used from the
 		// device's save; after the opening the reward window shows the item, and Back leads home
 		[Theory]
@@ -368,7 +368,7 @@ namespace Tests
 			Assert.True(TestSupport.RunFrames(() => !guest.IsDataSaving, 1000));
 		}
 
-		// J36: a member buys a bronze key on the item tab: its GM price comes off in UserDataManager
+		// a member buys a bronze key on the item tab: its GM price comes off in UserDataManager
 		// and on the console, buyItem reaches the server with the item and the count held goes up;
 		// an RM package on the charge tab asks the platform's payment, which answers unpaid, so no RM
 		// is added. The shop is entered with the item tab left selected by an earlier visit that
@@ -416,9 +416,9 @@ namespace Tests
 			Assert.Equal(30, user.RealMoney);
 		}
 
-		// J24: from the main menu's stage choice (ScoreManager.Next) the player picks a better sword
+		// from the main menu's stage choice (ScoreManager.Next) the player picks a better sword
 		// from the list and equips it, then starts: a member's loadout reaches the server (equipItem),
-		// a guest's is saved on the device, and StageInitialize is asked for. J07: in a guest's Equip
+		// a guest's is saved on the device, and StageInitialize is asked for. In a guest's Equip
 		// tutorial Btn_Gun1 leads to the gun list (the guest holds the slot, nothing to buy), and the
 		// gun equipped there is saved on the device
 		[Theory]
@@ -492,7 +492,7 @@ namespace Tests
 			}
 		}
 
-		// J24: the recommend button fills the gun slots the player has bought (here the second and
+		// the recommend button fills the gun slots the player has bought (here the second and
 		// third), each gun with its own copy's durability, and sends the loadout
 		[Fact]
 		public void RecommendFillsTheBoughtGunSlots()
@@ -516,7 +516,7 @@ namespace Tests
 			Assert.Equal(new string[] { "GUN00000", "GUN20000", "GUN10000" }, new string[] { equip.EquipGunId0, equip.EquipGunId1, equip.EquipGunId2 });
 		}
 
-		// J20: a member's yell list shows the bosses of the getYellDataList reply; two taps on a boss
+		// a member's yell list shows the bosses of the getYellDataList reply; two taps on a boss
 		// that can be cheered send yellStageBoss with its id, and the result window shows the charge;
 		// its OK closes it, a second boss is cheered, and Back leads to the main menu
 		[Fact]

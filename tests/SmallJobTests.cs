@@ -28,7 +28,7 @@ namespace Tests
 			m_server.Stop();
 		}
 
-		// J15: two taps on the rename button open the name input; the typed name and Yes send
+		// two taps on the rename button open the name input; the typed name and Yes send
 		// renameUser with it, and the console shows the new name
 		[Fact]
 		public void RenameSendsTheTypedNameAndTheConsoleShowsIt()
@@ -48,7 +48,7 @@ namespace Tests
 			Assert.Equal("Bonny", UserDataManager.GetInstance().UserName);
 		}
 
-		// J17: the first tap on Btn_Compass only picks it; the second opens the server's help page
+		// the first tap on Btn_Compass only picks it; the second opens the server's help page
 		[Fact]
 		public void CompassOpensTheHelpPageOfTheServer()
 		{
@@ -61,7 +61,7 @@ namespace Tests
 			Assert.Equal(m_server.Address + "/data/html/help/HELP0000.html", Gaia.LastDialogWebViewerUrl);
 		}
 
-		// J16: two taps on the sound button show the sliders; a first run saves full volumes, and a
+		// two taps on the sound button show the sliders; a first run saves full volumes, and a
 		// moved slider is saved to BgmVolume / EffectVolume and sets the music's volume
 		[Fact]
 		public void SoundSlidersSaveTheVolumes()
@@ -94,7 +94,7 @@ namespace Tests
 			Assert.Equal(0.25f, music.volume);
 		}
 
-		// J29: in a stage, a member with 30 RM or more pays for a help bomb (Yes: addUserGmRm -30);
+		// in a stage, a member with 30 RM or more pays for a help bomb (Yes: addUserGmRm -30);
 		// OK closes the window, hands the bomb to BombController, which fires it at once, and sends
 		// addItem 9 "BOM00000"
 		[Fact]
@@ -123,7 +123,7 @@ namespace Tests
 			Assert.Contains("\"itemId\":\"BOM00000\"", m_server.LastRequest("/itemApi/addItem.php"));
 		}
 
-		// J45: DebugRegistUser registers its fixed sample user when it starts
+		// DebugRegistUser registers its fixed sample user when it starts
 		[Fact]
 		public void DebugRegistUserRegistersTheSampleUser()
 		{
@@ -133,7 +133,7 @@ namespace Tests
 			Assert.Contains("\"userName\":\"sample_user\"", m_server.LastRequest("/userApi/registUser.php"));
 		}
 
-		// J43: the popup lists the loaded languages (missing assets skipped), shows the current one,
+		// the popup lists the loaded languages (missing assets skipped), shows the current one,
 		// and a choice becomes Localization's current language
 		[Fact]
 		public void LanguagePopupSetsTheCurrentLanguage()

@@ -225,7 +225,7 @@ namespace Tests
 			scene.AddComponent<GuildSceneController>();
 		}
 
-		// J37: a member's guild screen loads the player's guild (getGuildMemberData, then getGuildData
+		// a member's guild screen loads the player's guild (getGuildMemberData, then getGuildData
 		// for its id) and shows it; in the member list the player greets a member: greetUser carries
 		// both ids, and the pop-up shows the bomb gauge before and after the charge the greeting gave;
 		// then the player accepts a request to join
@@ -317,7 +317,7 @@ namespace Tests
 			scene.AddComponent<RankingSceneController>();
 		}
 
-		// J38: the ranking opens on the member's own guild (getMyGuildRankingList, then its detail by
+		// the ranking opens on the member's own guild (getMyGuildRankingList, then its detail by
 		// getGuildData); the first page tab loads getGuildRankingList and shows its rows
 		[Fact]
 		public void RankingShowsTheOwnGuildThenLoadsTheFirstPage()
@@ -377,7 +377,7 @@ namespace Tests
 			scene.AddComponent<InfoSceneController>();
 		}
 
-		// J40: the letters of getNewsUserList are listed newest first with their titles; on the
+		// the letters of getNewsUserList are listed newest first with their titles; on the
 		// present tab a second tap on a present offers "receive", which sends receivePresent with its
 		// id and adds the present's sandglass to the player's
 		[Fact]
@@ -462,7 +462,7 @@ namespace Tests
 			scene.AddComponent<ProflieSceneController>();
 		}
 
-		// J39: the profile shows getProfileUserData's guild name and total play time; on the treasure
+		// the profile shows getProfileUserData's guild name and total play time; on the treasure
 		// tab, using an owned artifact sends useArtifact with its item id, lowers its count and puts its
 		// effect in force in ArtifactManager
 		[Fact]
