@@ -465,9 +465,9 @@ public class Boss2StageSceneController : StageSceneController
 	private void UpdateGameOver()
 	{
 		// 2Dにタイムオーバー演出中かどうかを聞く
-		if (!m_2d_ctrl.IsPlayingTimeOver())
+		if (!m_2d_ctrl.IsEndTimeOver())
 		{
-			// Nothing happens until the time-over display is playing.
+			// Nothing happens until the time-over display has ended.
 			return;
 		}
 		

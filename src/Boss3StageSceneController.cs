@@ -376,7 +376,7 @@ public class Boss3StageSceneController : StageSceneController
 	void UpdateGameOver()
 	{
 		// タイムオーバー演出が終了したか.
-		if (m_2d_ctrl.IsPlayingTimeOver())
+		if (m_2d_ctrl.IsEndTimeOver())
 		{
 			// 使用してゲームを再開するか.
 			if (m_2d_ctrl.IsTimeOverUseItem())

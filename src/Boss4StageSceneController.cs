@@ -659,7 +659,7 @@ public class Boss4StageSceneController : StageSceneController
 	void UpdateGameOver()
 	{
 		// 演出されていたら
-		if ( m_2d_ctrl.IsPlayingTimeOver() )
+		if ( m_2d_ctrl.IsEndTimeOver() )
 		{
 			// コンテニューが選択されていたら
 			if ( m_2d_ctrl.IsTimeOverUseItem() )

@@ -384,7 +384,7 @@ public class Boss5StageSceneController : StageSceneController
 	void UpdateGameOver()
 	{
 		// ゲームオーバー演出が終わったら次の処理に進む
-		if (m_2d_ctrl.IsPlayingTimeOver())
+		if (m_2d_ctrl.IsEndTimeOver())
 		{
 			// 時間回復アイテムを有効にする
 			if (m_2d_ctrl.IsTimeOverUseItem())

@@ -317,7 +317,7 @@ public class BossStageSceneController : StageSceneController
 
 	private void UpdateGameOver()
 	{
-		if(m_2d_ctrl.IsPlayingTimeOver())
+		if(m_2d_ctrl.IsEndTimeOver())
 		{
 			if(m_2d_ctrl.IsTimeOverUseItem()) {
 				m_status = eStatus.MAIN;

@@ -591,7 +591,7 @@ public class Game2DController : MonoBehaviour {
 	}
 
 
-	public bool IsPlayingTimeOver() {
+	public bool IsEndTimeOver() {
 		return	(m_ui_over.GetStatus() == UITimeOver.eStatus.NONE);
 	}
 	public bool IsTimeOverUseMoney() {

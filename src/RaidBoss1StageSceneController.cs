@@ -387,7 +387,7 @@ public class RaidBoss1StageSceneController : StageSceneController {
 	private void UpdateGameOver() {
 	
 		//時間切れ表示が終わったら
-		if(m_2d_ctrl.IsPlayingTimeOver()) {
+		if(m_2d_ctrl.IsEndTimeOver()) {
 			if(m_2d_ctrl.IsTimeOverUseItem() ) {
 				m_status = eStatus.MAIN;
 				

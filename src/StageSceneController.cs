@@ -489,9 +489,9 @@ public class StageSceneController : MonoBehaviour {
 	}
 
 		private void UpdateGameOver() {
-			// Nothing happens until the time-over display is playing; using the item continues the
+			// Nothing happens until the time-over display has ended; using the item continues the
 			// stage, otherwise the stage ends.
-			if(m_2d_ctrl.IsPlayingTimeOver()) {
+			if(m_2d_ctrl.IsEndTimeOver()) {
 				//２倍回復使用時
 				if(m_2d_ctrl.IsTimeOverUseItem()) {
 					m_status = eStatus.MAIN;
