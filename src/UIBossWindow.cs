@@ -171,13 +171,10 @@ public class UIBossWindow : MonoBehaviour {
     /// </summary>
     public void SetEnablePanelAll(bool i_flag)
     {
-        // WEEKPOINT follows the same flag as every other panel.
         for(int i = 0; i < (int)ePanel.NUM; i++)
         {
 			m_uipanel[i].enabled = i_flag;
 		}
-		
-		m_uipanel[(int)ePanel.WEEKPOINT].enabled = i_flag;
     }
     public void BossWindowStart()
     {
