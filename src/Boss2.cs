@@ -325,15 +325,7 @@ public class Boss2 : BossBase {
 
 	public override void InitDown()
 	{
-		animation.CrossFade(eAnimType.BOSS2_DOWN.ToString());
-		InitBossDead();
-
-		string[] boss_es_point = { "weak-point", "Bip01 Footsteps", "Bip01 Pelvis" };
-		foreach( string point in boss_es_point )
-		{
-			ReqGunFireEffect(point);
-			RequestBossDownEffect(point);
-		}
+		InitDownWithEffects(eAnimType.BOSS2_DOWN.ToString());
 	}
 
 	public override bool UpdateDown()
@@ -352,39 +344,12 @@ public class Boss2 : BossBase {
 
 	public override void OverStopQteBoss( bool i_flag )
 	{
-		// QTE失敗: 攻撃
-		if( i_flag == false )
-		{
-			animation.CrossFade(eAnimType.BOSS2_ATK02.ToString());
-			m_qte_state = eQTEState.BOSS_ATTACK;
-		}
+		StopDashQte(i_flag, eAnimType.BOSS2_ATK02.ToString());
 	}
 
 	public override void OverUpdateQTE()
 	{
-		if( m_qte_state == eQTEState.BOSS_START )
-		{
-			// 突進の姿勢で止める
-			animation[eAnimType.BOSS2_RUN.ToString()].speed = 0;
-			m_qte_state = eQTEState.BOSS_WAIT;
-		}
-		else if( m_qte_state == eQTEState.BOSS_ATTACK )
-		{
-			if( is_animation_playing(eAnimType.BOSS2_ATK02.ToString()) == false )
-			{
-				// 前の位置に着地して戻る
-				m_qte_state = eQTEState.BOSS_LEAVE;
-				animation.CrossFade(eAnimType.BOSS2_LANDING.ToString());
-				SetPosition(m_tmp, true);
-			}
-		}
-		else if( m_qte_state == eQTEState.BOSS_LEAVE )
-		{
-			if( is_animation_playing(eAnimType.BOSS2_LANDING.ToString()) == false )
-			{
-				m_is_qte = false;
-			}
-		}
+		UpdateDashQte(eAnimType.BOSS2_RUN.ToString(), eAnimType.BOSS2_ATK02.ToString(), eAnimType.BOSS2_LANDING.ToString());
 	}
 
 	protected override StageSceneController GetStageSceneCtrl()

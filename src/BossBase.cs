@@ -140,6 +140,67 @@ public class BossBase : Enemy {
 		}
 	}
 
+	/// <summary>
+	/// InitDown of a boss that falls with i_down_anim, with the down effects on BossSkeleton's
+	/// points.
+	/// </summary>
+	protected void InitDownWithEffects( string i_down_anim )
+	{
+		animation.CrossFade(i_down_anim);
+		InitBossDead();
+
+		string[] boss_es_point = { "weak-point", "Bip01 Footsteps", "Bip01 Pelvis" };
+		foreach( string point in boss_es_point )
+		{
+			ReqGunFireEffect(point);
+			RequestBossDownEffect(point);
+		}
+	}
+
+	/// <summary>
+	/// OverStopQteBoss of a dash attack: a failed QTE strikes with i_atk_anim.
+	/// </summary>
+	protected void StopDashQte( bool i_flag, string i_atk_anim )
+	{
+		// QTE失敗: 攻撃
+		if( i_flag == false )
+		{
+			animation.CrossFade(i_atk_anim);
+			m_qte_state = eQTEState.BOSS_ATTACK;
+		}
+	}
+
+	/// <summary>
+	/// OverUpdateQTE of a dash attack: the dash (i_run_anim) stops for the wait; after the strike
+	/// the boss is back at the start point (m_tmp) and plays i_back_anim, which ends the QTE.
+	/// </summary>
+	protected void UpdateDashQte( string i_run_anim, string i_atk_anim, string i_back_anim )
+	{
+		if( m_qte_state == eQTEState.BOSS_START )
+		{
+			// 突進の姿勢で止める
+			animation[i_run_anim].speed = 0;
+			m_qte_state = eQTEState.BOSS_WAIT;
+		}
+		else if( m_qte_state == eQTEState.BOSS_ATTACK )
+		{
+			if( is_animation_playing(i_atk_anim) == false )
+			{
+				// 前の位置に戻る
+				m_qte_state = eQTEState.BOSS_LEAVE;
+				animation.CrossFade(i_back_anim);
+				SetPosition(m_tmp, true);
+			}
+		}
+		else if( m_qte_state == eQTEState.BOSS_LEAVE )
+		{
+			if( is_animation_playing(i_back_anim) == false )
+			{
+				m_is_qte = false;
+			}
+		}
+	}
+
 	// 投げ物をカメラへ投げる: a straight projectile from a throw generator
 	protected void ThrowToCamera( GameObject i_obj_instance, float i_speed, float i_damage, int i_hp )
 	{

@@ -294,15 +294,7 @@ public class RaidBoss1 : BossBase {
 
 	public override void InitDown()
 	{
-		animation.CrossFade(eAnimType.RAID_BOSS1_DOWN.ToString());
-		InitBossDead();
-
-		string[] boss_es_point = { "weak-point", "Bip01 Footsteps", "Bip01 Pelvis" };
-		foreach( string point in boss_es_point )
-		{
-			ReqGunFireEffect(point);
-			RequestBossDownEffect(point);
-		}
+		InitDownWithEffects(eAnimType.RAID_BOSS1_DOWN.ToString());
 	}
 
 	public override bool UpdateDown()
@@ -321,39 +313,12 @@ public class RaidBoss1 : BossBase {
 
 	public override void OverStopQteBoss( bool i_flag )
 	{
-		// QTE失敗: 攻撃
-		if( i_flag == false )
-		{
-			animation.CrossFade(eAnimType.RAID_BOSS1_ATK.ToString());
-			m_qte_state = eQTEState.BOSS_ATTACK;
-		}
+		StopDashQte(i_flag, eAnimType.RAID_BOSS1_ATK.ToString());
 	}
 
 	public override void OverUpdateQTE()
 	{
-		if( m_qte_state == eQTEState.BOSS_START )
-		{
-			// 突進の姿勢で止める
-			animation[eAnimType.RAID_BOSS1_RUN.ToString()].speed = 0;
-			m_qte_state = eQTEState.BOSS_WAIT;
-		}
-		else if( m_qte_state == eQTEState.BOSS_ATTACK )
-		{
-			if( is_animation_playing(eAnimType.RAID_BOSS1_ATK.ToString()) == false )
-			{
-				// 前の位置に戻る
-				m_qte_state = eQTEState.BOSS_LEAVE;
-				animation.CrossFade(eAnimType.RAID_BOSS1_START.ToString());
-				SetPosition(m_tmp, true);
-			}
-		}
-		else if( m_qte_state == eQTEState.BOSS_LEAVE )
-		{
-			if( is_animation_playing(eAnimType.RAID_BOSS1_START.ToString()) == false )
-			{
-				m_is_qte = false;
-			}
-		}
+		UpdateDashQte(eAnimType.RAID_BOSS1_RUN.ToString(), eAnimType.RAID_BOSS1_ATK.ToString(), eAnimType.RAID_BOSS1_START.ToString());
 	}
 
 	protected override StageSceneController GetStageSceneCtrl()
