@@ -1258,18 +1258,13 @@ public class StageInitialize : MonoBehaviour
 							
 							Debug.Log( file_name2 );
 						}
-						
-						m_load_no = 0;
-						m_load_end = false;
-						
-						m_state = eState.DOWNLOAD;
 					}
-					else
-					{
-						m_load_no = 0;
-						m_load_end = false;
-						m_state = eState.DOWNLOAD;
-					}
+					
+					// With no URL the download step has nothing to fetch and goes on to loading.
+					m_load_no = 0;
+					m_load_end = false;
+					
+					m_state = eState.DOWNLOAD;
 				}
 			}
 			else //エラー発生の場合
