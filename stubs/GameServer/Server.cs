@@ -73,7 +73,8 @@ namespace GameServer
             m_listener = null;
             try
             {
-                m_loop.Wait();
+                // A GetContextAsync begun just as the listener closes may never end, so the wait is bounded.
+                m_loop.Wait(TimeSpan.FromSeconds(2));
             }
             catch (AggregateException)
             {
