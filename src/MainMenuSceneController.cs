@@ -1896,6 +1896,7 @@ public class MainMenuSceneController : MonoBehaviour {
 			
 			if(m_raid_boss)
 			{
+				m_raid_boss = false;
 				m_ui_raid_boss.PlayInAnim();
 				m_status = eStatus.RAID_BOSS_IN;
 			}

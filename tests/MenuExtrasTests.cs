@@ -178,6 +178,32 @@ namespace Tests
 			Assert.True(ScoreManager.GetInstance().Next);
 		}
 
+		// a raid boss other than the menu's is told in a dialog whose OK opens the raid panel; once
+		// the panel is closed, OK on another dialog (the sound sliders) returns to the map
+		[Fact]
+		public void RaidBossChangeDialogOpensThePanelOnlyOnce()
+		{
+			ReplyMainMenu("{\"getActiveRaidBossData\":{\"isExist\":\"1\",\"uniqueId\":\"77\",\"maxHP\":\"5000\",\"restHP\":\"4000\",\"joinCount\":\"3\",\"restTime\":\"600\"}}");
+			m_server.SetReply("/raidBossApi/getActiveRaidBossData.php", "{\"result\":0,\"isExist\":\"1\",\"uniqueId\":\"78\",\"maxHP\":\"5000\",\"restHP\":\"5000\",\"joinCount\":\"0\",\"restTime\":\"600\"}");
+			ReturningPlayer(true);
+			OpenAnimatedMainMenu("mainmenu_console/console_Anchor/BossIcon_Stage/RaidBoss_Button/ov");
+			Assert.True(TestSupport.RunFrames(() => GameObject.Find(MAP + "Btn_Shop").GetComponent<BoxCollider>().enabled, 5000));
+			ScoreManager.GetInstance().SetEndTutorialOnce(ScoreManager.eTutorialStateOnce.RaidBoss);	// the panel's tutorial seen
+			GameObject icon = GameObject.Find("mainmenu_console/console_Anchor/BossIcon_Stage/RaidBoss_Button");
+			icon.SendMessage("OnClick");
+			Host.Step();
+			icon.SendMessage("OnClick");
+			Tap(SUB + "Btn_Ok");
+			Assert.True(TestSupport.RunFrames(() => MenuStatus() == "SUB", 5000), MenuStatus());
+			GameObject.Find("RaidBoss_Anchor/Window/Btn_Back").SendMessage("OnClick");
+			Assert.True(TestSupport.RunFrames(() => MenuStatus() == "MAIN", 5000), MenuStatus());
+
+			Tap("mainmenu_console/console_Anchor/SoundManager/SoundManager_Button");
+			Tap("mainmenu_console/console_Anchor/SoundManager/SoundManager_Button");
+			Tap(SUB + "Btn_Ok");
+			Assert.True(TestSupport.RunFrames(() => MenuStatus() == "MAIN", 5000), MenuStatus());
+		}
+
 		// a fever in the menu reply (zero-based stage 2) marks Fever_Stage3 and no other stage
 		[Fact]
 		public void FeverOfTheReplyMarksItsStage()
