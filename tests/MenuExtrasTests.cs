@@ -151,22 +151,29 @@ namespace Tests
 			Assert.True(TestSupport.RunFrames(() => MenuStatus() == "SUB", 5000), MenuStatus());
 		}
 
+		// the menu reply names raid boss 77, its panel's tutorial seen; two taps on the console's raid
+		// icon fetch the boss again, which the server answers with i_boss
+		private void RequestRaidBoss(string i_boss)
+		{
+			ReplyMainMenu("{\"getActiveRaidBossData\":{\"isExist\":\"1\",\"uniqueId\":\"77\",\"maxHP\":\"5000\",\"restHP\":\"4000\",\"joinCount\":\"3\",\"restTime\":\"600\"}}");
+			m_server.SetReply("/raidBossApi/getActiveRaidBossData.php", i_boss);
+			ReturningPlayer(true);
+			// the raid icon's highlight is animated as UIConsoleBase.ClickRaidboss plays it
+			OpenAnimatedMainMenu("mainmenu_console/console_Anchor/BossIcon_Stage/RaidBoss_Button/ov");
+			Assert.True(TestSupport.RunFrames(() => GameObject.Find(MAP + "Btn_Shop").GetComponent<BoxCollider>().enabled, 5000));
+			ScoreManager.GetInstance().SetEndTutorialOnce(ScoreManager.eTutorialStateOnce.RaidBoss);
+			GameObject icon = GameObject.Find("mainmenu_console/console_Anchor/BossIcon_Stage/RaidBoss_Button");
+			icon.SendMessage("OnClick");
+			Host.Step();
+			icon.SendMessage("OnClick");
+		}
+
 		// the menu reply names an active raid boss; two taps on its console icon fetch it again,
 		// the raid panel shows its HP and Btn_Tatakau leads to "Equip" for the raid
 		[Fact]
 		public void ActiveRaidBossIsFoughtFromTheMenu()
 		{
-			const string BOSS = "{\"result\":0,\"isExist\":\"1\",\"uniqueId\":\"77\",\"maxHP\":\"5000\",\"restHP\":\"1200\",\"joinCount\":\"3\",\"restTime\":\"600\"}";
-			ReplyMainMenu("{\"getActiveRaidBossData\":{\"isExist\":\"1\",\"uniqueId\":\"77\",\"maxHP\":\"5000\",\"restHP\":\"4000\",\"joinCount\":\"3\",\"restTime\":\"600\"}}");
-			m_server.SetReply("/raidBossApi/getActiveRaidBossData.php", BOSS);
-			ReturningPlayer(true);
-			// the raid icon's highlight is animated as UIConsoleBase.ClickRaidboss plays it
-			OpenAnimatedMainMenu("mainmenu_console/console_Anchor/BossIcon_Stage/RaidBoss_Button/ov");
-			Assert.True(TestSupport.RunFrames(() => GameObject.Find(MAP + "Btn_Shop").GetComponent<BoxCollider>().enabled, 5000));
-			GameObject icon = GameObject.Find("mainmenu_console/console_Anchor/BossIcon_Stage/RaidBoss_Button");
-			icon.SendMessage("OnClick");
-			Host.Step();
-			icon.SendMessage("OnClick");
+			RequestRaidBoss("{\"result\":0,\"isExist\":\"1\",\"uniqueId\":\"77\",\"maxHP\":\"5000\",\"restHP\":\"1200\",\"joinCount\":\"3\",\"restTime\":\"600\"}");
 
 			UILabel hp = GameObject.Find("RaidBoss_Anchor/Window/HP/Label_HP").GetComponent<UILabel>();
 			Assert.True(TestSupport.RunFrames(() => hp.text == "1200 / 5000", 5000), "the raid panel shows " + hp.text);
@@ -183,16 +190,7 @@ namespace Tests
 		[Fact]
 		public void RaidBossChangeDialogOpensThePanelOnlyOnce()
 		{
-			ReplyMainMenu("{\"getActiveRaidBossData\":{\"isExist\":\"1\",\"uniqueId\":\"77\",\"maxHP\":\"5000\",\"restHP\":\"4000\",\"joinCount\":\"3\",\"restTime\":\"600\"}}");
-			m_server.SetReply("/raidBossApi/getActiveRaidBossData.php", "{\"result\":0,\"isExist\":\"1\",\"uniqueId\":\"78\",\"maxHP\":\"5000\",\"restHP\":\"5000\",\"joinCount\":\"0\",\"restTime\":\"600\"}");
-			ReturningPlayer(true);
-			OpenAnimatedMainMenu("mainmenu_console/console_Anchor/BossIcon_Stage/RaidBoss_Button/ov");
-			Assert.True(TestSupport.RunFrames(() => GameObject.Find(MAP + "Btn_Shop").GetComponent<BoxCollider>().enabled, 5000));
-			ScoreManager.GetInstance().SetEndTutorialOnce(ScoreManager.eTutorialStateOnce.RaidBoss);	// the panel's tutorial seen
-			GameObject icon = GameObject.Find("mainmenu_console/console_Anchor/BossIcon_Stage/RaidBoss_Button");
-			icon.SendMessage("OnClick");
-			Host.Step();
-			icon.SendMessage("OnClick");
+			RequestRaidBoss("{\"result\":0,\"isExist\":\"1\",\"uniqueId\":\"78\",\"maxHP\":\"5000\",\"restHP\":\"5000\",\"joinCount\":\"0\",\"restTime\":\"600\"}");
 			Tap(SUB + "Btn_Ok");
 			Assert.True(TestSupport.RunFrames(() => MenuStatus() == "SUB", 5000), MenuStatus());
 			GameObject.Find("RaidBoss_Anchor/Window/Btn_Back").SendMessage("OnClick");
